@@ -1,0 +1,87 @@
+using System;
+
+using Xamarin.Auth;
+
+using Android.OS;
+using Android.App;
+using Android.Widget;
+using Android.Views;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Media;
+using Android.Support.V4.App;
+using Android.Support.V4.View;
+using Android.Util;
+using System.Collections.Generic;
+using Dorronex.Core;
+using Dorronex.Core.Droid;
+
+namespace MideRo
+{
+	public class PhotoViewPagerFragment : BaseFragment
+	{
+		List<PhotoMediaItem> frags;
+		int position;
+		public PhotoViewPagerFragment ()
+		{
+		}
+		/// <summary>
+		/// The list is held by reference, not copied, so changes by the caller show up when the
+		/// view is built.
+		/// </summary>
+		public static PhotoViewPagerFragment newInstance(List<PhotoMediaItem> frags, int position) 
+		{
+			PhotoViewPagerFragment photoViewPagerFragment = new PhotoViewPagerFragment (); 
+			photoViewPagerFragment.frags = null;
+			photoViewPagerFragment.frags = frags;
+			photoViewPagerFragment.position = position;
+			return photoViewPagerFragment; 
+		}
+		public override void OnDestroy()
+		{
+			base.OnDestroy ();
+			Console.WriteLine("vierpager frag on destroy");
+			// Releases the item list; a view created after this would fail in the foreach over
+			// frags.
+			frags = null;
+		}
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) 
+		{
+			View photoViewPagerLayoutView = inflater.Inflate(Resource.Layout.photoviewpagerlayout, container, false);
+
+			//setup the title bar
+			RelativeLayout titleBarLayout = photoViewPagerLayoutView.FindViewById<RelativeLayout> (Resource.Id.title_bar);
+			Bitmap rectTemplate = FileManager.GetTemplateBitmap ("title_bar");
+			Drawable back = new BitmapDrawable (Resources, rectTemplate);
+			TextView titleText = photoViewPagerLayoutView.FindViewById<TextView> (Resource.Id.titleText);
+			titleText.Text = FragmentTitle;
+			titleBarLayout.SetBackgroundDrawable (back);
+
+			titleText.SetTypeface (Typeface.CreateFromAsset (Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
+
+
+			List<SinglePhotoView> fragList = new List<SinglePhotoView>();
+
+			SinglePhotoView s;
+			// One page fragment is built per item on every view creation, so an empty list gives a
+			// pager with no pages.
+			foreach (PhotoMediaItem p in frags) 
+			{
+				Console.WriteLine (" instantiating new photoviews");
+				s = SinglePhotoView.newInstance (p.ImageUrl);
+				fragList.Add (s);
+			}
+			PhotoViewPagerAdapter adapter = null;
+			// Uses the activity's fragment manager rather than this fragment's child manager, so
+			// pages are owned by the activity.
+			adapter = new PhotoViewPagerAdapter(this.Activity.SupportFragmentManager, fragList);
+			ViewPager viewPager = photoViewPagerLayoutView.FindViewById<ViewPager> (Resource.Id.viewPager1);
+			viewPager.Adapter = adapter;
+			// Position is zero-based; ViewPager clamps values outside the item range, so it should
+			// stay within the list.
+			viewPager.SetCurrentItem (position, true);
+			viewPager.Invalidate ();
+			return photoViewPagerLayoutView;
+		}
+	}
+}
