@@ -1,0 +1,9 @@
+// Stand-in for Android.App (Xamarin.Android).
+using System;
+
+namespace Android.App
+{
+    public class Activity
+    {
+    }
+}
