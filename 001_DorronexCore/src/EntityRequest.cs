@@ -59,6 +59,7 @@ namespace Dorronex.Core
 			EntityBase entity = null;
 			if (stream != null)
 			{
+				stream.Position = 0;
 				entity = (T)Activator.CreateInstance(typeof(T), stream);
 			}
 

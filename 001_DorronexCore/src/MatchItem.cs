@@ -21,35 +21,27 @@ namespace Dorronex.Core
 
 		public MatchItem (JsonValue json)
 		{
-			StartTime = ParseDate (json, "StartTime");
-			DepartureTime = ParseDate (json, "DepartureTime");
-			var cancelled = json.ContainsKey ("Cancelled") ? json["Cancelled"] : null;
-			Cancelled = cancelled != null && (bool)cancelled;
-			HostTeam = Text (json, "HostTeam");
-			GuestTeam = Text (json, "GuestTeam");
-			HostClub = Text (json, "HostClub");
-			GuestClub = Text (json, "GuestClub");
-			MatchType = Text (json, "MatchType");
-			Referee = Text (json, "Referee");
-			Field = Text (json, "Field");
-			HostTeamLockerRoom = Text (json, "HostTeamLockerRoom");
-			GuestTeamLockerRoom = Text (json, "GuestTeamLockerRoom");
-			OtherInfo = Text (json, "OtherInfo");
+			StartTime = ParseDate (json["StartTime"]);
+			DepartureTime = ParseDate (json["DepartureTime"]);
+			Cancelled = (bool)json["Cancelled"];
+			HostTeam = (string)json["HostTeam"];
+			GuestTeam = (string)json["GuestTeam"];
+			HostClub = (string)json["HostClub"];
+			GuestClub = (string)json["GuestClub"];
+			MatchType = (string)json["MatchType"];
+			Referee = (string)json["Referee"];
+			Field = (string)json["Field"];
+			HostTeamLockerRoom = (string)json["HostTeamLockerRoom"];
+			GuestTeamLockerRoom = (string)json["GuestTeamLockerRoom"];
+			OtherInfo = (string)json["OtherInfo"];
 		}
 
-		// A missing key or a JSON null gives null.
-		static string Text (JsonValue json, string key)
+		// A JSON null date leaves the property null.
+		static DateTime? ParseDate (JsonValue date)
 		{
-			var value = json.ContainsKey (key) ? json[key] : null;
-			return value != null ? (string)value : null;
-		}
-
-		static DateTime? ParseDate (JsonValue json, string key)
-		{
-			var date = Text (json, key);
 			if (date == null)
 				return null;
-			return DateTime.ParseExact (date, "yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+			return DateTime.ParseExact ((string)date, "yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public override string ToString ()
