@@ -10,8 +10,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Text;
-using Android.Text.Style;
 using Android.Content.Res;
 using Android.Content;
 using Android.Support.V4.App;

@@ -170,7 +170,7 @@ namespace MideRo
                     Dorronex.Core.Image image = new Dorronex.Core.Image(e.Stream.ToArray());
                     // Fades from transparent to the artwork over 250 ms.
                     TransitionDrawable td = new TransitionDrawable(new Drawable[] {
-                        new ColorDrawable(Color.Transparent),
+                        new ColorDrawable(Android.Graphics.Color.Transparent),
                         new BitmapDrawable(this.Activity.Resources, image.Bitmap)
                     });
                     

@@ -8,7 +8,6 @@ using Android.Widget;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Support.V4.App;
-using Android.Text;
 
 using Dorronex.Core;
 using MideRo;

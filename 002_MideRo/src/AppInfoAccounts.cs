@@ -7,17 +7,12 @@ using Android.Util;
 using Android.Graphics;
 using Android.Media;
 using Android.Provider;
-using Java.IO;
 using System.Threading.Tasks;
-using Android.Text;
 using Android.Graphics.Drawables;
-using Android.Gms.Common;
-using GooglePlayServices;
 
 using Xamarin.Auth;
 using System.Json;
 using Dorronex.Core;
-using Dorronex.Core.Droid;
 
 namespace MideRo
 {

@@ -52,7 +52,7 @@ namespace MideRo
 	        // already had.
 	        if (banner != null)
 	        {
-				LoadImage(DebugUrls.GetBannerUrl(this.Resources.GetString(Resource.String.identifier), banner.Identifier));
+				LoadImage(DebugUrls.GetBannerUrl(this.Resources.GetString(Resource.String.appID), banner.Identifier));
 	        }
 
 			Click += delegate

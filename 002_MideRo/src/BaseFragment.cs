@@ -6,8 +6,6 @@ using Android.OS;
 using Android.Content;
 using Android.Graphics;
 using Dorronex.Core;
-using Dorronex.Core.Sports;
-using Dorronex.Core.FanWall;
 using Android.Runtime;
 using Android.Widget;
 using System.Security.Cryptography.X509Certificates;

@@ -13,6 +13,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Dorronex.Core;
+using Color = Android.Graphics.Color;
 
 namespace MideRo
 {

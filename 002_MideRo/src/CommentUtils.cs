@@ -25,7 +25,7 @@ namespace MideRo
 		{
 			ISharedPreferences preferences = PreferenceManager.GetDefaultSharedPreferences(con);
 			string userID = ""+preferences.GetInt("userID",0);
-			string appID = con.Resources.GetString(Resource.String.dorronexAppID);
+			string appID = con.Resources.GetString(Resource.String.appID);
 			string url = "http://www.fanwall-service.example/service/FanWallService.asmx/UpdateUserNameAndIcon?iAppID="+appID+"&iUserId="+userID+"&iUserName="+Uri.EscapeDataString(username ?? "")+"&iUserIcon="+userimage;
 			WebClient client = new WebClient ();
 			string response = client.DownloadString (url);
@@ -49,7 +49,7 @@ namespace MideRo
 		{
 			ISharedPreferences preferences = PreferenceManager.GetDefaultSharedPreferences(con);
 			string userID = ""+preferences.GetInt("userID",0);
-			string appID = con.Resources.GetString(Resource.String.dorronexAppID);
+			string appID = con.Resources.GetString(Resource.String.appID);
 			string url = "http://www.fanwall-service.example/service/FanWallService.asmx/InsertComments?"+
 				/*AppID*/"iAppID="+appID+"&"+
 				/*Comment text*/"iCmntText="+Uri.EscapeDataString(comment ?? "")+"&"+

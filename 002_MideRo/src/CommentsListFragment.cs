@@ -12,7 +12,6 @@ using Android.Widget;
 using System.Json;
 using Dorronex.Core;
 using System.Globalization;
-using Android.Gms.Plus;
 
 namespace MideRo
 {
@@ -427,7 +426,7 @@ namespace MideRo
 			// FF336699 becomes "#336699". The card background is then multiplied by that opaque
 			// color.
 			string temp = "#" + authorText.TextColors.DefaultColor.ToString("X").Substring(2, 6);
-			Color tempColor = Android.Graphics.Color.ParseColor(temp);
+			Android.Graphics.Color tempColor = Android.Graphics.Color.ParseColor(temp);
 			Android.Graphics.Drawables.Drawable bg = Activity.Resources.GetDrawable(Resource.Drawable.card_background_whitebg);
 			bg.SetColorFilter(new PorterDuffColorFilter(tempColor, PorterDuff.Mode.Multiply));
 			commentText.SetBackgroundDrawable(bg);

@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Runtime;
 using Android.Widget;
 using Dorronex.Core;
-using Dorronex.Core.Json;
 using Android.Media;
 
 

@@ -19,7 +19,7 @@ namespace MideRo
         public const string TAG = "PushSharp-GCM";
         // Sender IDs come from a string resource, read through the application context when the
         // class is first loaded.
-        public static string[] SENDER_IDS = new string[] {Android.App.Application.Context.Resources.GetString (Resource.String.GoogleSenderId) };
+        public static string[] SENDER_IDS = new string[] {Android.App.Application.Context.Resources.GetString (Resource.String.gcm_sender) };
        
     }
 }

@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Support.V4.App;
-using Java.Util.Regex;
 using Dorronex.Core;
 using Android.OS;
 

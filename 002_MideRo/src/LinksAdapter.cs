@@ -15,7 +15,6 @@ using Android.Content.Res;
 using Android.Util;
 using Android.Content.PM;
 using Java.Util;
-using Java.IO;
 using Android.Net;
 
 namespace MideRo

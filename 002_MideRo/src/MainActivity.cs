@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Json;
 using Android.Provider;
 using Android.Telephony;
 using Android.Graphics.Drawables;
@@ -21,7 +20,6 @@ using Android.Support.V7.App;
 using Android.Support.V4.Widget;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
-using Android.Support.V4.Graphics.Drawable;
 
 using Android.Content.PM;
 using Android.Support.V7.Widget;
@@ -30,7 +28,7 @@ using Gcm.Client;
 
 namespace MideRo
 {	
-	[BroadcastReceiver]
+	[Activity]
 	public class MainActivity : FragmentActivity
 	{
 		

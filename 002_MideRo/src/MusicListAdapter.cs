@@ -163,7 +163,7 @@ namespace MideRo
 						Image im = new Image (e.Stream.ToArray ());
 						
 						TransitionDrawable td = new TransitionDrawable(new Drawable[]{
-							new ColorDrawable(Color.Transparent),
+							new ColorDrawable(Android.Graphics.Color.Transparent),
 							new BitmapDrawable (context.Resources, (im as BitmapDrawable).Bitmap)
 						});
 						

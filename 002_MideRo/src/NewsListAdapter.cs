@@ -136,7 +136,7 @@ namespace MideRo
 				  			
 				  			Bitmap scaledImage = Bitmap.CreateScaledBitmap(image.Bitmap, image.Bitmap.Width/2, image.Bitmap.Height/2, true);
 							image.Bitmap.Recycle();
-                             TransitionDrawable td = new TransitionDrawable(new Drawable[] { new ColorDrawable(Color.Transparent), 
+                             TransitionDrawable td = new TransitionDrawable(new Drawable[] { new ColorDrawable(Android.Graphics.Color.Transparent), 
                             new BitmapDrawable(Android.App.Application.Context.Resources, scaledImage) });
 
                             Application.SynchronizationContext.Post(_ =>

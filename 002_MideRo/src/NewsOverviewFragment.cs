@@ -145,7 +145,7 @@ namespace MideRo
 			ShowingNews = true;
 			NewsListFragment fragment1 = NewsListFragment.newInstance(AppId, FormId, NewsConfig);
 			fragment1.FragmentTitle = FragmentTitle;
-			FragmentTransaction t = this.Activity.SupportFragmentManager.BeginTransaction();
+			Android.Support.V4.App.FragmentTransaction t = this.Activity.SupportFragmentManager.BeginTransaction();
 			t.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut, Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
 			t.Replace(Resource.Id.NewsFragment, fragment1);
 			t.Commit();
@@ -157,7 +157,7 @@ namespace MideRo
 			TwitterUsersFragment fragment1 = TwitterUsersFragment.newInstance(AppId, FormId);
 			fragment1.FragmentTitle = FragmentTitle;
 			fragment1.NewsConfig = this.NewsConfig;
-			FragmentTransaction t = this.Activity.SupportFragmentManager.BeginTransaction();
+			Android.Support.V4.App.FragmentTransaction t = this.Activity.SupportFragmentManager.BeginTransaction();
 			t.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut, Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
 			t.Replace(Resource.Id.NewsFragment, fragment1);
 			t.Commit();

@@ -179,7 +179,7 @@ namespace MideRo
 
 					// Fades the loaded image in from transparent over 250 ms.
 					var td = new TransitionDrawable(new Drawable[]{
-				    	new ColorDrawable(Color.Transparent),
+				    	new ColorDrawable(Android.Graphics.Color.Transparent),
 						new BitmapDrawable(this.Activity.Resources, image.Bitmap)
 					});
 

@@ -11,7 +11,6 @@ using System.IO;
 
 using Android.Graphics.Drawables;
 using Android.Graphics;
-using Android.Graphics.Drawables.Shapes;
 using Android.Animation;
 using Android.Util;
 using Android.Hardware;
@@ -164,7 +163,7 @@ namespace MideRo
 							}
 							
 							Image image = new Image(e.Stream.ToArray ());
-							TransitionDrawable td = new TransitionDrawable(new Drawable[]{new ColorDrawable(Color.Transparent), new BitmapDrawable(context.Resources,image.Bitmap)});
+							TransitionDrawable td = new TransitionDrawable(new Drawable[]{new ColorDrawable(Android.Graphics.Color.Transparent), new BitmapDrawable(context.Resources,image.Bitmap)});
 							Application.SynchronizationContext.Post(_ => {
 							    imageIcon.SetImageDrawable(td);
 								// Fades from transparent to the bitmap over 250 ms.

@@ -68,7 +68,7 @@ namespace MideRo
 					var image = new Image(e.Stream.ToArray ());
 					TransitionDrawable td = new TransitionDrawable(
 						new Drawable[]{
-							new ColorDrawable(Color.Transparent), 
+							new ColorDrawable(Android.Graphics.Color.Transparent), 
 							new BitmapDrawable(context.Resources,image.Bitmap)
 						});
 					// Image views can only be changed on the UI thread, so the update is posted to

@@ -14,7 +14,6 @@ using Android.Support.V4.View;
 using Android.Util;
 using System.Collections.Generic;
 using Dorronex.Core;
-using Dorronex.Core.Droid;
 
 namespace MideRo
 {

@@ -84,7 +84,7 @@ namespace MideRo
 
 				var uiIntent = new Intent(this, typeof(SplashActivity));
 
-				Bitmap originalIcon = BitmapFactory.DecodeResource (this.Resources, Resource.Drawable.icon); 
+				Bitmap originalIcon = BitmapFactory.DecodeResource (this.Resources, Resource.Drawable.Icon); 
 				// Scales the launcher icon to 125x125 pixels for the large icon, whatever the
 				// source density; false skips filtering.
 				Bitmap icon = Bitmap.CreateScaledBitmap (originalIcon, 125, 125, false);
@@ -92,7 +92,7 @@ namespace MideRo
 				Notification.Builder builder = new Notification.Builder(this)
 					.SetContentTitle(this.Resources.GetString(Resource.String.app_name))
 					.SetContentText(desc)
-					.SetSmallIcon (Resource.Drawable.icon)
+					.SetSmallIcon (Resource.Drawable.Icon)
 					.SetLargeIcon(icon);
 
 				Notification.BigTextStyle style = new Notification.BigTextStyle();
@@ -140,7 +140,7 @@ namespace MideRo
 				// :( we return SSAID (Android Id) which can be different from publically advertised Google Advertising Id (GAID).
 				var android_id = Settings.Secure.GetString(Application.Context.ContentResolver, Settings.Secure.AndroidId);
 
-				String apiId = Application.Context.Resources.GetString(Resource.String.dorronexId);
+				String apiId = Application.Context.Resources.GetString(Resource.String.appID);
 
 				// Builds a URL that is only logged; the actual request goes to url2 below.
 				string url = DebugUrls.RegisterTokenUrl(apiId, android_id,GcmClient.GetRegistrationId(Application.Context)).ToString();

@@ -7,12 +7,10 @@ using Android.Provider;
 using Android.Webkit;
 using Android.Preferences;
 using Java.Util;
-using Java.Security;
 using System.IO;
 using Android.Support.V4.App;
 using Android.Widget;
 using Dorronex.Core;
-using Android.Gms.Ads;
 using System;
 using System.Linq;
 using System.Runtime.Serialization.Json;
@@ -21,7 +19,7 @@ using Android.Runtime;
 
 namespace MideRo
 {
-	[Activity (Label = "HomeActivity")]
+	[Activity (Label = "HomeActivity", MainLauncher = true)]
 	public class SplashActivity : Activity
 	{
 		protected override void OnCreate (Bundle bundle)

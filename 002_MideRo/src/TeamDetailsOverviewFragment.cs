@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using Dorronex.Core;
 using Android.Webkit;
-using SQLite;
 using Android.Support.V4.App;
 
 namespace MideRo

@@ -14,6 +14,7 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 
 using Java.Util;
+using ArrayList = System.Collections.ArrayList;
 
 using Dorronex.Core;
 

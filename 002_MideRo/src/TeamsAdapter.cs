@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using Dorronex.Core;
 using Android.App;
-using SQLite;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 

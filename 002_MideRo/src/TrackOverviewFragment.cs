@@ -18,9 +18,6 @@ using Android.Graphics.Drawables;
 using Dorronex.Core;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
-using Android.Text;
-using Android.Text.Method;
-using Android.Text.Style;
 using Android.Net;
 
 namespace MideRo
@@ -395,7 +392,7 @@ namespace MideRo
 
 							//changes from transparent to new image transitions for fade in effect
 							TransitionDrawable td = new TransitionDrawable(new Drawable[] {
-							new ColorDrawable(Color.Transparent),
+							new ColorDrawable(Android.Graphics.Color.Transparent),
 							new BitmapDrawable(Resources,image.Bitmap),
 						});
 

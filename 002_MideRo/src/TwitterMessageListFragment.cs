@@ -236,7 +236,7 @@ namespace MideRo
 
 
 					var td = new TransitionDrawable(new Drawable[]{
-						new ColorDrawable(Color.Transparent),
+						new ColorDrawable(Android.Graphics.Color.Transparent),
 						new BitmapDrawable(this.context.Resources, image.Bitmap)
 					});
 								

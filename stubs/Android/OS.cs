@@ -1,7 +1,8 @@
 // Stand-in for Android.OS (Xamarin.Android): the main thread's message loop, which the device or a
-// test runs, and the handlers that post to it.
+// test runs, and the handlers that post to it; bundles.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
 namespace Android.OS
@@ -15,23 +16,39 @@ namespace Android.OS
 
         readonly object gate = new object();
         readonly List<KeyValuePair<DateTime, Action>> queue = new List<KeyValuePair<DateTime, Action>>();
-        long seq;
+        // Messages that posted themselves again (timers such as a player's progress ticks), and what
+        // they post in turn: they do not keep the loop from being idle.
+        readonly HashSet<Action> recurring = new HashSet<Action>();
+        Action running;
+        bool runningTimer;
 
         internal void Enqueue(Action action, long delayMillis)
         {
             lock (gate)
             {
-                var due = DateTime.UtcNow.AddMilliseconds(Math.Max(0, delayMillis)).AddTicks(Interlocked.Increment(ref seq) % 10);
+                var due = DateTime.UtcNow.AddMilliseconds(Math.Max(0, delayMillis));
                 int i = queue.Count;
                 while (i > 0 && queue[i - 1].Key > due) i--;
                 queue.Insert(i, new KeyValuePair<DateTime, Action>(due, action));
+                if (runningTimer || action.Equals(running)) recurring.Add(action);
                 Monitor.PulseAll(gate);
             }
         }
 
-        internal void Remove(Action action)
+        /// <summary>The thread that runs the loop: the main thread, where awaits come back to.</summary>
+        internal Thread thread;
+        internal static readonly SynchronizationContext Context = new LooperContext();
+
+        internal void Attach()
         {
-            lock (gate) queue.RemoveAll(m => m.Value == action);
+            thread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(Context);
+        }
+
+        class LooperContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { main.Enqueue(() => d(state), 0); }
+            public override SynchronizationContext CreateCopy() { return this; }
         }
 
         /// <summary>Work on other threads (requests, players) that the loop waits for before it is idle.</summary>
@@ -40,7 +57,15 @@ namespace Android.OS
         /// <summary>Runs one due message; waits up to <paramref name="waitMillis"/> for one to fall due.</summary>
         public bool RunOne(int waitMillis)
         {
+            bool timer;
+            return RunOne(waitMillis, out timer);
+        }
+
+        bool RunOne(int waitMillis, out bool timer)
+        {
             Action action = null;
+            timer = false;
+            Attach();
             lock (gate)
             {
                 var end = DateTime.UtcNow.AddMilliseconds(waitMillis);
@@ -49,7 +74,8 @@ namespace Android.OS
                     var now = DateTime.UtcNow;
                     if (queue.Count > 0 && queue[0].Key <= now)
                     {
-                        action = queue[0].Value;
+                        action = running = queue[0].Value;
+                        timer = runningTimer = recurring.Remove(action);
                         queue.RemoveAt(0);
                         break;
                     }
@@ -58,19 +84,30 @@ namespace Android.OS
                     Monitor.Wait(gate, Math.Max(1, (int)(next - now).TotalMilliseconds));
                 }
             }
-            action();
+            try { action(); }
+            catch (Exception e) when (Android.Runtime.AndroidEnvironment.Raise(e)) { }
+            finally { running = null; runningTimer = false; }
             return true;
         }
 
-        /// <summary>Runs messages until nothing falls due within <paramref name="quietMillis"/> and no
-        /// request is pending, or until <paramref name="maxMillis"/> have passed.</summary>
-        public void RunUntilIdle(int quietMillis = 300, int maxMillis = 15000)
+        /// <summary>Runs messages until no message but a timer's has run for <paramref name="quietMillis"/>
+        /// and no request is pending, or until <paramref name="maxMillis"/> have passed.</summary>
+        public void RunUntilIdle(int quietMillis = 600, int maxMillis = 15000)
         {
             var end = DateTime.UtcNow.AddMilliseconds(maxMillis);
+            var quiet = DateTime.UtcNow.AddMilliseconds(quietMillis);
             while (DateTime.UtcNow < end)
             {
-                if (RunOne(quietMillis)) continue;
+                bool timer;
+                var wait = (quiet < end ? quiet : end) - DateTime.UtcNow;
+                if (RunOne(Math.Max(0, (int)wait.TotalMilliseconds), out timer))
+                {
+                    if (!timer) quiet = DateTime.UtcNow.AddMilliseconds(quietMillis);
+                    continue;
+                }
+                if (DateTime.UtcNow < quiet) continue;
                 if (Volatile.Read(ref Pending) <= 0) return;
+                quiet = DateTime.UtcNow.AddMilliseconds(quietMillis);
             }
         }
 
@@ -90,6 +127,26 @@ namespace Android.OS
 
         public bool Post(Action action) { Looper.MainLooper.Enqueue(action, 0); return true; }
         public bool PostDelayed(Action action, long delayMillis) { Looper.MainLooper.Enqueue(action, delayMillis); return true; }
-        public void RemoveCallbacks(Action action) { Looper.MainLooper.Remove(action); }
+        public bool PostDelayed(Java.Lang.IRunnable runnable, long delayMillis) { return PostDelayed(runnable.Run, delayMillis); }
+    }
+
+    public interface IBinder { }
+
+    public enum WakeLockFlags { Partial = 1 }
+
+    public class Bundle
+    {
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        internal void Put(string key, object value) { values[key] = value; }
+        public void PutInt(string key, int value) { Put(key, value); }
+        public void PutString(string key, string value) { Put(key, value); }
+        public void PutBoolean(string key, bool value) { Put(key, value); }
+
+        public object Get(string key) { object v; return values.TryGetValue(key, out v) ? v : null; }
+        public int GetInt(string key, int defaultValue = 0) { return Get(key) is int i ? i : defaultValue; }
+        public string GetString(string key) { return Get(key) as string; }
+        public bool GetBoolean(string key, bool defaultValue = false) { return Get(key) is bool b ? b : defaultValue; }
+        public ICollection<string> KeySet() { return values.Keys.ToList(); }
     }
 }
