@@ -1,5 +1,6 @@
 // Stand-in for Android.Graphics and Android.Graphics.Drawables (Xamarin.Android): a bitmap keeps its
-// bytes and the size read from the PNG or JPEG header, a typeface only its name; nothing is drawn.
+// bytes and the size read from the PNG or JPEG header, a typeface only its name, a canvas only the
+// scale it draws at; nothing is drawn.
 using System;
 using System.IO;
 using Android.Content.Res;
@@ -104,14 +105,17 @@ namespace Android.Graphics
         public static Typeface Create(string familyName, TypefaceStyle style) { return new Typeface(familyName); }
     }
 
+    /// <summary>Keeps only the scale it draws at; Restore brings back the one of the last Save.</summary>
     public class Canvas
     {
+        readonly System.Collections.Generic.Stack<float> saved = new System.Collections.Generic.Stack<float>();
+        internal float DrawScale = 1;
         public int Width { get; }
         public int Height { get; }
-        public int Save() { return 1; }
-        public void Restore() { }
+        public int Save() { saved.Push(DrawScale); return saved.Count; }
+        public void Restore() { DrawScale = saved.Pop(); }
         public void Translate(float dx, float dy) { }
-        public void Scale(float sx, float sy, float px, float py) { }
+        public void Scale(float sx, float sy, float px, float py) { DrawScale *= sx; }
     }
 
     public class PorterDuff

@@ -1,6 +1,6 @@
 // Stand-in for the screen and touch input of an Android device, the views' side of the host (the rest
-// is in Runtime.cs): it prints the visible views and delivers the user's taps, typing and pinches to
-// them as Android's input would.
+// is in Runtime.cs): it prints the visible views and delivers the user's taps, typing, pinches,
+// seek-bar drags, swipes and taps on web links to them as Android's input would.
 using System.Text;
 using Android.Views;
 using Android.Webkit;
@@ -57,6 +57,34 @@ namespace Android.Runtime
             ScreenViews.Touch(view, MotionEventActions.Up, 1, factor);
             return true;
         }
+
+        /// <summary>Drags the thumb of the seek bar of that id to percent of its length.</summary>
+        public static bool Seek(View root, string idName, int percent)
+        {
+            var bar = ScreenViews.Find(root, "#" + idName.TrimStart('#')) as SeekBar;
+            if (bar == null) return false;
+            bar.Drag(percent);
+            return true;
+        }
+
+        /// <summary>A finger drags the view pager of that id from right to left: it shows its next page.</summary>
+        public static bool Swipe(View root, string idName)
+        {
+            var pager = ScreenViews.Find(root, "#" + idName.TrimStart('#')) as Android.Support.V4.View.ViewPager;
+            if (pager == null) return false;
+            pager.Swipe();
+            return true;
+        }
+
+        /// <summary>Taps a link to url in the page the web view of that id shows: the view navigates to
+        /// it as it does for LoadUrl, offering it to its client first.</summary>
+        public static bool Link(View root, string idName, string url)
+        {
+            var web = ScreenViews.Find(root, "#" + idName.TrimStart('#')) as WebView;
+            if (web == null || web.Url == null) return false;
+            web.LoadUrl(url);
+            return true;
+        }
     }
 
     static class ScreenViews
@@ -70,7 +98,8 @@ namespace Android.Runtime
             var text = view as TextView;
             if (text != null && text.Text.Length > 0) sb.Append(" \"").Append(Shown(text.Text)).Append('"');
             var image = view as ImageView;
-            if (image != null && image.ImageSource != null) sb.Append(" [image: ").Append(image.ImageSource).Append(']');
+            if (image != null && image.ImageSource != null) sb.Append(" [image: ").Append(image.ImageSource)
+                .Append(image.DrawnScale == 1 ? "" : " at " + image.DrawnScale.ToString(System.Globalization.CultureInfo.InvariantCulture) + "x").Append(']');
             var web = view as WebView;
             if (web != null && web.Url != null) sb.Append(" [web: ").Append(web.Url).Append(']');
             sb.AppendLine();
@@ -89,8 +118,8 @@ namespace Android.Runtime
             var label = view as TextView;
             var image = view as ImageView;
             text = text.Trim();
-            if (text.StartsWith("#") ? view.Id != -1 && view.Id == ViewResources.IdValue(text.Substring(1))
-                : label != null && (label.Text.Trim() == text || Shown(label.Text) == text) || image != null && image.ImageSource == text)
+            if (text.StartsWith("#") && view.Id != -1 && view.Id == ViewResources.IdValue(text.Substring(1))
+                || label != null && (label.Text.Trim() == text || Shown(label.Text) == text) || image != null && image.ImageSource == text)
                 return view;
             var group = view as ViewGroup;
             if (group != null)

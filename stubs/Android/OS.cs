@@ -53,6 +53,8 @@ namespace Android.OS
 
         /// <summary>Work on other threads (requests, players) that the loop waits for before it is idle.</summary>
         public static int Pending;
+        /// <summary>Says whether the phone's network still waits for an answer to the app.</summary>
+        public static Func<bool> Busy = () => false;
 
         /// <summary>Runs one due message; waits up to <paramref name="waitMillis"/> for one to fall due.</summary>
         public bool RunOne(int waitMillis)
@@ -106,7 +108,7 @@ namespace Android.OS
                     continue;
                 }
                 if (DateTime.UtcNow < quiet) continue;
-                if (Volatile.Read(ref Pending) <= 0) return;
+                if (Volatile.Read(ref Pending) <= 0 && !Busy()) return;
                 quiet = DateTime.UtcNow.AddMilliseconds(quietMillis);
             }
         }

@@ -1,6 +1,6 @@
 // Stand-in for Android.Support.V4.View (Xamarin's Android Support Library v4): the view pager shows
-// its adapter's current page only. It makes the page on the next pass of the main loop, as Android's
-// layout pass would, once the pager is on the screen.
+// its adapter's current page only; a swipe moves it to the next. It makes the page on the next pass
+// of the main loop, as Android's layout pass would, once the pager is on the screen.
 using System;
 using Android.Content;
 using Android.Util;
@@ -47,6 +47,12 @@ namespace Android.Support.V4.View
         {
             current = item;
             Populate();
+        }
+
+        /// <summary>The user's swipe from right to left: the next page, when there is one.</summary>
+        internal void Swipe()
+        {
+            if (page != null && shown + 1 < adapter.Count) SetCurrentItem(shown + 1, true);
         }
 
         void Populate()

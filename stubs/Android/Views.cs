@@ -1,7 +1,8 @@
 // Stand-in for Android.Views (Xamarin.Android): views keep id, visibility, image, listeners and
-// children; nothing is measured or drawn. LayoutInflater builds views from the app's
-// Resources/layout/<Name>.xml, where <Name> is the field of the app's Resource.Layout holding the id;
-// ids, strings and drawables in the XML are matched through the app's Resource class.
+// children; nothing is measured, and an invalidated view draws on a canvas that keeps only its scale.
+// LayoutInflater builds views from the app's Resources/layout/<Name>.xml, where <Name> is the field of
+// the app's Resource.Layout holding the id; ids, strings and drawables in the XML are matched through
+// the app's Resource class.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -152,7 +153,8 @@ namespace Android.Views
         public void SetPadding(int left, int top, int right, int bottom) { PaddingTop = top; PaddingBottom = bottom; }
 
         public bool Post(Action action) { return new Handler().Post(action); }
-        public void Invalidate() { }
+        /// <summary>The view is drawn again, on the main loop.</summary>
+        public void Invalidate() { Post(() => OnDraw(new Canvas())); }
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) { }
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { MeasuredHeight = measuredHeight; }

@@ -72,6 +72,9 @@ namespace Android.Widget
         public ImageView(Context context, IAttributeSet attrs, int defStyle) : this(context, attrs) { }
 
         public Drawable Drawable { get { return drawable; } }
+        /// <summary>The scale it was last drawn at, shown on the screen when not 1.</summary>
+        internal float DrawnScale = 1;
+        protected override void OnDraw(Canvas canvas) { DrawnScale = canvas.DrawScale; }
         public void SetImageBitmap(Bitmap bm) { SetImageDrawable(new BitmapDrawable(bm)); }
         public void SetImageDrawable(Drawable drawable) { this.drawable = drawable; imageName = null; }
 
@@ -133,7 +136,18 @@ namespace Android.Widget
         public int ThumbOffset { get; set; }
         public void SetThumb(Drawable thumb) { this.thumb = thumb; }
         public void SetOnSeekBarChangeListener(IOnSeekBarChangeListener l) { listener = l; }
-        internal override void ProgressSet() { if (listener != null) listener.OnProgressChanged(this, Progress, false); }
+        bool fromUser;
+        internal override void ProgressSet() { if (listener != null) listener.OnProgressChanged(this, Progress, fromUser); }
+
+        /// <summary>The user drags the thumb to percent of the bar and lets go.</summary>
+        internal void Drag(int percent)
+        {
+            if (listener != null) listener.OnStartTrackingTouch(this);
+            fromUser = true;
+            Progress = Max * percent / 100;
+            fromUser = false;
+            if (listener != null) listener.OnStopTrackingTouch(this);
+        }
     }
 
     public class LinearLayout : ViewGroup

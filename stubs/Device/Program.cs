@@ -1,8 +1,10 @@
 // Stand-in for the phone: starts the app on the stand-in Android, takes a user's commands on standard
 // input, one a line, runs the main loop until the app is idle after each and prints the screen.
-// Commands: screen, tap TEXT (or tap #id), type #id TEXT, back, push TEXT, pinch #id FACTOR, wait MS, quit.
+// Commands: screen, tap TEXT (or tap #id), type #id TEXT, back, push TEXT, pinch #id FACTOR,
+// seek #id PERCENT, swipe #id, link #id URL, wait MS, quit.
 // HOME (the phone's storage) is set by the start command: a fresh folder per run unless told to keep one.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using Android.OS;
@@ -12,12 +14,29 @@ namespace Device
 {
     static class Program
     {
-        // The phone's network carries https as plain http to the same proxy.
-        class PlainHttp : IWebRequestCreate
+        // The phone's network: https travels as plain http to the same proxy; the requests still
+        // waiting for an answer keep the phone busy.
+        class Network : IWebRequestCreate
         {
+            readonly List<KeyValuePair<DateTime, HttpWebRequest>> sent = new List<KeyValuePair<DateTime, HttpWebRequest>>();
+
             public WebRequest Create(Uri uri)
             {
-                return WebRequest.CreateDefault(new UriBuilder(uri) { Scheme = "http", Port = uri.IsDefaultPort ? 80 : uri.Port }.Uri);
+                if (uri.Scheme == "https")
+                    uri = new UriBuilder(uri) { Scheme = "http", Port = uri.IsDefaultPort ? 80 : uri.Port }.Uri;
+                var request = (HttpWebRequest)WebRequest.CreateDefault(uri);
+                lock (sent) sent.Add(new KeyValuePair<DateTime, HttpWebRequest>(DateTime.UtcNow, request));
+                return request;
+            }
+
+            public bool Busy()
+            {
+                var old = DateTime.UtcNow.AddSeconds(-10);
+                lock (sent)
+                {
+                    sent.RemoveAll(r => r.Value.HaveResponse || r.Key < old);
+                    return sent.Count > 0;
+                }
             }
         }
 
@@ -27,7 +46,10 @@ namespace Device
         static void Main()
         {
             Console.SetOut(Console.Error);
-            WebRequest.RegisterPrefix("https", new PlainHttp());
+            var network = new Network();
+            WebRequest.RegisterPrefix("http", network);
+            WebRequest.RegisterPrefix("https", network);
+            Looper.Busy = network.Busy;
             AndroidHost.AppAssembly = typeof(MideRo.Resource).Assembly;
             AndroidHost.ResourceDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
             Run("start", AndroidHost.Start);
@@ -75,6 +97,18 @@ namespace Device
                 case "pinch":
                     if (!AndroidHost.Pinch(AndroidHost.CurrentView, args[0], float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture)))
                         screen.WriteLine("! nothing to pinch " + args[0]);
+                    break;
+                case "seek":
+                    if (!AndroidHost.Seek(AndroidHost.CurrentView, args[0], int.Parse(args[1])))
+                        screen.WriteLine("! no seek bar " + args[0]);
+                    break;
+                case "swipe":
+                    if (!AndroidHost.Swipe(AndroidHost.CurrentView, args[0]))
+                        screen.WriteLine("! nothing to swipe " + args[0]);
+                    break;
+                case "link":
+                    if (!AndroidHost.Link(AndroidHost.CurrentView, args[0], args.Length > 1 ? args[1] : ""))
+                        screen.WriteLine("! no web page " + args[0]);
                     break;
                 default: screen.WriteLine("! unknown command " + parts[0]); break;
             }

@@ -169,6 +169,35 @@ namespace MideRo.Tests
             }
         }
 
+        [Fact]
+        public void CancelledRequestsAreNotAnswered()
+        {
+            using (var server = new CoreServer((q, r) => { Thread.Sleep(200); return Teams; })) {
+                var answered = new List<string>();
+                var cancelled = new EntityRequest<TeamsEntity>(server.Url("one"));
+                var kept = new EntityRequest<TeamsEntity>(server.Url("one"));
+                var data = new DataRequest(server.Url("two"));
+                cancelled.RequestFinishedEventHandler += (sender, e) => answered.Add("cancelled");
+                kept.RequestFinishedEventHandler += (sender, e) => answered.Add("kept");
+                data.RequestFinishedEventHandler += (sender, e) => answered.Add("data");
+                RequestManager.Instance.AddRequest(cancelled);
+                RequestManager.Instance.AddRequest(kept);
+                RequestManager.Instance.AddRequest(data);
+                RequestManager.Instance.CancelRequest(cancelled);
+                RequestManager.Instance.CancelRequest(data);
+                RunLoopUntil(() => answered.Count == 1);
+                Looper.MainLooper.RunFor(400);
+                Assert.Equal(new[] { "kept" }, answered);
+
+                var all = new EntityRequest<TeamsEntity>(server.Url("three"));
+                all.RequestFinishedEventHandler += (sender, e) => answered.Add("all");
+                RequestManager.Instance.AddRequest(all);
+                RequestManager.Instance.CancelAllRequests();
+                Looper.MainLooper.RunFor(600);
+                Assert.Equal(new[] { "kept" }, answered);
+            }
+        }
+
         sealed class Pages : IPagingControllerDelegate<TeamsEntity>
         {
             public CoreServer Server;
