@@ -212,9 +212,8 @@ namespace MideRo
 			tvTimeStamp.SetTextStyle (TextStyleType.Subheader1);
 			
 			tvTimeStamp.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Application.Context.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
-			// The text "null", in any case, marks a message without an image, so the image area is
-			// hidden.
-			if (!item.ImageUrl.ToString().Equals("null", StringComparison.CurrentCultureIgnoreCase)) {
+			// A message without an image has no ImageUrl, so the image area is hidden.
+			if (item.ImageUrl != null) {
 				var home = ((MainActivity)context);
 
 				Uri uri = item.ImageUrl;
