@@ -178,12 +178,12 @@ namespace MideRo
 					
 					builder.SetPositiveButton ("Facebook", delegate {
 						// The button checks the login state again when tapped. Logging in to one
-						// provider also calls DeleteAccount on the other with -1, so only one
+						// provider also calls DeleteAccount on the other, so only one
 						// identity stays active. The login result comes back through
 						// OnTaskCompleted with this fragment as the callback.
 						if(CommentUtils.IsLoggedInTo(Activity, "facebook") == false){
 							CommentUtils.LoginToFacebook(Activity, true, this);
-							CommentUtils.DeleteAccount(Activity, this, "twitter", -1);
+							CommentUtils.DeleteAccount(Activity, this, "twitter", -2);
 						}else{
 							FragmentTransaction ft = mAct.SupportFragmentManager.BeginTransaction ();
 							ft.SetCustomAnimations (
@@ -410,9 +410,8 @@ namespace MideRo
 			// of nl-NL. The "text", "author", "date" and "icon" keys are read directly, and a
 			// missing key fails here.
 			DateTime time = DateTime.Parse ((string)c ["date"]);
-			// A Uri built with new is never null, so the placeholder branch below is never
-			// reached. A bad "icon" string throws instead.
-			Uri icon = new Uri ((string)c ["icon"]);
+			// A comment without an icon carries "" and gets the placeholder branch below.
+			Uri icon = ((string)c ["icon"]).Length > 0 ? new Uri ((string)c ["icon"]) : null;
 			TextView commentText = view.FindViewById (Resource.Id.comment_text) as TextView;
 			commentText.SetText (message, TextView.BufferType.Normal);
 			commentText.SetTextStyle (TextStyleType.WidgetComment);
@@ -497,8 +496,8 @@ namespace MideRo
 		}
 
 		/// <summary>
-		/// Provider 1 and 2 come after a successful login and open the input screen with fanwall
-		/// true, whatever this fragment's own fanwall value. Provider -1 and -2 come after a logout
+		/// Provider 1 and 2 come after a successful login and open the input screen with this
+		/// fragment's own fanwall value. Provider -1 and -2 come after a logout
 		/// of Facebook or Twitter and only show a toast on the UI thread.
 		/// </summary>
 		public void OnTaskCompleted(int provider)
@@ -508,7 +507,7 @@ namespace MideRo
 				ft.SetCustomAnimations (
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, 
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
-				CommentInputFragment fragment = CommentInputFragment.newInstance(AppId, FormId, true, iGuid, "");
+				CommentInputFragment fragment = CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
 				fragment.FragmentTitle = FragmentTitle;
 				ft.Replace(Resource.Id.fragment_holder, fragment).AddToBackStack("dorronex");
 				ft.Commit();
@@ -520,7 +519,7 @@ namespace MideRo
 				ft.SetCustomAnimations (
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, 
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
-				CommentInputFragment fragment = CommentInputFragment.newInstance(AppId, FormId, true, iGuid, "");
+				CommentInputFragment fragment = CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
 				fragment.FragmentTitle = FragmentTitle;
 				ft.Replace(Resource.Id.fragment_holder, fragment).AddToBackStack("dorronex");
 				ft.Commit();
