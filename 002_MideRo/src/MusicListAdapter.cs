@@ -141,7 +141,7 @@ namespace MideRo
 				ImageView matchImageView = v.FindViewById (Resource.Id.list_item_arrow) as ImageView;
 				matchImageView.SetImageBitmap (FileManager.GetTemplateBitmap("listbutton_arrow"));			
 				
-				System.Uri imageUri = WidgetExtensions.OptimizedImageUri(match.ImageUrl);
+				System.Uri imageUri = match.ImageUrl == null ? null : WidgetExtensions.OptimizedImageUri(match.ImageUrl);
 								
 				System.Console.WriteLine ("URL is {0}", imageUri);
 				

@@ -295,7 +295,8 @@ namespace MideRo
 				View musicDisplay;
 				LayoutInflater inflater = (LayoutInflater)Activity.GetSystemService(Context.LayoutInflaterService);
 				//if there is no view yet we create one, otherwise the existing one is reused
-				if (this.Activity.FindViewById (12345) == null) {
+				bool newDisplay = this.Activity.FindViewById (12345) == null;
+				if (newDisplay) {
 					
 					var layout = this.Activity.FindViewById (Resource.Id.commentContainer) as RelativeLayout;
 
@@ -348,7 +349,8 @@ namespace MideRo
 				buyButton.SetTypeface (Typeface.CreateFromAsset (Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), Android.Graphics.TypefaceStyle.Normal);
 				buyButton.SetTextSize (ComplexUnitType.Dip, 16);
 
-				buyButton.Click += (sender, e) => {
+				// The reused display keeps its buy handler, so it is attached only once.
+				if (newDisplay) buyButton.Click += (sender, e) => {
 
 					Android.Support.V4.App.FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
 					transaction.SetCustomAnimations(Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
@@ -366,10 +368,10 @@ namespace MideRo
 				//setting image
 
 				//loading the image and setting it 
-                var uri = WidgetExtensions.OptimizedImageUri(DetailsEntity.Items[position].ImageUrl);
-				// Fetches the image again only when the optimized URI changes. Going back to a tab
-				// with the same art keeps the image that is already shown.
-				if (savedImageUri == null || ! savedImageUri.ToString().Equals(uri.ToString(),StringComparison.Ordinal)) {
+                var uri = DetailsEntity.Items[position].ImageUrl == null ? null : WidgetExtensions.OptimizedImageUri(DetailsEntity.Items[position].ImageUrl);
+				// Fetches the image again only for a new display or when the optimized URI changes.
+				// Going back to a tab with the same art keeps the image that is already shown.
+				if (uri != null && (newDisplay || savedImageUri == null || ! savedImageUri.ToString().Equals(uri.ToString(),StringComparison.Ordinal))) {
 				
 					
 					savedImageUri = uri;

@@ -1,0 +1,51 @@
+using Xunit;
+
+namespace MideRo.Tests
+{
+    public class MusicTests
+    {
+        [Fact]
+        public void BiographyShowsItsTextAndImage()
+        {
+            var screens = Phone.Run("tap Biografie");
+            Assert.Contains("RobotoTextView #biographyText \"MideRo is een Rotterdamse band", screens[1]);
+            Assert.Contains("DynamicImageView #biographyImage [image: 600x400]", screens[1]);
+        }
+
+        [Fact]
+        public void MusicListsAlbumsTracksAndATrackWithTabsCommentsAndBuyLink()
+        {
+            var screens = Phone.Run("tap Muziek", "tap Demo's", "tap Eerste demo", "back", "back", "tap Zomeravond",
+                "tap Zomeravond", "tap Songtekst", "tap Reacties", "tap Credits", "tap Kopen", "back");
+            foreach (var album in new[] { "Zomeravond", "Regen in Rotterdam", "Live in Paradiso", "Demo's" })
+                Assert.Contains("TextView #list_title \"" + album + "\"", screens[1]);
+            Assert.Contains("TextView #mediaTitle \"Eerste demo\"", screens[3]);
+            Assert.Contains("TextView #list_title \"Nachtlicht\"", screens[6]);
+            Assert.Contains("#description \"De titelsong van het album Zomeravond", screens[7]);
+            Assert.Contains("Button #tabButtonPage4 \"Reacties\"", screens[7]);
+            Assert.Contains("#description \"Het is een zomeravond / de stad ademt uit", screens[8]);
+            Assert.Contains("#commentRow_Text \"Het refrein blijft de hele dag hangen.\"", screens[9]);
+            Assert.Contains("#description \"Tekst en muziek: Mira de Roos.", screens[10]);
+            Assert.Contains("WebView #webview [web: http://www.midero-shop.example/zomeravond]", screens[11]);
+            Assert.Contains("TextView #mediaTitle \"Zomeravond\"", screens[12]);
+            Assert.Contains("ImageView #mediaImage [image:", screens[12]);
+            Assert.DoesNotContain("\n! ", string.Join("\n", screens));
+        }
+
+        [Fact]
+        public void CollectionListsItemsAndAnItemShowsTabsHeaderOrIconWebLinkAndComments()
+        {
+            var screens = Phone.Run("tap Merchandise", "tap Tourshirt 2014", "tap Maten", "tap Reacties", "back",
+                "tap Gesigneerde poster", "tap web");
+            foreach (var item in new[] { "Tourshirt 2014", "Gesigneerde poster", "Fanpakket" })
+                Assert.Contains("TextView #list_title \"" + item + "\"", screens[1]);
+            Assert.Contains("ImageView #header_full_size_image [image:", screens[2]);
+            Assert.Contains("#product_detail_display_text \"Zwart tourshirt", screens[2]);
+            Assert.Contains("#product_detail_display_text \"Verkrijgbaar in S, M, L en XL.\"", screens[3]);
+            Assert.Contains("#commentRow_Text \"Is het shirt ook in maat XXL te krijgen?\"", screens[4]);
+            Assert.Contains("ImageView #product_header_image_icon [image:", screens[6]);
+            Assert.DoesNotContain("#header_full_size_image", screens[6]);
+            Assert.Contains("WebView #webview [web: http://www.midero-shop.example/poster]", screens[7]);
+        }
+    }
+}
