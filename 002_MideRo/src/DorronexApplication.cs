@@ -58,15 +58,14 @@ namespace MideRo
         public AudioPlayerItem getNewSong(){
 			
 			Console.WriteLine ("Called new song");
+			// Advances first, so AudioPosition stays on the track that plays (getCurrentSong).
+			this.AudioPosition++;
 			// Wraps to the first track once the position passes the last index.
 			if (this.AudioPosition > this.AudioItems.Length - 1) {
 				this.AudioPosition = 0; //when the end of the playlist is reached, restart
 			}
 			
 			AudioPlayerItem currentSong = this.AudioItems [this.AudioPosition];
-			// Returns the track at the position and then advances, so AudioPosition points at the
-			// next track to play.
-			this.AudioPosition++;
 
 			return currentSong;
 

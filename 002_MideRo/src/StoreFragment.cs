@@ -112,7 +112,7 @@ namespace MideRo {
                 }
 
                 if(e.Entity.PhoneUrl != null) {
-                    storePhone = e.Entity.PhoneUrl.ToString();
+                    storePhone = e.Entity.PhoneUrl.Host;
                 }
 
                 // A URL containing "icecast" counts as a radio stream: it plays in the background
