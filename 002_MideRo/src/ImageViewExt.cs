@@ -48,6 +48,12 @@ namespace MideRo
 			mScaleDetector = new ScaleGestureDetector (base.Context, new ScaleListener());
             mScaleFactor = 1.0f;
         }
+
+        public ImageViewExt(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+			mScaleDetector = new ScaleGestureDetector (base.Context, new ScaleListener());
+            mScaleFactor = 1.0f;
+        }
  
         public override bool OnTouchEvent(MotionEvent e) 
 		{	

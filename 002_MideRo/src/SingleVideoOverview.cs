@@ -49,8 +49,9 @@ namespace MideRo
 			args.PutInt ("appID", appID);
 			args.PutInt ("formID", module);
 			args.PutString ("videoTitle", chosen.Title);
-			// ImageUrl and VideoUrl must be non-null here, since ToString is called on both.
-			args.PutString ("videoImage", chosen.ImageUrl.ToString());
+			// VideoUrl must be non-null here, since ToString is called on it; a video without a
+			// thumbnail has no ImageUrl.
+			args.PutString ("videoImage", chosen.ImageUrl != null ? chosen.ImageUrl.ToString() : null);
 			args.PutString ("videoUrl", chosen.VideoUrl.ToString());
 			args.PutString ("videoIdentifier", chosen.Identifier);
 			args.PutString ("feedID", feedID);
@@ -134,7 +135,7 @@ namespace MideRo
 			
 			var manager = RequestManager.Instance;
 			// Throws if the string is not an absolute URI.
-			var request = new DataRequest (new System.Uri(url));
+			var request = new DataRequest (url != null ? new System.Uri(url) : null);
 
 			var imageIcon = Activity.FindViewById(Resource.Id.detailImage) as ImageButton;
 			request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs e) => {
@@ -165,7 +166,8 @@ namespace MideRo
 				
 			};
 			
-			manager.AddRequest (request);
+			if (url != null)
+				manager.AddRequest (request);
 
 			// Opens the video URL with whatever app handles ActionView for it.
 			imageIcon.Click += (sender, e) => Activity.StartActivity(new Intent(Intent.ActionView, Uri.Parse(videoURL)));
