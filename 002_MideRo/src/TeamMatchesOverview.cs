@@ -83,10 +83,7 @@ namespace MideRo
 		public override void OnListItemClick (ListView l, View v, int position, long id)
 		{
 			base.OnListItemClick (l, v, position, id);
-			// Maps a list position back to a match by assuming one extra row for every two rows;
-			// e.g. position 5 gives posses 2 and index 5 - 2 - 1 = 2 in loadedMatches.
-			int posses = (int)Math.Floor((double)position / 2);
-			Console.WriteLine("Clicked on position {0}",position - posses);
+			Console.WriteLine("Clicked on position {0}",position);
 
 			RelativeLayout row = v.FindViewById(Resource.Id.listMain) as RelativeLayout;
 			
@@ -100,9 +97,7 @@ namespace MideRo
 
 			Android.Support.V4.App.FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction ();
 			transaction.SetCustomAnimations(Android.Resource.Animation.SlideInLeft,Android.Resource.Animation.SlideOutRight,Android.Resource.Animation.SlideInLeft,Android.Resource.Animation.SlideOutRight);
-				// The index only matches when headers and banners fall exactly where the halving
-				// above expects; other layouts pick a different match or go out of range.
-				MatchItem match = loadedMatches[position - posses - 1];
+				MatchItem match = ((MatchesAdapter)ListView.Adapter).mData[position] as MatchItem;
 				MatchDetailsScreen newFragment = MatchDetailsScreen.newInstance(AppId,FormId,match);
 			transaction.Replace (Resource.Id.sportMainFrame, newFragment).AddToBackStack("dorronex");
 			transaction.Commit ();
@@ -200,7 +195,7 @@ namespace MideRo
 		const int TYPE_MAX_COUNT = TYPE_SEPARATOR + 1;  
 		
 		
-		ArrayList mData = new ArrayList();
+		internal ArrayList mData = new ArrayList();
 		ArrayList headers = new ArrayList();
 		LayoutInflater mInflater;
 		int matchesAdded = 0;

@@ -150,7 +150,7 @@ namespace MideRo
             };
 
             //Load file with saved teams 
-            StoredTeamsFileName += FormId;
+            StoredTeamsFileName = "selectedTeams" + FormId;
             LoadTeams();
 
             //Rest
