@@ -106,8 +106,10 @@ namespace Server
 				}
 				return Xml (response, "int", "1");
 			case "app/UpdateToken":
+				var token = Get (q, "AppID") + " " + Get (q, "UDID") + " " + Get (q, "Token");
 				lock (gate)
-					File.AppendAllText (Path.Combine (scratch, "tokens.txt"), Get (q, "AppID") + " " + Get (q, "UDID") + " " + Get (q, "Token") + "\n");
+					File.AppendAllText (Path.Combine (scratch, "tokens.txt"), token + "\n");
+				Log ("token stored: {0}", token);
 				return Xml (response, "boolean", "true");
 			}
 			var answer = Load (name, q);
