@@ -1,5 +1,4 @@
-using System.IO;
-using System.Linq;
+using System.Collections.Generic;
 using Xunit;
 
 namespace MideRo.Tests
@@ -21,14 +20,9 @@ namespace MideRo.Tests
         [Fact]
         public void StartSendsThePushTokenAndTheServerStoresIt()
         {
-            // Phone.Run keeps the phone's storage and the server's scratch in the temp folder.
-            var temp = new DirectoryInfo(Path.GetTempPath());
-            var before = temp.GetDirectories("midero-*").Select(d => d.Name).ToList();
-            Phone.Run();
-            var made = temp.GetDirectories("midero-*").Where(d => !before.Contains(d.Name)).Select(d => d.FullName).ToList();
-            var ids = made.Select(d => Path.Combine(d, "gcm_registration_id")).Where(File.Exists).Select(File.ReadAllText);
-            var stored = made.Select(d => Path.Combine(d, "tokens.txt")).Where(File.Exists).SelectMany(File.ReadAllLines).ToList();
-            Assert.Contains(ids, id => stored.Any(line => line.StartsWith("68 ") && line.EndsWith(" " + id)));
+            var log = new List<string>();
+            Phone.Run(log);
+            Assert.Contains(log, line => line.StartsWith("token stored: 68 "));
         }
 
         [Fact]

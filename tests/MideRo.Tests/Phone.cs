@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -15,12 +16,19 @@ namespace MideRo.Tests
         /// <summary>The screen printed after each step: [0] after the start, then one per command.</summary>
         public static string[] Run(params string[] commands)
         {
+            return Run(new List<string>(), commands);
+        }
+
+        /// <summary>The same, with the server's lines added to <paramref name="serverLog"/>.</summary>
+        public static string[] Run(List<string> serverLog, params string[] commands)
+        {
             var dir = AppDomain.CurrentDomain.BaseDirectory;
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             var server = Mono(Path.Combine(dir, "Server.exe"), port.ToString());
+            server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (serverLog) serverLog.Add(e.Data); };
             server.Start();
             server.BeginOutputReadLine();
             try
@@ -38,11 +46,13 @@ namespace MideRo.Tests
                 device.StandardInput.WriteLine("quit");
                 var output = device.StandardOutput.ReadToEnd();
                 device.WaitForExit();
+                Directory.Delete(home, true);
                 return output.Split(new[] { "\n> " }, StringSplitOptions.None).Select(s => s.TrimEnd()).ToArray();
             }
             finally
             {
                 server.Kill();
+                server.WaitForExit();
             }
         }
 
@@ -54,7 +64,6 @@ namespace MideRo.Tests
             };
             var process = new Process { StartInfo = info };
             process.ErrorDataReceived += (s, e) => { };
-            process.OutputDataReceived += (s, e) => { };
             return process;
         }
 
