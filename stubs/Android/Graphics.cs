@@ -13,7 +13,6 @@ namespace Android.Graphics
         public byte R, G, B, A;
         public Color(int r, int g, int b, int a) { R = (byte)r; G = (byte)g; B = (byte)b; A = (byte)a; }
         public Color(int r, int g, int b) : this(r, g, b, 255) { }
-        public override string ToString() { return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", A, R, G, B); }
 
         public static Color Transparent { get { return new Color(0, 0, 0, 0); } }
         public static Color Black { get { return new Color(0, 0, 0); } }

@@ -11,7 +11,6 @@ namespace Java.Lang
     {
         public Object() { }
         public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
-        public IntPtr Handle { get { return IntPtr.Zero; } }
         public virtual void Dispose() { }
     }
 
@@ -19,9 +18,7 @@ namespace Java.Lang
 
     public sealed class String : Object, ICharSequence
     {
-        readonly string value;
-        public String(string value) { this.value = value; }
-        public override string ToString() { return value; }
+        public String(string value) { }
     }
 
     public interface IRunnable { void Run(); }

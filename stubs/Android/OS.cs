@@ -12,7 +12,6 @@ namespace Android.OS
     {
         static readonly Looper main = new Looper();
         public static Looper MainLooper { get { return main; } }
-        public static Looper MyLooper() { return main; }
 
         readonly object gate = new object();
         readonly List<KeyValuePair<DateTime, Action>> queue = new List<KeyValuePair<DateTime, Action>>();

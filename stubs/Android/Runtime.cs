@@ -14,7 +14,7 @@ using Android.Views;
 
 namespace Android.Runtime
 {
-    public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
+    public enum JniHandleOwnership { DoNotTransfer = 0 }
 
     public class RaiseThrowableEventArgs : EventArgs
     {

@@ -263,8 +263,6 @@ namespace Android.Support.V4.App
         {
             manager.Remove((Fragment)@object, false);
         }
-
-        public override bool IsViewFromObject(View view, Java.Lang.Object @object) { return ((Fragment)@object).View == view; }
     }
 }
 

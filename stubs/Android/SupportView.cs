@@ -17,7 +17,6 @@ namespace Android.Support.V4.View
         public virtual int GetItemPosition(Java.Lang.Object @object) { return PositionUnchanged; }
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) { return null; }
         public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) { }
-        public abstract bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object);
     }
 
     public class ViewPager : ViewGroup

@@ -16,7 +16,7 @@ namespace Android.Util
         public float Density { get { return 2f; } }
     }
 
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
+    public enum ComplexUnitType { Dip = 1, Sp = 2 }
 
     public static class Log
     {

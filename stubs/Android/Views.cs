@@ -22,7 +22,7 @@ namespace Android.Views
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
     public enum ScrollbarStyles { InsideOverlay = 0 }
     public enum Keycode { Back = 4 }
-    public enum KeyEventActions { Down = 0, Up = 1 }
+    public enum KeyEventActions { Down = 0 }
 
     public class KeyEvent : Java.Lang.Object
     {
@@ -114,7 +114,6 @@ namespace Android.Views
             backgroundName = ViewResources.DrawableName(attrs.GetAttributeValue(AndroidNs, "background"));
         }
 
-        public View(Context context, IAttributeSet attrs, int defStyle) : this(context, attrs) { }
         protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { Id = -1; }
 
         public Context Context { get; private set; }

@@ -14,7 +14,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public enum Orientation { Horizontal = 0, Vertical = 1 }
+    public enum Orientation { Horizontal = 0 }
     public enum ToastLength { Short = 0, Long = 1 }
 
     public class Toast : Java.Lang.Object
@@ -27,7 +27,7 @@ namespace Android.Widget
 
     public class TextView : View
     {
-        public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+        public enum BufferType { Normal = 0 }
 
         string text = "";
         Color color = Color.Black;
@@ -183,11 +183,6 @@ namespace Android.Widget
     public class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class ScrollView : FrameLayout
-    {
-        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public interface IListAdapter
