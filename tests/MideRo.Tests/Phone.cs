@@ -7,6 +7,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
+// One phone at a time: the device waits for the app by the clock, which a busy machine stretches.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MideRo.Tests
 {
     /// <summary>Drives the app as `bash stubs/start` does: the server stand-in on a free loopback port,
