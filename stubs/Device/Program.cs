@@ -86,7 +86,8 @@ namespace Device
                 case "wait": Looper.MainLooper.RunFor(int.Parse(rest)); break;
                 case "push": Gcm.Client.GcmClient.Push(rest); break;
                 case "tap":
-                    if (!AndroidHost.TapDialogButton(rest) && !AndroidHost.Tap(AndroidHost.CurrentView, rest)
+                    // A dialog showing keeps taps from the views behind it.
+                    if (!AndroidHost.TapDialogButton(rest) && (AndroidHost.Dialogs.Count > 0 || !AndroidHost.Tap(AndroidHost.CurrentView, rest))
                         && !AndroidHost.TapNotification(rest))
                         screen.WriteLine("! nothing shows " + rest);
                     break;
