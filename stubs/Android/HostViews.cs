@@ -35,10 +35,16 @@ namespace Android.Runtime
             return false;
         }
 
+        /// <summary>The view of that id (with or without its leading #), if it is a T.</summary>
+        static T ById<T>(View root, string idName) where T : View
+        {
+            return ScreenViews.Find(root, "#" + idName.TrimStart('#')) as T;
+        }
+
         /// <summary>Puts <paramref name="text"/> into the EditText of that id; false when there is none.</summary>
         public static bool Type(View root, string idName, string text)
         {
-            var edit = ScreenViews.Find(root, "#" + idName.TrimStart('#')) as EditText;
+            var edit = ById<EditText>(root, idName);
             if (edit == null) return false;
             edit.Text = text;
             return true;
@@ -48,7 +54,7 @@ namespace Android.Runtime
         /// one move and lift.</summary>
         public static bool Pinch(View root, string idName, float factor)
         {
-            var view = ScreenViews.Find(root, "#" + idName.TrimStart('#'));
+            var view = ById<View>(root, idName);
             if (view == null) return false;
             ScreenViews.Touch(view, MotionEventActions.Down, 1);
             ScreenViews.Touch(view, MotionEventActions.PointerDown | (MotionEventActions)0x100, 2);
@@ -61,7 +67,7 @@ namespace Android.Runtime
         /// <summary>Drags the thumb of the seek bar of that id to percent of its length.</summary>
         public static bool Seek(View root, string idName, int percent)
         {
-            var bar = ScreenViews.Find(root, "#" + idName.TrimStart('#')) as SeekBar;
+            var bar = ById<SeekBar>(root, idName);
             if (bar == null) return false;
             bar.Drag(percent);
             return true;
@@ -70,7 +76,7 @@ namespace Android.Runtime
         /// <summary>A finger drags the view pager of that id from right to left: it shows its next page.</summary>
         public static bool Swipe(View root, string idName)
         {
-            var pager = ScreenViews.Find(root, "#" + idName.TrimStart('#')) as Android.Support.V4.View.ViewPager;
+            var pager = ById<Android.Support.V4.View.ViewPager>(root, idName);
             if (pager == null) return false;
             pager.Swipe();
             return true;
@@ -80,7 +86,7 @@ namespace Android.Runtime
         /// it as it does for LoadUrl, offering it to its client first.</summary>
         public static bool Link(View root, string idName, string url)
         {
-            var web = ScreenViews.Find(root, "#" + idName.TrimStart('#')) as WebView;
+            var web = ById<WebView>(root, idName);
             if (web == null || web.Url == null) return false;
             web.LoadUrl(url);
             return true;
