@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Threading;
 using Android.OS;
 using Android.Runtime;
 
@@ -15,7 +16,8 @@ namespace Device
     static class Program
     {
         // The phone's network: https travels as plain http to the same proxy; the requests still
-        // waiting for an answer keep the phone busy.
+        // waiting for an answer, and work running on pool threads (answers being read), keep the
+        // phone busy.
         class Network : IWebRequestCreate
         {
             readonly List<KeyValuePair<DateTime, HttpWebRequest>> sent = new List<KeyValuePair<DateTime, HttpWebRequest>>();
@@ -31,6 +33,10 @@ namespace Device
 
             public bool Busy()
             {
+                int idle, maxWorkers, io;
+                ThreadPool.GetAvailableThreads(out idle, out io);
+                ThreadPool.GetMaxThreads(out maxWorkers, out io);
+                if (idle < maxWorkers) return true;
                 var old = DateTime.UtcNow.AddSeconds(-10);
                 lock (sent)
                 {
