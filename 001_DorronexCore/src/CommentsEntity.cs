@@ -70,7 +70,7 @@ namespace Dorronex.Core
         * */
         public string toString ()
         {
-            return "{\"author\":\"" + Author + "\",\"date\":\"" + CreationDate + "\",\"icon\":\"" + IconUrl + "\",\"text\":\"" + Text + "\"}";
+            return new Json.JsonObject { { "author", Author + "" }, { "date", CreationDate + "" }, { "icon", IconUrl + "" }, { "text", Text } }.ToString ();
         }
     }
 }

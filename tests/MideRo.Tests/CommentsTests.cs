@@ -8,11 +8,12 @@ namespace MideRo.Tests
         static int Rows(string screen) { return Regex.Matches(screen, "#commentRow_Text").Count; }
 
         [Fact]
-        public void FanWallListsRepliesSignsInPostsAndRefusesAnEmptyComment()
+        public void FanWallListsRepliesSignsInPostsRefusesAnEmptyCommentAndOpensOneWithQuotes()
         {
             var s = Phone.Run("tap Fanwall", "tap Wat een geweldig concert gisteren in Paradiso!", "back",
                 "tap Wanneer komt het nieuwe album uit?", "back", "tap Reageer", "tap Facebook",
-                "type #input Hallo MideRo", "tap Plaatsen", "tap Reageer", "tap Plaatsen", "back");
+                "type #input Hallo MideRo", "tap Plaatsen", "tap Reageer", "tap Plaatsen", "back",
+                "tap Groeten uit \"Utrecht\"!");
             Assert.Equal(3, Rows(s[1]));
             Assert.Contains("#commentRow_Text \"Helemaal mee eens, top avond.\"", s[2]);
             Assert.Contains("#commentRow_Text \"Volgende keer ben ik er ook bij!\"", s[2]);
@@ -25,6 +26,7 @@ namespace MideRo.Tests
             Assert.DoesNotContain("toast:", s[11]);
             Assert.Contains("EditText #input", s[11]);
             Assert.Equal(4, Rows(s[12]));
+            Assert.Contains("TextView #comment_text \"Groeten uit \"Utrecht\"!\"", s[13]);
         }
 
         [Fact]
