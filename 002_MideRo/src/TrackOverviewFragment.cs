@@ -43,6 +43,7 @@ namespace MideRo
 		private Button[] Buttons;
 		private String buyURL;
 		private System.Uri savedImageUri;
+		private int shownPosition;
 
 		public TrackOverviewFragment (){
 
@@ -335,6 +336,19 @@ namespace MideRo
 				var playButtonBitmap = FileManager.GetTemplateBitmap("button_play");
 				var buttonPlayBack = new BitmapDrawable(Resources,playButtonBitmap);
 				playButton.SetBackgroundDrawable (buttonPlayBack);
+				shownPosition = position;
+				// The reused display keeps its play handler, which plays the shown tab's track.
+				if (newDisplay) playButton.Click += (sender, e) => {
+					var item = DetailsEntity.Items [shownPosition];
+					if (! item.PlayEnabled || item.TrackUrl == null) return;
+					// Play is ignored while a track plays, so the service is stopped first.
+					Activity.StartService (new Intent (StreamingBackgroundService.ActionStop));
+					new Handler ().PostDelayed (() => {
+						Intent iPlay = new Intent (StreamingBackgroundService.ActionPlay);
+						iPlay.PutExtra ("url", item.TrackUrl.ToString ());
+						Activity.StartService (iPlay);
+					}, 500);
+				};
 
 				Console.WriteLine("Starting with Buy Button");
 				//buy button

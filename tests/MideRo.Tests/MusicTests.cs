@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace MideRo.Tests
@@ -13,22 +14,24 @@ namespace MideRo.Tests
         }
 
         [Fact]
-        public void MusicListsAlbumsTracksAndATrackWithTabsCommentsAndBuyLink()
+        public void MusicListsAlbumsTracksAndATrackThatPlaysWithTabsCommentsAndBuyLink()
         {
-            var screens = Phone.Run("tap Muziek", "tap Demo's", "tap Eerste demo", "back", "back", "tap Zomeravond",
+            var log = new List<string>();
+            var screens = Phone.Run(log, "tap Muziek", "tap Demo's", "tap Eerste demo", "tap #mediaPlayButton", "back", "back", "tap Zomeravond",
                 "tap Zomeravond", "tap Songtekst", "tap Reacties", "tap Credits", "tap Kopen", "back");
             foreach (var album in new[] { "Zomeravond", "Regen in Rotterdam", "Live in Paradiso", "Demo's" })
                 Assert.Contains("TextView #list_title \"" + album + "\"", screens[1]);
             Assert.Contains("TextView #mediaTitle \"Eerste demo\"", screens[3]);
-            Assert.Contains("TextView #list_title \"Nachtlicht\"", screens[6]);
-            Assert.Contains("#description \"De titelsong van het album Zomeravond", screens[7]);
-            Assert.Contains("Button #tabButtonPage4 \"Reacties\"", screens[7]);
-            Assert.Contains("#description \"Het is een zomeravond / de stad ademt uit", screens[8]);
-            Assert.Contains("#commentRow_Text \"Het refrein blijft de hele dag hangen.\"", screens[9]);
-            Assert.Contains("#description \"Tekst en muziek: Mira de Roos.", screens[10]);
-            Assert.Contains("WebView #webview [web: http://www.midero-shop.example/zomeravond]", screens[11]);
-            Assert.Contains("TextView #mediaTitle \"Zomeravond\"", screens[12]);
-            Assert.Contains("ImageView #mediaImage [image:", screens[12]);
+            Assert.Contains(log, line => line.Contains("GET http://www.dorronex.com/service/media/68/nachtlicht.mp3 200"));
+            Assert.Contains("TextView #list_title \"Nachtlicht\"", screens[7]);
+            Assert.Contains("#description \"De titelsong van het album Zomeravond", screens[8]);
+            Assert.Contains("Button #tabButtonPage4 \"Reacties\"", screens[8]);
+            Assert.Contains("#description \"Het is een zomeravond / de stad ademt uit", screens[9]);
+            Assert.Contains("#commentRow_Text \"Het refrein blijft de hele dag hangen.\"", screens[10]);
+            Assert.Contains("#description \"Tekst en muziek: Mira de Roos.", screens[11]);
+            Assert.Contains("WebView #webview [web: http://www.midero-shop.example/zomeravond]", screens[12]);
+            Assert.Contains("TextView #mediaTitle \"Zomeravond\"", screens[13]);
+            Assert.Contains("ImageView #mediaImage [image:", screens[13]);
             Assert.DoesNotContain("\n! ", string.Join("\n", screens));
         }
 
