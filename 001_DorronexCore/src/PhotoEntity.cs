@@ -51,7 +51,7 @@ namespace Dorronex.Core
             FeedID = json["FeedID"].ToString();
 
             var url = (string) json["image_url"];
-            ImageUrl = url != null ? new Uri(url) : null;
+            ImageUrl = url != null && url != "no" ? new Uri(url) : null;
         }
     }
 }

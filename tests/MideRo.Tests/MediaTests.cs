@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace MideRo.Tests
@@ -10,6 +11,7 @@ namespace MideRo.Tests
             var screens = Phone.Run("tap Foto's", "tap Concert Paradiso", "tap 60x80", "swipe #viewPager1", "pinch #scaleView 2");
             foreach (var album in new[] { "Concert Paradiso", "Backstage", "Fans op Flickr" })
                 Assert.Contains("TextView #PhotoAlbumEntry \"" + album + "\"", screens[1]);
+            Assert.Equal(2, Regex.Matches(screens[1], "#PhotoAlbumImage ").Count);
             foreach (var thumb in new[] { "80x60", "60x80", "100x75", "75x100" })
                 Assert.Contains("ImageView [image: " + thumb + "]", screens[2]);
             Assert.Contains("ImageViewExt #scaleView [image: 480x640]", screens[3]);
