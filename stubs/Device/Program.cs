@@ -16,8 +16,7 @@ namespace Device
     static class Program
     {
         // The phone's network: https travels as plain http to the same proxy; the requests still
-        // waiting for an answer, and work running on pool threads (answers being read), keep the
-        // phone busy.
+        // waiting for an answer keep the phone busy.
         class Network : IWebRequestCreate
         {
             readonly List<KeyValuePair<DateTime, HttpWebRequest>> sent = new List<KeyValuePair<DateTime, HttpWebRequest>>();
@@ -33,10 +32,6 @@ namespace Device
 
             public bool Busy()
             {
-                int idle, maxWorkers, io;
-                ThreadPool.GetAvailableThreads(out idle, out io);
-                ThreadPool.GetMaxThreads(out maxWorkers, out io);
-                if (idle < maxWorkers) return true;
                 var old = DateTime.UtcNow.AddSeconds(-10);
                 lock (sent)
                 {
@@ -44,6 +39,16 @@ namespace Device
                     return sent.Count > 0;
                 }
             }
+        }
+
+        // Work running on pool threads, such as an answer being read and handed to the app, keeps
+        // the phone busy too.
+        static bool PoolBusy()
+        {
+            int idle, max, io;
+            ThreadPool.GetAvailableThreads(out idle, out io);
+            ThreadPool.GetMaxThreads(out max, out io);
+            return idle < max;
         }
 
         // The screen goes to standard output; what the app logs goes to standard error, as to a log.
@@ -55,7 +60,7 @@ namespace Device
             var network = new Network();
             WebRequest.RegisterPrefix("http", network);
             WebRequest.RegisterPrefix("https", network);
-            Looper.Busy = network.Busy;
+            Looper.Busy = () => PoolBusy() || network.Busy();
             AndroidHost.AppAssembly = typeof(MideRo.Resource).Assembly;
             AndroidHost.ResourceDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
             Run("start", AndroidHost.Start);
