@@ -139,8 +139,10 @@ namespace MideRo
 
 				DataRequest request = new DataRequest (uri);
 				// Runs when the request finishes; view changes are marshalled to the UI thread
-				// below, but Activity may be null if the fragment was detached in the meantime.
+				// below. A fragment detached in the meantime has no Activity and shows nothing.
 				request.RequestFinishedEventHandler += (sender, e) => {
+
+					if (Activity == null) return;
 
 					if (e.Stream == null) {
 						Console.WriteLine ("Stream is null");
@@ -213,6 +215,11 @@ namespace MideRo
 
 			var ticketsButton = Activity.FindViewById<Button> (Resource.Id.btnBuy);
 
+			// OnStart runs again on the same views when the app comes back, so the click handlers
+			// are attached once per view.
+			bool newView = buttonsView != View;
+			buttonsView = View;
+
 			// && binds tighter than ||, so the button hides when there is no website and no phone,
 			// or an empty website string and no phone. PhoneNumber must not be null here, and the
 			// second half needs a non-null WebsiteUrl whenever the phone is empty.
@@ -220,7 +227,7 @@ namespace MideRo
 
 				ticketsButton.Visibility = ViewStates.Gone;
 
-			} else {
+			} else if (newView) {
 
 				ticketsButton.Click += (object sender, EventArgs e) => {
 					// A new dialog is built on every click and stored in the field, because both
@@ -252,7 +259,7 @@ namespace MideRo
 				routeButton.SetTypeface (Typeface.CreateFromAsset (global::Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 				routeButton.SetTextSize (Android.Util.ComplexUnitType.Dip, 16);
 
-				routeButton.Click += (object sender, EventArgs e) =>  {
+				if (newView) routeButton.Click += (object sender, EventArgs e) =>  {
 
 					var formattedAddress = AgendaEntity.Address + "+" + AgendaEntity.City;
 					// Spaces become '+' so the query survives as a single geo URI parameter, e.g.
@@ -299,6 +306,7 @@ namespace MideRo
 		}
 
 		AlertDialog dlgAlert;
+		View buttonsView;
 		void handleSiteButton(Object sender, DialogClickEventArgs e)
 		{
 			Android.Support.V4.App.FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction ();

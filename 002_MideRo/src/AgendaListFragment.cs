@@ -198,10 +198,10 @@ namespace MideRo
 				adapt.addBanner ("");
 			}
 			// addMatch already inserts a banner after every third event, so the count is checked
-			// again here before another banner is appended. For example, 7 events gives 7 % 4 = 3,
-			// so a banner is appended; 8 events gives 0, so none is. Both checks against 3 are the
+			// again here before another banner is appended. For example, 7 events gives 7 % 3 = 1,
+			// so a banner is appended; 6 events gives 0, so none is. Both checks against 3 are the
 			// same test.
-			if (adapt.addedItems () > 3 && adapt.addedItems() > 3 && adapt.addedItems() % 4 > 0) {
+			if (adapt.addedItems () > 3 && adapt.addedItems() > 3 && adapt.addedItems() % 3 > 0) {
 				adapt.addBanner ("");
 			}
 			ListAdapter = adapt;
@@ -247,7 +247,7 @@ namespace MideRo
 			if (adapt.addedItems () < 3) {
 				adapt.addBanner ("");
 			}
-			if (adapt.addedItems () > 3 && adapt.addedItems() > 3 && adapt.addedItems() % 4 > 0) {
+			if (adapt.addedItems () > 3 && adapt.addedItems() > 3 && adapt.addedItems() % 3 > 0) {
 				adapt.addBanner ("");
 			}
 			ListAdapter = adapt;

@@ -92,7 +92,7 @@ namespace MideRo
 			base.OnStart ();
 			var ha = new Handler ();
 			// The agenda is set up 400 ms after start instead of at once. isFutureEnabled and
-			// isPastEnabled then make blocking HTTP calls from this posted callback.
+			// isPastEnabled make blocking HTTP calls, so initAgenda runs them on a pool thread.
 			ha.PostDelayed (() => {
 				initAgenda();
 			}, 400);
@@ -101,10 +101,17 @@ namespace MideRo
 		/// <summary>
 		/// Starts the agende and determines whether to the past or future fragments.
 		/// </summary>
-		private void initAgenda()
+		private async void initAgenda()
 		{
-			var fut = isFutureEnabled ();
-			var past = isPastEnabled ();
+			// The rest goes on here on the main thread; a network error leaves both parts off, as
+			// a disabled agenda, and a fragment left in the meantime loads nothing.
+			bool fut = false, past = false;
+			try {
+				fut = await System.Threading.Tasks.Task.Run (() => isFutureEnabled ());
+				past = await System.Threading.Tasks.Task.Run (() => isPastEnabled ());
+			} catch (WebException) {
+			}
+			if (Activity == null) return;
 			Console.WriteLine ("future enabled is {0} and pastenabled is {1}", fut, past);
 			// When only one part is enabled, the button bar is hidden and that part is shown
 			// directly. When neither is enabled, nothing is loaded and the buttons stay hidden.

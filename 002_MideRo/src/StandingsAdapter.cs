@@ -68,6 +68,7 @@ namespace MideRo
 		{
 			if (!headers.Contains(header.Split(" ".ToCharArray())[0]))
             {
+                headers.Add(header.Split(" ".ToCharArray())[0]);
                 mData.Add(header);
                 // Records the index just appended so GetItemViewType reports a separator at that
                 // position.
@@ -93,7 +94,7 @@ namespace MideRo
 			View view = null;
 
 			StandingItem match = null;
-            LinearLayout row = (LinearLayout)convertView;
+            LinearLayout row = convertView as LinearLayout;
 
 			switch(type)
 			{

@@ -213,6 +213,7 @@ namespace MideRo
             var request = new EntityRequest<ResultsEntity> (location);
 
             request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs<ResultsEntity> e) => {
+                if (Activity == null) return;
                 // Retrieve entity from EventArgs when everything is done
                 if (e.Entity == null || e.Entity.Results.Length == 0)
                 {

@@ -86,6 +86,8 @@ namespace MideRo
 			Console.WriteLine("Clicked on position {0}",position);
 
 			RelativeLayout row = v.FindViewById(Resource.Id.listMain) as RelativeLayout;
+			// Date header and banner rows have no listMain and open nothing.
+			if (row == null) return;
 			
 			Bitmap listMain = FileManager.GetTemplateBitmap("button_listpage_77px_press");
 			

@@ -120,8 +120,8 @@ namespace MideRo
 					tmpAdapter.addBanner("");	
 				}
 				// Past three results a closing banner is added when the count is not a multiple of
-				// four.
-				if (tmpAdapter.MatchesAdded() > 3 && tmpAdapter.MatchesAdded() > 3 && tmpAdapter.MatchesAdded() % 4 > 0)
+				// three, where addMatch already appended one.
+				if (tmpAdapter.MatchesAdded() > 3 && tmpAdapter.MatchesAdded() > 3 && tmpAdapter.MatchesAdded() % 3 > 0)
 				{
 					tmpAdapter.addBanner("");
 				}

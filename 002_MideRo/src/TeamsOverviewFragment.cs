@@ -160,8 +160,7 @@ namespace MideRo
             Console.WriteLine("URL is {0}", location);
             var request = new EntityRequest<TeamsEntity> (location);
 
-            // Until this handler runs RetrievedTeams is null, so opening selection before the
-            // response arrives gives the adapter a null list.
+            // Until this handler runs RetrievedTeams is null, and the teams button does nothing.
             request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs<TeamsEntity> e) => {
                 // Retrieve entity from EventArgs when everything is done
                 if (e.Entity == null)
@@ -236,6 +235,7 @@ namespace MideRo
         // Launches overview to change teams selection
         private void teamsClick()
         {
+            if (RetrievedTeams == null) return;
             if (!settingTeams) // If one selects teams
             {
                     adapter = new TeamsAdapter(Activity, RetrievedTeams, loadedTeamItems);

@@ -29,7 +29,8 @@ namespace MideRo.Tests
         {
             var s = Phone.Run("tap Sportclub", "tap Teams", "tap MideRo 1", "tap Done", "tap MideRo 1", "back",
                 "tap Teams", "tap Alle Teams", "tap Done", "back", "tap Sportclub", "tap Alle Teams",
-                "tap 14:30    MideRo 1 - VV Oosterkwartier 1", "back", "tap Uitslagen", "back", "tap MideRo 1", "tap Stand");
+                "tap 14:30    MideRo 1 - VV Oosterkwartier 1", "back", "tap Uitslagen", "back", "tap MideRo 1", "tap Stand",
+                "tap Programma", "tap 13 september");
             Assert.Contains("#TeamsSelectTextLabel \"Selecteer één of meerdere teams...\"", s[1]);
             Assert.Contains("#MatchTitle \"15:00    Zwaluwen Vlaardingen 1 - MideRo 1\"", s[5]);
             Assert.Contains("#TeamsSelectTextLabel \"Alle Teams\"", s[11]);
@@ -41,6 +42,8 @@ namespace MideRo.Tests
             Assert.Contains("#hostTeam \"MideRo 2 - SC Hoekse Boys 2\"\n                TextView #scoreText \"-\"", s[15]);
             Assert.Contains("#team \"VV Oosterkwartier 1\"", s[18]);
             Assert.Contains("#points \"6\"", s[18]);
+            Assert.DoesNotContain("\n! ", s[20]);
+            Assert.Contains("#HeaderText \"13 september\"", s[20]);
         }
 
         [Fact]
