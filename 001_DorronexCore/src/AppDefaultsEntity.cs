@@ -90,6 +90,7 @@ namespace Dorronex.Core
             BackButtonColor = (Color) info.GetValue("BackButtonColor", typeof(Color));
 
             AudioAutoStart = (bool) info.GetValue("AudioAutoStart", typeof(bool));
+            Banners = (BannerItem[]) info.GetValue("Banners", typeof(BannerItem[]));
         }
 
         /// <summary>
@@ -112,6 +113,7 @@ namespace Dorronex.Core
             info.AddValue("TabColor", TabColor);
             info.AddValue("BackButtonColor", BackButtonColor);
             info.AddValue("AudioAutoStart", AudioAutoStart);
+            info.AddValue("Banners", Banners);
         }
     }
 }

@@ -4,6 +4,7 @@ using Json = System.Json;
 
 namespace Dorronex.Core
 {
+    [Serializable]
     public class BannerItem : ISerializable
     {
         public string Name { get; private set; }

@@ -45,7 +45,7 @@ namespace Dorronex.Core
 			byte.TryParse(colorItems[0], out r);
 			byte.TryParse(colorItems[1], out g);
 			byte.TryParse(colorItems[2], out b);
-			float.TryParse (colorItems [3], out a);
+			float.TryParse (colorItems [3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out a);
 			
 			return new Color(r, g, b, a);
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Dorronex.Core;
@@ -30,10 +31,13 @@ namespace MideRo.Tests
         [Fact]
         public void AppDefaultsAreStoredAndLoadBackAndBannersTakeTurns()
         {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("nl-NL"); // a comma before the decimals
             AppDefaultsManager.Instance.AppDefaults = new AppDefaultsEntity(J("{'Splash':{'AppGlobals':[{'Name':'MideRo','AppID':68,'UserID':1,'ThemeID':7,'ServiceVersion':1.5," +
                 "'flg_UseParallaxScrolling':0,'flg_PlayerEnabled':1,'TabBarColor':'10,20,30,0.5','TabBarTabColor':'red','BackButtonTint':'1,2,3,1','flg_PlayerAutoStart':0,'ThemeDateModified':'2014-03-01 14:30:00'}]," +
                 "'SponsorManager':[{'Name':'Shop','ImageID':5,'URL':'http://sponsor.example/'},{'Name':'Bar','ImageID':6,'URL':''}]}}"));
 
+            CultureInfo.CurrentCulture = culture;
             var stored = (AppDefaultsEntity)FileManager.LoadTemplateObject("appDefaults.dat");
             Assert.Equal("MideRo 68 1 7 1.5 False True False", string.Join(" ", stored.Name, stored.AppId, stored.UserId, stored.ThemeId,
                 stored.ServiceVersion, stored.ParallaxEnabled, stored.AudioPlayerEnabled, stored.AudioAutoStart));
@@ -41,6 +45,7 @@ namespace MideRo.Tests
             Assert.Equal("[Color: 10, 20, 30, 0.5]", stored.TabBarColor.ToString());
             Assert.Null(stored.TabColor);
             Assert.Equal("[Color: 1, 2, 3, 1]", stored.BackButtonColor.ToString());
+            Assert.Equal(new[] { "Shop 5 http://sponsor.example/", "Bar 6 " }, stored.Banners.Select(b => b.Name + " " + b.Identifier + " " + b.TargetUrl));
 
             var manager = AppDefaultsManager.Instance;
             var first = manager.getBanner();
