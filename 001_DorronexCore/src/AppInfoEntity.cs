@@ -32,11 +32,10 @@ namespace Dorronex.Core
                 ShowDorronexLogo = (bool)json ["flg_ShowAboutDorronexLogo"];
                 AboutText = (string)json ["AboutText"];
                 res = json ["AppInfoURL"];
-                // Only a missing key gives null. An empty string would still be passed to the Uri
-                // constructor.
-                AppInfoUrl = (res != null) ? new Uri ((string)res) : null;
+                // A missing key, a null or an empty string gives null.
+                AppInfoUrl = (res != null && ((string)res).Length > 0) ? new Uri ((string)res) : null;
                 res = json ["image_url"];
-                LogoUrl = (res != null) ? new Uri ((string)res) : null;
+                LogoUrl = (res != null && ((string)res).Length > 0) ? new Uri ((string)res) : null;
             }
         }
     }

@@ -67,9 +67,9 @@ namespace Dorronex.Core
 					if(currentLine.Contains("="))
 					{
 						int pos = currentLine.IndexOf('=');
-						string key = currentLine.Substring(0, pos);
+						string key = currentLine.Substring(0, pos).Trim();
 						
-						string val = currentLine.Remove(0, pos + 1);
+						string val = currentLine.Remove(0, pos + 1).Trim();
 						if(currentSection != null)
 						{
 							currentSection.Add(key, val);

@@ -29,8 +29,7 @@ namespace Dorronex.Core
 		
 		public override string ToString ()
 		{
-			// The array becomes the format arguments, so {0} shows only the first match.
-			return string.Format ("[MatchesEntity: Matches={0}]", (object[])Matches);
+			return string.Format ("[MatchesEntity: Matches={0}]", string.Join (", ", (object[])Matches));
 		}
 	}
 }

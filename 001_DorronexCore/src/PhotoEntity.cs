@@ -45,8 +45,8 @@ namespace Dorronex.Core
             AlbumId = (int)json["AlbumID"];
             Name = (string)json["Album_Name"];
             Index = (int)json["AlbumIndex"];
-            LikeEnabled = (bool)json["flg_CommentsEnabled"];
-            CommentsEnabled = (bool)json["flg_CommentsEnabled"];
+            LikeEnabled = (int)json["flg_LikeEnabled"] != 0;
+            CommentsEnabled = (int)json["flg_CommentsEnabled"] != 0;
             Flickr = (string)json["flg_Flickr"];
             FeedID = json["FeedID"].ToString();
 

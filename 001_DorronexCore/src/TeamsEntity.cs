@@ -28,8 +28,7 @@ namespace Dorronex.Core
 		
 		public override string ToString ()
 		{
-			// The cast passes the array as the format arguments, so {0} shows only the first team.
-			return string.Format ("[TeamsEntity: Teams={0}]", (object[])Teams);
+			return string.Format ("[TeamsEntity: Teams={0}]", string.Join (", ", (object[])Teams));
 		}
 	}
 }

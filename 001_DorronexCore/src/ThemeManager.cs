@@ -57,7 +57,7 @@ namespace Dorronex.Core
             {
                 // fontName, fontSize, fontColor (R,G,B), fontAlpha, fontShadowColor (R,G,B)
                 // just pick whatever has been set without inspecting if it's valid or not.. (huh??!)
-                return _theme.TextStyles.FirstOrDefault(textStyle => textStyle.Label.Equals(fontLabel));
+                return _theme.TextStyles.FirstOrDefault(textStyle => fontLabel.Equals(textStyle.Label));
             }
             return null;
         }

@@ -30,6 +30,7 @@ namespace MideRo.Tests
 
             var match = new MatchesEntity(J("[{'StartTime':'2014-03-01T14:30:00','DepartureTime':null,'Cancelled':true,'HostTeam':'A1','GuestTeam':'B2','HostClub':'Ajax','GuestClub':'Baarn','MatchType':'Cup','Referee':'Jan','Field':'3','HostTeamLockerRoom':'1','GuestTeamLockerRoom':'2','OtherInfo':'bus'}]")).Matches.Single();
             Assert.Equal(March1, match.StartTime);
+            Assert.Equal("[MatchesEntity: Matches=] [TeamsEntity: Teams=]", new MatchesEntity(J("[]")) + " " + new TeamsEntity(J("[]")));
             Assert.Null(match.DepartureTime);
             Assert.True(match.Cancelled);
             Assert.Equal("A1 B2 Ajax Baarn Cup Jan 3 1 2 bus", string.Join(" ", match.HostTeam, match.GuestTeam, match.HostClub, match.GuestClub,
@@ -126,8 +127,10 @@ namespace MideRo.Tests
             Assert.Null(detail.BuyUrl);
             Assert.Null(detail.HeaderUrl);
 
-            var photos = new PhotoEntity(J("{'Album':[{'AlbumID':6,'Album_Name':'Tour','AlbumIndex':0,'flg_CommentsEnabled':1,'flg_Flickr':'N','FeedID':12,'image_url':'http://m.example/6.jpg'}]}")).Items.Single();
-            Assert.Equal("6 Tour N 12 True http://m.example/6.jpg", string.Join(" ", photos.AlbumId, photos.Name, photos.Flickr, photos.FeedID, photos.CommentsEnabled, photos.ImageUrl));
+            var photos = new PhotoEntity(J("{'Album':[{'AlbumID':6,'Album_Name':'Tour','AlbumIndex':0,'flg_LikeEnabled':0,'flg_CommentsEnabled':1,'flg_Flickr':'N','FeedID':12,'image_url':'http://m.example/6.jpg'}," +
+                "{'AlbumID':7,'Album_Name':'Fans','AlbumIndex':'1','flg_LikeEnabled':'1','flg_CommentsEnabled':'0','flg_Flickr':'N','FeedID':13,'image_url':null}]}")).Items;
+            Assert.Equal(new[] { "6 Tour N 12 False True http://m.example/6.jpg", "7 Fans N 13 True False " }, photos.Select(p =>
+                string.Join(" ", p.AlbumId, p.Name, p.Flickr, p.FeedID, p.LikeEnabled, p.CommentsEnabled, p.ImageUrl)));
             var photo = new PhotoMediaEntity(J("{'AlbumMedia':[{'image_url':'http://m.example/s.jpg','image_url_big':'http://m.example/b.jpg'}]}")).Items.Single();
             Assert.Equal(new Uri("http://m.example/s.jpg"), photo.ThumbUrl);
             Assert.Equal(new Uri("http://m.example/b.jpg"), photo.ImageUrl);
@@ -180,6 +183,8 @@ namespace MideRo.Tests
             var info = new AppInfoEntity(J("{'ImageText':[{'flg_ShowAboutSettings':1,'flg_ShowPlayerSettings':0,'flg_ShowAccountSettings':1,'flg_ShowAboutDorronexLogo':0,'AboutText':'About us','AppInfoURL':'http://app.example/','image_url':null}]}"));
             Assert.Equal("True False True False About us http://app.example/", string.Join(" ", info.ShowAbout, info.ShowPlayer, info.ShowAccount, info.ShowDorronexLogo, info.AboutText, info.AppInfoUrl));
             Assert.Null(info.LogoUrl);
+            var blank = new AppInfoEntity(J("{'ImageText':[{'flg_ShowAboutSettings':1,'flg_ShowPlayerSettings':1,'flg_ShowAccountSettings':1,'flg_ShowAboutDorronexLogo':1,'AboutText':'','AppInfoURL':'','image_url':''}]}"));
+            Assert.Null(blank.AppInfoUrl ?? blank.LogoUrl);
             var none = new AppInfoEntity(J("{'ImageText':[]}"));
             Assert.False(none.ShowAbout || none.ShowAccount);
             Assert.Null(none.AppInfoUrl);
