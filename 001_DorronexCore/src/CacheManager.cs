@@ -28,7 +28,7 @@ namespace Dorronex.Core
 
 		public CachedResponse CachedResponse(Uri url)
 		{
-			string filename = url.AbsolutePath.GetMd5Hash ();
+			string filename = url.PathAndQuery.GetMd5Hash ();
 			string filePath = Path.Combine(_cacheDir, filename);
 			CachedResponse toReturn = null;
 			if(File.Exists(filePath))
@@ -53,7 +53,7 @@ namespace Dorronex.Core
 		public void CacheResponse(Uri url, string etag, MemoryStream stream)
 		{
 			CachedResponse response = new CachedResponse (etag, stream);
-			string filename = url.AbsolutePath.GetMd5Hash ();
+			string filename = url.PathAndQuery.GetMd5Hash ();
 			string filePath = Path.Combine(_cacheDir, filename);
 
 			FileStream fileStream = null;

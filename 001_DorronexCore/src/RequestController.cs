@@ -77,6 +77,7 @@ namespace Dorronex.Core
 		
 		private RequestQueue _pendingRequests = new RequestQueue();
 		private RequestQueue _currentRequests = new RequestQueue();
+		private object _startSync = new object();
 
 		public RequestController(OnRequestFinished finishedHandler)
 		{
@@ -120,12 +121,15 @@ namespace Dorronex.Core
 		/// </summary>
 		private void StartNextRequest ()
 		{
-			if (_currentRequests.Count >= _maxConcurrentRequests || _pendingRequests.Count == 0) {
-				return;
+			RequestInternal request;
+			lock(_startSync) {
+				if (_currentRequests.Count >= _maxConcurrentRequests || _pendingRequests.Count == 0) {
+					return;
+				}
+				
+				request = _pendingRequests.Dequeue();
+				_currentRequests.Enqueue(request);
 			}
-			
-			RequestInternal request = _pendingRequests.Dequeue();
-			_currentRequests.Enqueue(request);
 			
 			// start the new request
 			request.Start(new RequestInternal.OnRequestFinished((Uri url, System.IO.MemoryStream stream, Exception e) => {

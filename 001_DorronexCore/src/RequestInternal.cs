@@ -78,6 +78,8 @@ namespace Dorronex.Core
 			        	Console.WriteLine("{0}: {1}", Url, ex.Message);
 						Notify( null, ex );
 					}
+					if (errorResponse != null)
+						errorResponse.Close();
 				}
 				catch ( Exception ex ) {
 					Notify( null, ex );

@@ -22,76 +22,91 @@ namespace Dorronex.Core
 		
 		private void OnRequestInternalFinished ( Uri url, System.IO.MemoryStream stream, Exception e )
 		{
-			List<RequestBase> entityRequests;
-			_requests.TryGetValue(url, out entityRequests);
-			if (entityRequests != null)
+			lock (_requests)
 			{
-				for (int i = 0; i < entityRequests.Count; ++i)
+				List<RequestBase> entityRequests;
+				_requests.TryGetValue(url, out entityRequests);
+				if (entityRequests != null)
 				{
-					entityRequests[i].Notify(stream, e);
+					for (int i = 0; i < entityRequests.Count; ++i)
+					{
+						entityRequests[i].Notify(stream, e);
+					}
+					_requests.Remove(url);
 				}
-				_requests.Remove(url);
 			}
 		}
 		
 		public void AddRequest ( DataRequest request )
 		{
-			if (!_requests.ContainsKey(request.Url))
+			lock (_requests)
 			{
-				List<RequestBase> entityRequests = new List<RequestBase>(){request};
-				_requests.Add(request.Url, entityRequests);
-			}
-			else
-			{
-				List<RequestBase> entityRequests = _requests[request.Url];
-				entityRequests.Add(request);
-			}
+				if (!_requests.ContainsKey(request.Url))
+				{
+					List<RequestBase> entityRequests = new List<RequestBase>(){request};
+					_requests.Add(request.Url, entityRequests);
+				}
+				else
+				{
+					List<RequestBase> entityRequests = _requests[request.Url];
+					entityRequests.Add(request);
+				}
 			
-			if (!_requestController.HasRequest(request.Url))
-			{
-				_requestController.AddRequest(request.Url);
+				if (!_requestController.HasRequest(request.Url))
+				{
+					_requestController.AddRequest(request.Url);
+				}
 			}
 		}
 		
 		public void AddRequest<T>( EntityRequest<T> request ) where T : EntityBase
 		{
-			if (!_requests.ContainsKey(request.Url))
+			lock (_requests)
 			{
-				List<RequestBase> entityRequests = new List<RequestBase>(){request};
-				_requests.Add(request.Url, entityRequests);
-			}
-			else
-			{
-				List<RequestBase> entityRequests = _requests[request.Url];
-				entityRequests.Add(request);
-			}
+				if (!_requests.ContainsKey(request.Url))
+				{
+					List<RequestBase> entityRequests = new List<RequestBase>(){request};
+					_requests.Add(request.Url, entityRequests);
+				}
+				else
+				{
+					List<RequestBase> entityRequests = _requests[request.Url];
+					entityRequests.Add(request);
+				}
 			
-			if (!_requestController.HasRequest(request.Url))
-			{
-				_requestController.AddRequest(request.Url);
+				if (!_requestController.HasRequest(request.Url))
+				{
+					_requestController.AddRequest(request.Url);
+				}
 			}
 		}
 
 		public void CancelRequest<T> ( EntityRequest<T> request ) where T : EntityBase
 		{
-			if (_requests.ContainsKey(request.Url))
+			lock (_requests)
 			{
-				List<RequestBase> entityRequests = _requests[request.Url];
-				if (entityRequests.IndexOf(request) != -1)
+				if (_requests.ContainsKey(request.Url))
 				{
-					entityRequests.Remove(request);
+					List<RequestBase> entityRequests = _requests[request.Url];
+					if (entityRequests.IndexOf(request) != -1)
+					{
+						entityRequests.Remove(request);
+					}
 				}
 			}
 		}
 		
 		public void CancelRequest ( DataRequest request )
 		{
-			if (_requests.ContainsKey(request.Url))
+			lock (_requests)
 			{
-				List<RequestBase> entityRequests = _requests[request.Url];
-				if (entityRequests.IndexOf(request) != -1)
+				if (_requests.ContainsKey(request.Url))
 				{
-					entityRequests.Remove(request);
+					List<RequestBase> entityRequests = _requests[request.Url];
+					if (entityRequests.IndexOf(request) != -1)
+					{
+						entityRequests.Remove(request);
+					}
 				}
 			}
 		}
@@ -101,8 +116,11 @@ namespace Dorronex.Core
 		/// </summary>
 		public void CancelAllRequests ()
 		{
-			_requests.Clear();
-			_requestController.CancelAllRequests();
+			lock (_requests)
+			{
+				_requests.Clear();
+				_requestController.CancelAllRequests();
+			}
 		}
 	}
 }

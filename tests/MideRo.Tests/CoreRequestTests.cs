@@ -28,7 +28,7 @@ namespace MideRo.Tests
             probe.Stop();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            // the cache is keyed by path, so every server has paths of its own
+            // the cache is keyed by path and query, so every server has paths of its own
             root = "http://127.0.0.1:" + port + "/" + Guid.NewGuid().ToString("N") + "/";
             new Thread(Serve) { IsBackground = true }.Start();
         }
@@ -117,12 +117,14 @@ namespace MideRo.Tests
                     return null;
                 }
                 r.Headers["ETag"] = "\"v1\"";
-                return "first";
+                return q.QueryString["q"] ?? "first";
             })) {
                 var url = server.Url("data");
                 Assert.Equal("first", FetchData(url));
                 Assert.Equal("first", FetchData(url));
-                Assert.Equal(new[] { "data ", "data \"v1\"" }, server.Requests);
+                // another query of the same path is another resource, with a cache entry of its own
+                Assert.Equal("second", FetchData(server.Url("data?q=second")));
+                Assert.Equal(new[] { "data ", "data \"v1\"", "data?q=second " }, server.Requests);
             }
         }
 
