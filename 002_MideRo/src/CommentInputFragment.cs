@@ -81,6 +81,10 @@ namespace MideRo
 			submit.SetTypeface (Typeface.CreateFromAsset(Android.App.Application.Context.Assets,"Roboto-Bold.ttf"),TypefaceStyle.Normal);
 			submit.Click += delegate(object sender, EventArgs e) {
 				string comment = text.Text.ToString();
+				var act = Activity;
+				// The post blocks until the service answers, so it runs on a pool thread and its
+				// result is shown on the UI thread.
+				System.Threading.ThreadPool.QueueUserWorkItem(delegate {
 				string response = null;
 
 				if(this.fanwall)
@@ -88,13 +92,15 @@ namespace MideRo
 					//GET ID OF FANWALL / FORM
 					//CHECK RESPONSE
 					//IF POSITIVE => COMMENT HAS BEEN ADDED
-						response = CommentUtils.putComment(this.Activity, ""+FormId, 
+						response = CommentUtils.putComment(act, ""+FormId, 
 							CommentUtils.getFanwallID(""+FormId), "", "", comment);
 
 						if(!response.Contains(">-1<")){
 							//SUCCESSFULLY ADDED COMMENT
-							Toast.MakeText(Activity, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-							Activity.OnBackPressed();
+							act.RunOnUiThread(() => {
+							Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
+							act.OnBackPressed();
+							});
 							return;
 						}
 				}
@@ -102,10 +108,12 @@ namespace MideRo
 				{
 					//SET TARGET ID AS ParentID
 					//CREATE COMMENT
-					response = CommentUtils.putComment(Activity, ""+FormId, parentID, parentID, "", comment);
+					response = CommentUtils.putComment(act, ""+FormId, parentID, parentID, "", comment);
 					if(!response.Contains(">-1<")){
-						Toast.MakeText(Activity, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-						Activity.OnBackPressed();
+						act.RunOnUiThread(() => {
+						Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
+						act.OnBackPressed();
+						});
 						return;
 					}
 					
@@ -114,10 +122,12 @@ namespace MideRo
 				{
 					//SET TARGET ID AS MEDIAID
 					//CREATE COMMENT
-					response = CommentUtils.putComment(Activity, ""+FormId, mediaID, "", feedID, comment);
+					response = CommentUtils.putComment(act, ""+FormId, mediaID, "", feedID, comment);
 					if(!response.Contains(">-1<")){
-						Toast.MakeText(Activity, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-						Activity.OnBackPressed();
+						act.RunOnUiThread(() => {
+						Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
+						act.OnBackPressed();
+						});
 						return;
 					}
 				}
@@ -127,12 +137,15 @@ namespace MideRo
 
 					//SET TARGET ID AS MEDIAID
 					//CREATE COMMENT
-					response = CommentUtils.putComment(Activity, ""+FormId, mediaID, "", "", comment);
+					response = CommentUtils.putComment(act, ""+FormId, mediaID, "", "", comment);
 					if(!response.Contains(">-1<")){
-						Toast.MakeText(Activity, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-						Activity.OnBackPressed();
+						act.RunOnUiThread(() => {
+						Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
+						act.OnBackPressed();
+						});
 					}
 				}
+				});
 			};
 
 			return view;

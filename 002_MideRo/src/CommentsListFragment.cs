@@ -470,9 +470,9 @@ namespace MideRo
 				imageIcon.SetBackgroundResource(Resource.Drawable.placeholder_t);
 			}
 	
-			// The parent card goes into comments_layout in the activity's view tree rather than in
+			// The parent card goes into comments_layout in this fragment's own view rather than in
 			// the list. That layout becomes visible only here.
-			RelativeLayout commentLayout = (mAct as Android.App.Activity).FindViewById (Resource.Id.comments_layout) as RelativeLayout;
+			RelativeLayout commentLayout = View.FindViewById (Resource.Id.comments_layout) as RelativeLayout;
 			commentLayout.Visibility = ViewStates.Visible;
 			commentLayout.AddView (view);
 		}
@@ -496,8 +496,8 @@ namespace MideRo
 		}
 
 		/// <summary>
-		/// Provider 1 and 2 come after a successful login and open the input screen with this
-		/// fragment's own fanwall value. Provider -1 and -2 come after a logout
+		/// Provider 1 and 2 come after a successful login and open the input screen for the same
+		/// target as the comment button does. Provider -1 and -2 come after a logout
 		/// of Facebook or Twitter and only show a toast on the UI thread.
 		/// </summary>
 		public void OnTaskCompleted(int provider)
@@ -507,7 +507,9 @@ namespace MideRo
 				ft.SetCustomAnimations (
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, 
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
-				CommentInputFragment fragment = CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
+				CommentInputFragment fragment = feedID != null && feedID.Length > 2 ? CommentInputFragment.newInstance(AppId, FormId, false, iGuid, "", feedID)
+					: type == "Comment" ? CommentInputFragment.newInstance(AppId, FormId, false, "", iGuid)
+					: CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
 				fragment.FragmentTitle = FragmentTitle;
 				ft.Replace(Resource.Id.fragment_holder, fragment).AddToBackStack("dorronex");
 				ft.Commit();
@@ -519,7 +521,9 @@ namespace MideRo
 				ft.SetCustomAnimations (
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, 
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
-				CommentInputFragment fragment = CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
+				CommentInputFragment fragment = feedID != null && feedID.Length > 2 ? CommentInputFragment.newInstance(AppId, FormId, false, iGuid, "", feedID)
+					: type == "Comment" ? CommentInputFragment.newInstance(AppId, FormId, false, "", iGuid)
+					: CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
 				fragment.FragmentTitle = FragmentTitle;
 				ft.Replace(Resource.Id.fragment_holder, fragment).AddToBackStack("dorronex");
 				ft.Commit();

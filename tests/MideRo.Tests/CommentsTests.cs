@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -27,6 +28,17 @@ namespace MideRo.Tests
             Assert.Contains("EditText #input", s[11]);
             Assert.Equal(4, Rows(s[12]));
             Assert.Contains("TextView #comment_text \"Groeten uit \"Utrecht\"!\"", s[13]);
+        }
+
+        [Fact]
+        public void AReplyAfterSigningInFromTheDialogIsPostedUnderItsComment()
+        {
+            var log = new List<string>();
+            var s = Phone.Run(log, "tap Fanwall", "tap Wat een geweldig concert gisteren in Paradiso!", "tap Reageer",
+                "tap Facebook", "type #input Ik ook", "tap Plaatsen");
+            Assert.Contains("toast: Uw bericht is geplaatst!", s[6]);
+            Assert.Contains("#commentRow_Text \"Ik ook\"", s[6]);
+            Assert.Contains(log, line => line.Contains("/InsertComments?") && line.Contains("&iCmntPrntID=301&"));
         }
 
         [Fact]
