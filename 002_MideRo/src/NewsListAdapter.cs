@@ -147,7 +147,6 @@ namespace MideRo
                             var h3 = new Handler();
                             h3.PostDelayed(() => {
 								image.Bitmap.Recycle();
-								scaledImage.Recycle();
 								image = null;
 								scaledImage = null;
                                 td = null;

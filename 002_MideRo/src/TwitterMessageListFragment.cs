@@ -107,6 +107,8 @@ namespace MideRo
 	class TwitterMessageAdapter : BaseAdapter {
 		public List<NewsTweetItem> items;
 		Activity context;
+		// The message each image view was last bound to, so a download for an earlier one is dropped.
+		Dictionary<ImageView, NewsTweetItem> bound = new Dictionary<ImageView, NewsTweetItem>();
 		
 		public TwitterMessageAdapter(Activity context, List<NewsTweetItem> items) : base() {
 			this.context = context;
@@ -219,13 +221,18 @@ namespace MideRo
 				Uri uri = item.ImageUrl;
 
 			
-				// Each bind starts its own download, and the result is written to the ImageView
-				// captured here even if the row has since been reused for another message.
+				// Each bind starts its own download; its result is written to the ImageView captured
+				// here only while the row still shows this message.
 				var rm = RequestManager.Instance;
 				var dr = new DataRequest (uri);
+				view.FindViewById (Resource.Id.relImageView).Visibility = ViewStates.Visible;
 				var imageIcon = (view.FindViewById (Resource.Id.imgTwitImage) as ImageView);
+				imageIcon.SetImageDrawable (null);
+				bound [imageIcon] = item;
 
 				dr.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs e) {
+					if (bound [imageIcon] != item)
+						return;
 					if (e.Stream == null) {
 						Console.WriteLine ("Stream is null");
 						return;
