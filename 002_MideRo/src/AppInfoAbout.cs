@@ -21,6 +21,9 @@ namespace MideRo
 
 		ImageView dorronexLogo;
 
+		public AppInfoAbout () {
+		}
+
 		public AppInfoAbout (AppInfoEntity appinfo) {
 			this.appinfo = appinfo;
 		}
@@ -69,6 +72,7 @@ namespace MideRo
 			RequestManager manager = Dorronex.Core.RequestManager.Instance;
 			DataRequest getImageThread = new DataRequest(url);
 			getImageThread.RequestFinishedEventHandler += (sender, e) => {
+				if (Activity == null) return;
 				if (e.Stream == null) {
 					System.Console.WriteLine ("Stream is null");
 					return;
