@@ -179,7 +179,7 @@ namespace MideRo
 		
 		public static Uri YouTubePlaylistUrl(string playlistId, int pageIndex, int numberOfResults)
 		{
-			var url = string.Format("https://www.googleapis.com/youtube/v3/playlistItems?part=snippet&maxResults=50&playlistId={0}&key=YOUR_YOUTUBE_API_KEY", playlistId);
+			var url = string.Format("https://www.googleapis.com/youtube/v3/playlistItems?part=snippet&maxResults={1}&playlistId={0}&key=YOUR_YOUTUBE_API_KEY", playlistId, numberOfResults);
 			return new Uri(url);
 		}
 

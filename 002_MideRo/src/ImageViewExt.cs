@@ -91,10 +91,10 @@ namespace MideRo
 		                    float x = e.GetX(pointerIndex);
 		                    float y = e.GetY(pointerIndex);
 
-		                    // The layout margins are subtracted on every move, so any non-zero
-		                    // margin adds drift at each step.
-		                    float dx = (x - mLastTouchX)-imageviewparams.LeftMargin;
-							float dy = (y - mLastTouchY)-imageviewparams.TopMargin;
+		                    // Only the finger's move since the last event is added; the layout
+		                    // margins do not change between moves.
+		                    float dx = x - mLastTouchX;
+							float dy = y - mLastTouchY;
 
 							mPosX += dx;
 		                    mPosY += dy;

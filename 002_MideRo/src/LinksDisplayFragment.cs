@@ -43,6 +43,10 @@ namespace MideRo
 		{
 			siteLink = url;
 		}
+
+		public LinksDisplayFragment ()
+		{
+		}
 		
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
@@ -125,11 +129,15 @@ namespace MideRo
 				if(url.StartsWith("http:") || url.StartsWith("https:"))
 				{
 					view.LoadUrl(url);
-					return false;
+					return true;
 				}
 				
 				Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
-				context.StartActivity(intent);
+				try {
+					context.StartActivity(intent);
+				} catch (ActivityNotFoundException) {
+					// No installed app handles this scheme; the link does nothing.
+				}
 				
 				return true;
 			}

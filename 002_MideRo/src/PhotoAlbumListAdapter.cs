@@ -43,6 +43,8 @@ namespace MideRo
 		/// </summary>
 		private int matchesAdded;
 	    private TreeSet mSeparatorsSet = new TreeSet();
+	    // The album each row's image view was last bound to.
+	    private System.Collections.Generic.Dictionary<ImageView, PhotoItem> imageItems = new System.Collections.Generic.Dictionary<ImageView, PhotoItem>();
 
 		public PhotoAlbumListAdapter()
 		{
@@ -134,10 +136,11 @@ namespace MideRo
 					ImageView arrow = v.FindViewById(Resource.Id.PhotoAlbumListIndicator) as ImageView;
 					arrow.SetImageBitmap(FileManager.GetTemplateBitmap("listbutton_arrow"));
 					
-					// Without an image URL the image area is hidden. A recycled row keeps that
-					// state, since nothing here makes it visible again.
+					// Without an image URL the image area is hidden; with one it is shown, as a
+					// recycled row may come hidden.
 					if (item.ImageUrl != null)
 					{
+						v.FindViewById(Resource.Id.PhotoAlbumImageLayout).Visibility = ViewStates.Visible;
 						Uri url = null;
 						// The Flickr field is a text flag. Values containing "No" load the
 						// optimised URI; any other value loads the raw URL.
@@ -153,8 +156,11 @@ namespace MideRo
 						DataRequest request = new DataRequest(url);
 						var imageIcon = v.FindViewById(Resource.Id.PhotoAlbumImage) as ImageView;
 						// The download finishes off the UI thread, so the drawable is applied
-						// through the application's synchronization context. If the row has been
-						// recycled by then, it gets the image anyway.
+						// through the application's synchronization context. A recycled row loses the
+						// previous album's image, and a download that ends after the row was bound
+						// to another album is not shown.
+						imageIcon.SetImageDrawable(null);
+						imageItems[imageIcon] = item;
 						request.RequestFinishedEventHandler += (sender, e) => {
 							if (e.Stream == null)
 							{
@@ -165,6 +171,8 @@ namespace MideRo
 							Image image = new Image(e.Stream.ToArray ());
 							TransitionDrawable td = new TransitionDrawable(new Drawable[]{new ColorDrawable(Android.Graphics.Color.Transparent), new BitmapDrawable(context.Resources,image.Bitmap)});
 							Application.SynchronizationContext.Post(_ => {
+								if (imageItems[imageIcon] != item)
+									return;
 							    imageIcon.SetImageDrawable(td);
 								// Fades from transparent to the bitmap over 250 ms.
 								td.StartTransition(250);

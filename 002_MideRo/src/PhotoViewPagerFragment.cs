@@ -40,8 +40,7 @@ namespace MideRo
 		{
 			base.OnDestroy ();
 			Console.WriteLine("vierpager frag on destroy");
-			// Releases the item list; a view created after this would fail in the foreach over
-			// frags.
+			// Releases the item list; a view created after this gets a pager with no pages.
 			frags = null;
 		}
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) 
@@ -62,9 +61,9 @@ namespace MideRo
 			List<SinglePhotoView> fragList = new List<SinglePhotoView>();
 
 			SinglePhotoView s;
-			// One page fragment is built per item on every view creation, so an empty list gives a
-			// pager with no pages.
-			foreach (PhotoMediaItem p in frags) 
+			// One page fragment is built per item on every view creation, so an empty list (or none,
+			// as after the system recreated this fragment) gives a pager with no pages.
+			foreach (PhotoMediaItem p in frags ?? new List<PhotoMediaItem>()) 
 			{
 				Console.WriteLine (" instantiating new photoviews");
 				s = SinglePhotoView.newInstance (p.ImageUrl);

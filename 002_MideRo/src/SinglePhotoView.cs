@@ -86,8 +86,10 @@ namespace MideRo
 						Console.WriteLine ("Stream is null");
 						return;
 					}
-					// The callback uses Activity, Progress and scaleView. It assumes the fragment
-					// is still attached and OnCreateView has finished.
+					// The callback uses Activity, Progress and scaleView, which OnCreateView has set;
+					// once the fragment is detached Activity is null and nothing is shown.
+					if (Activity == null)
+						return;
 					image = new Image(e.Stream.ToArray ());
 					((Android.App.Activity)Activity).RunOnUiThread (() => {
 						Progress.Visibility = ViewStates.Gone;

@@ -143,6 +143,9 @@ namespace MideRo
 					Console.WriteLine("Stream is null");
 					return;
 				}
+				// Activity is null if the fragment has been detached by the time the download ends.
+				if (Activity == null)
+					return;
 				
 				
 				var image = new Dorronex.Core.Image(e.Stream.ToArray());
@@ -154,8 +157,6 @@ namespace MideRo
 					new BitmapDrawable(Activity.Resources, (image as BitmapDrawable).Bitmap)
 				});
 				
-				// Calls back into Activity, which is null if the fragment has been detached by the
-				// time the download ends.
 				Activity.RunOnUiThread(() => {
 					imageIcon.SetImageBitmap((image as BitmapDrawable).Bitmap);
 					// Replaces the bitmap set just above with the fading drawable.
@@ -169,8 +170,14 @@ namespace MideRo
 			if (url != null)
 				manager.AddRequest (request);
 
-			// Opens the video URL with whatever app handles ActionView for it.
-			imageIcon.Click += (sender, e) => Activity.StartActivity(new Intent(Intent.ActionView, Uri.Parse(videoURL)));
+			// Opens the video URL with whatever app handles ActionView for it. This runs on every
+			// start, so the handler of an earlier start is taken off first.
+			imageIcon.Click -= OpenVideo;
+			imageIcon.Click += OpenVideo;
+		}
+
+		private void OpenVideo(object sender, EventArgs e) {
+			Activity.StartActivity(new Intent(Intent.ActionView, Uri.Parse(videoURL)));
 		}
 
 	}

@@ -23,7 +23,8 @@ namespace MideRo.Tests
         public void VideosListPlaylistsAPlaylistItsVideosAndAVideoItsPageThatOpensItWithComments()
         {
             var screens = Phone.Run("tap Video's", "tap Videoclips", "tap Zomeravond (officiële videoclip)", "tap #detailImage",
-                "back", "back", "tap Live optredens", "tap Backstage op Lowlands", "tap #detailImage");
+                "back", "back", "tap Live optredens", "tap Backstage op Lowlands", "tap #detailImage",
+                "push Hallo", "tap Hallo", "back", "tap #detailImage");
             Assert.Contains("TextView #news_headline \"Live optredens\"", screens[1]);
             Assert.Contains("TextView #news_headline \"Kade (lyric video)\"", screens[2]);
             Assert.Contains("TextView #blog_detailedHeadline \"Zomeravond (officiële videoclip)\"", screens[3]);
@@ -32,6 +33,8 @@ namespace MideRo.Tests
             Assert.Contains("TextView #blog_detailedHeadline \"Backstage op Lowlands\"", screens[8]);
             Assert.DoesNotContain("#comment_button", screens[8]);
             Assert.Contains("intent: android.intent.action.VIEW https://www.youtube.com/watch?v=bKsTg1Lwlnd", screens[9]);
+            // Back from the notification's screen the page starts again; a tap still opens the video once.
+            Assert.Single(Regex.Matches(screens[13], "intent: .*bKsTg1Lwlnd"));
         }
 
         [Fact]
