@@ -70,9 +70,8 @@ namespace MideRo
 				fragList.Add (s);
 			}
 			PhotoViewPagerAdapter adapter = null;
-			// Uses the activity's fragment manager rather than this fragment's child manager, so
-			// pages are owned by the activity.
-			adapter = new PhotoViewPagerAdapter(this.Activity.SupportFragmentManager, fragList);
+			// Uses this fragment's child manager, so the pages go with this fragment.
+			adapter = new PhotoViewPagerAdapter(this.ChildFragmentManager, fragList);
 			ViewPager viewPager = photoViewPagerLayoutView.FindViewById<ViewPager> (Resource.Id.viewPager1);
 			viewPager.Adapter = adapter;
 			// Position is zero-based; ViewPager clamps values outside the item range, so it should

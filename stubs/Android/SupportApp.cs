@@ -32,9 +32,12 @@ namespace Android.Support.V4.App
         /// <summary>The container a pager adapter gives; else the view of ContainerId is looked up.</summary>
         internal ViewGroup PagerContainer;
         ViewGroup parent;
+        FragmentManager children;
 
         public FragmentActivity Activity { get; internal set; }
         public FragmentManager FragmentManager { get; internal set; }
+        /// <summary>Its fragments follow this fragment's state.</summary>
+        public FragmentManager ChildFragmentManager { get { return children ?? (children = new FragmentManager(Activity, this)); } }
         public Bundle Arguments { get; set; }
         public View View { get; private set; }
         public bool RetainInstance { get; set; }
@@ -71,6 +74,7 @@ namespace Android.Support.V4.App
                 }
                 if (State-- == 1) OnDestroy();
             }
+            if (children != null) children.Dispatch();
         }
 
         internal virtual void ViewCreated() { }
@@ -118,14 +122,15 @@ namespace Android.Support.V4.App
     public class FragmentManager
     {
         readonly FragmentActivity activity;
+        readonly Fragment host;
         readonly List<Fragment> added = new List<Fragment>();
         readonly List<FragmentTransaction> pending = new List<FragmentTransaction>();
         readonly List<FragmentTransaction> backStack = new List<FragmentTransaction>();
 
-        internal FragmentManager(FragmentActivity activity) { this.activity = activity; }
+        internal FragmentManager(FragmentActivity activity, Fragment host = null) { this.activity = activity; this.host = host; }
 
-        /// <summary>The state the activity's state gives its added fragments.</summary>
-        int Target { get { return activity.State == 0 ? 0 : activity.State + 1; } }
+        /// <summary>The state the activity's (or the host fragment's) state gives its added fragments.</summary>
+        int Target { get { return host != null ? host.State : activity.State == 0 ? 0 : activity.State + 1; } }
 
         internal void Dispatch()
         {

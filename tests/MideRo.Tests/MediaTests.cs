@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -8,7 +9,9 @@ namespace MideRo.Tests
         [Fact]
         public void PhotosListAlbumsAnAlbumItsGridAPhotoOpensThePagerThatSwipesAndZooms()
         {
-            var screens = Phone.Run("tap Foto's", "tap Concert Paradiso", "tap 60x80", "swipe #viewPager1", "pinch #scaleView 2");
+            var log = new List<string>();
+            var screens = Phone.Run(log, "tap Foto's", "tap Concert Paradiso", "tap 60x80", "swipe #viewPager1", "pinch #scaleView 2",
+                "back", "push Hallo", "tap Hallo", "back");
             foreach (var album in new[] { "Concert Paradiso", "Backstage", "Fans op Flickr" })
                 Assert.Contains("TextView #PhotoAlbumEntry \"" + album + "\"", screens[1]);
             Assert.Equal(2, Regex.Matches(screens[1], "#PhotoAlbumImage ").Count);
@@ -17,6 +20,8 @@ namespace MideRo.Tests
             Assert.Contains("ImageViewExt #scaleView [image: 480x640]", screens[3]);
             Assert.Contains("ImageViewExt #scaleView [image: 640x400]", screens[4]);
             Assert.Contains("ImageViewExt #scaleView [image: 640x400 at 2x]", screens[5]);
+            // The pager's pages go with it: back in the app after the notification, no photo is fetched again.
+            Assert.Single(log, line => line.Contains("/paradiso3.jpg "));
         }
 
         [Fact]
