@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -8,7 +9,9 @@ namespace MideRo.Tests
         [Fact]
         public void PhotosListAlbumsAnAlbumItsGridAPhotoOpensThePagerThatSwipesAndZooms()
         {
-            var screens = Phone.Run("tap Foto's", "tap Concert Paradiso", "tap 60x80", "swipe #viewPager1", "pinch #scaleView 2");
+            var log = new List<string>();
+            var screens = Phone.Run(log, "tap Foto's", "tap Concert Paradiso", "tap 60x80", "swipe #viewPager1", "pinch #scaleView 2",
+                "back", "push Hallo", "tap Hallo", "back");
             foreach (var album in new[] { "Concert Paradiso", "Backstage", "Fans op Flickr" })
                 Assert.Contains("TextView #PhotoAlbumEntry \"" + album + "\"", screens[1]);
             Assert.Equal(2, Regex.Matches(screens[1], "#PhotoAlbumImage ").Count);
@@ -17,13 +20,16 @@ namespace MideRo.Tests
             Assert.Contains("ImageViewExt #scaleView [image: 480x640]", screens[3]);
             Assert.Contains("ImageViewExt #scaleView [image: 640x400]", screens[4]);
             Assert.Contains("ImageViewExt #scaleView [image: 640x400 at 2x]", screens[5]);
+            // The pager's pages go with it: back in the app after the notification, no photo is fetched again.
+            Assert.Single(log, line => line.Contains("/paradiso3.jpg "));
         }
 
         [Fact]
         public void VideosListPlaylistsAPlaylistItsVideosAndAVideoItsPageThatOpensItWithComments()
         {
             var screens = Phone.Run("tap Video's", "tap Videoclips", "tap Zomeravond (officiële videoclip)", "tap #detailImage",
-                "back", "back", "tap Live optredens", "tap Backstage op Lowlands", "tap #detailImage");
+                "back", "back", "tap Live optredens", "tap Backstage op Lowlands", "tap #detailImage",
+                "push Hallo", "tap Hallo", "back", "tap #detailImage");
             Assert.Contains("TextView #news_headline \"Live optredens\"", screens[1]);
             Assert.Contains("TextView #news_headline \"Kade (lyric video)\"", screens[2]);
             Assert.Contains("TextView #blog_detailedHeadline \"Zomeravond (officiële videoclip)\"", screens[3]);
@@ -32,6 +38,8 @@ namespace MideRo.Tests
             Assert.Contains("TextView #blog_detailedHeadline \"Backstage op Lowlands\"", screens[8]);
             Assert.DoesNotContain("#comment_button", screens[8]);
             Assert.Contains("intent: android.intent.action.VIEW https://www.youtube.com/watch?v=bKsTg1Lwlnd", screens[9]);
+            // Back from the notification's screen the page starts again; a tap still opens the video once.
+            Assert.Single(Regex.Matches(screens[13], "intent: .*bKsTg1Lwlnd"));
         }
 
         [Fact]
