@@ -57,6 +57,9 @@ namespace MideRo
 
 			Click += delegate
 			{
+				// Without a banner there is nothing to open.
+				if (banner == null)
+					return;
 				// Open dialog
 				var alert = new Android.App.AlertDialog.Builder(((DorronexApplication)Android.App.Application.Context.ApplicationContext).currentActivity);
 				alert.SetMessage("Open " + banner.Name + " website?");

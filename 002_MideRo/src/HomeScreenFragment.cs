@@ -89,6 +89,7 @@ namespace MideRo
 
                 //start request
                 request.RequestFinishedEventHandler += (sender, e) => {
+                    if (Activity == null) return;
                     if (e.Entity == null) { Console.WriteLine("There is no entity"); }
                     else {
                         Console.WriteLine("There is an entity, moving on");
@@ -294,6 +295,7 @@ namespace MideRo
 
             //Start de request
             request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs e) => {
+                if (Activity == null) return;
                 if (e.Stream == null) { 
                     Console.WriteLine("Stream is null");
                     return;

@@ -98,8 +98,14 @@ namespace MideRo
 			
 			base.OnStart ();
 			var filter = new IntentFilter ("com.xamarin.action.STARTINGSONG") { Priority = 1000 };
-			// The receiver is registered on every start, but no matching unregister appears here.
+			// The receiver is registered on every start and unregistered on every stop.
 			RegisterReceiver (receiver, filter);
+		}
+
+		protected override void OnStop ()
+		{
+			UnregisterReceiver (receiver);
+			base.OnStop ();
 		}
 		
 		protected override void OnResume ()
@@ -124,8 +130,9 @@ namespace MideRo
 
 		public void GetMusic(Intent extras){
 			var frag = (SupportFragmentManager.FindFragmentByTag("MusicPlayer") as MusicPlayer);
-			// With the audio player disabled, frag is null and this throws.
-			frag.GetMusic (extras);
+			// With the audio player disabled there is no frag, and the radio's progress is not shown.
+			if (frag != null)
+				frag.GetMusic (extras);
 		}
 	}
 }

@@ -50,10 +50,10 @@ namespace MideRo
 
 
 				if (intent != null && intent.Extras != null) {
-					// Assumes every push carries a "message" extra; if it is absent, Get returns
-					// null and ToString throws before any notification is shown.
-					string message = intent.Extras.Get ("message").ToString ();
-					createNotification (message);
+					// Only a push that carries a "message" extra shows a notification.
+					var message = intent.Extras.Get ("message");
+					if (message != null)
+						createNotification (message.ToString ());
 					foreach (string key in intent.Extras.KeySet()) {
 						// Builds a key=value dump of all extras purely for the console log; it has
 						// no effect on the notification.
@@ -186,7 +186,10 @@ namespace MideRo
 						Console.WriteLine ("Post failed with error code " + responseCode);
 					} else {
 						Console.WriteLine ("Got response " + httpURLConnection.ResponseMessage);
-					}} finally {
+					}} catch (Exception e) {
+						// No network or no server: logged like a post the server refused.
+						Console.WriteLine ("Post failed: " + e.Message);
+					} finally {
 						if (httpURLConnection != null) {
 							httpURLConnection.Disconnect ();
 						}}  return "";

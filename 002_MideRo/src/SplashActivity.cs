@@ -97,6 +97,7 @@ namespace MideRo
 			reqTheme.RequestFinishedEventHandler += (sender, e) => {
 				
 				if (e.Entity == null) {
+					Console.WriteLine ("There is no entity " + e.Exception);
 					return;
 				}
 
@@ -114,7 +115,8 @@ namespace MideRo
 			Console.WriteLine ("Downloading images....");
 			
 			var reqManager = Dorronex.Core.RequestManager.Instance;
-			// Counts down once per saved image; the home screen opens only when it reaches zero.
+			// Counts down once per answered image, saved or not; the home screen opens when it
+			// reaches zero, or at once for a theme without images.
 			int imagesToLoad = theme.ImageUrls.Length;
 			foreach (Uri imageUri in theme.ImageUrls) {
 				// Declared inside the loop, so each image's callback has its own count of 0 or 1,
@@ -143,19 +145,16 @@ namespace MideRo
 						var msgError = String.Format ("Could not retrieve {0} template image(s) from service.", missingImageCount);
 						Console.WriteLine ("{0}", msgError);
 					} 
-					else {
-						// A failed image never decrements, so a single failure keeps the app on
-						// the splash screen. With an empty image list this line never runs and the
-						// home screen never opens.
-						if(--imagesToLoad == 0){
-							// Request callbacks may arrive off the UI thread, and starting an
-							// activity must happen on it.
-							RunOnUiThread(() => SetupHomeActivity(appId, theme));
-						}
-					} 
+					if(--imagesToLoad == 0){
+						// Request callbacks may arrive off the UI thread, and starting an
+						// activity must happen on it.
+						RunOnUiThread(() => SetupHomeActivity(appId, theme));
+					}
 				};
 				reqManager.AddRequest (reqImage);
 			} //endforeach
+			if (theme.ImageUrls.Length == 0)
+				SetupHomeActivity (appId, theme);
 		}
 
 		void SetupHomeActivity(int appId, ThemeEntity theme){

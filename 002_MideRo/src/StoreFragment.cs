@@ -100,6 +100,7 @@ namespace MideRo {
             Console.WriteLine("There is a valid request: {0}", isValid);
 
             r.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<StoreEntity> e) {
+                if(Activity == null) return;
                 if(e.Entity == null) {
                     Console.WriteLine("There is no entity");
                     return;
@@ -130,6 +131,7 @@ namespace MideRo {
                     // requested, and the fragment is then popped so the user returns to the
                     // previous screen.
                     h.PostDelayed(() => {
+                        if(Activity == null) return;
                         Intent iPlay = new Intent(StreamingBackgroundService.ActionPlay);
                         iPlay.PutExtra("url", storeURL.ToString());
                         Activity.StartService(iPlay);
@@ -231,7 +233,11 @@ namespace MideRo {
 
 			// Non-web schemes such as tel: or mailto: go to whichever app handles them.
 			Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
-			context.StartActivity(intent);
+			try {
+				context.StartActivity(intent);
+			} catch (ActivityNotFoundException) {
+				// No installed app handles the scheme; the page stays as it is.
+			}
 			return true;
 		}
 

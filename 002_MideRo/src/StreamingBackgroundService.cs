@@ -38,6 +38,7 @@ namespace MideRo {
         bool paused;
         string title;
         int duration;
+        Action progress;
         
         public override void OnCreate ()
         {
@@ -52,12 +53,12 @@ namespace MideRo {
         }
         
         // Returning Sticky means the system may recreate the service after it is killed and call
-        // this again with a null intent, so intent.Action would then throw.
+        // this again with a null intent, which has no action and so runs no command.
         public override StartCommandResult OnStartCommand (Intent intent, StartCommandFlags flags, int startId)
         {
-            Console.WriteLine("Command received: {0}", intent.Action );
+            Console.WriteLine("Command received: {0}", intent?.Action );
             string Mp3;
-            switch (intent.Action) {
+            switch (intent?.Action) {
             case ActionPlay:
                 // The local Mp3 shadows the constant of the same name, so the URL always comes
                 // from the "url" extra of the intent.
@@ -157,8 +158,11 @@ namespace MideRo {
                 Handler h = new Handler();
                 Action act = () => {};
                 // The lambda is assigned twice so it can post itself again; the captured variable
-                // act refers to the final delegate when it runs.
+                // act refers to the final delegate when it runs. Only the latest Play's loop goes
+                // on: a newer Play or OnDestroy replaces progress, which ends this one.
                 act = () => {
+                    if (progress != act)
+                        return;
                     int ms = player.CurrentPosition;
                     
                     var broadCastIntent = new Intent (ActionNewSong);
@@ -172,6 +176,7 @@ namespace MideRo {
                     SendOrderedBroadcast (broadCastIntent, null);
                     h.PostDelayed(act, 250);
                 };
+                progress = act;
                 h.PostDelayed(act, 250);
                                 
             } catch (Exception ex) {
@@ -186,11 +191,13 @@ namespace MideRo {
             player.SeekTo (ms);
         }
         
-        // Stop resets the player and clearing the reference makes Play build a new MediaPlayer for
-        // the next track.
+        // Stop resets the player, and releasing it and clearing the reference makes Play build a
+        // new MediaPlayer for the next track.
         void NewSong ()
         {
             Stop ();
+            if (player != null)
+                player.Release ();
             player = null;
             
             var app = DorronexApplication.Current;
@@ -270,6 +277,8 @@ namespace MideRo {
         {
             base.OnDestroy ();
             Console.WriteLine ("Called onDestroy");
+            progress = null;
+            ReleaseWifiLock ();
             if (player != null) {
                 player.Release ();
                 player = null;

@@ -60,7 +60,7 @@ namespace Android.App
                     else if (State == 2) OnStart();
                     else OnResume();
                 }
-                else State--;
+                else if (--State == 1) OnStop();
                 if (Fragments != null) Fragments.Dispatch();
             }
         }
@@ -68,6 +68,7 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }
+        protected virtual void OnStop() { }
 
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e)
         {

@@ -39,6 +39,7 @@ namespace Android.Content
         public void StartActivity(Intent intent) { AndroidHost.StartActivity(intent); }
         public void StartService(Intent intent) { AndroidHost.StartService(intent); }
         public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { AndroidHost.Register(this, receiver, filter); }
+        public void UnregisterReceiver(BroadcastReceiver receiver) { AndroidHost.Unregister(receiver); }
         public void SendBroadcast(Intent intent) { AndroidHost.Broadcast(intent, false); }
         public void SendOrderedBroadcast(Intent intent, string receiverPermission) { AndroidHost.Broadcast(intent, true); }
     }

@@ -174,6 +174,11 @@ namespace Android.Runtime
             receivers.Add(Tuple.Create(context, receiver, filter));
         }
 
+        internal static void Unregister(BroadcastReceiver receiver)
+        {
+            receivers.RemoveAll(r => r.Item2 == receiver);
+        }
+
         /// <summary>Delivers on the main loop to the registered receivers and to the app's
         /// [BroadcastReceiver] classes whose filters have the action, by priority; an ordered
         /// broadcast stops at a receiver that aborts it.</summary>

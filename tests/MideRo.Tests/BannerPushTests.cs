@@ -31,6 +31,8 @@ namespace MideRo.Tests
             var screens = Phone.Run("tap Nieuws", "push Hallo", "tap Hallo");
             Assert.Contains("notification: MideRo: Hallo", screens[2]);
             Assert.Contains("#homeScreenContentLayout", screens[3]);
+            // The home screen the notification opened shows the playing track.
+            Assert.Contains("TextView #title \"", screens[3]);
             Assert.DoesNotContain("notification:", screens[3]);
         }
     }

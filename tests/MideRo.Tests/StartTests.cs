@@ -7,6 +7,7 @@ namespace MideRo.Tests
         [Fact]
         public void HomeShowsEveryTileAndThePlayerAndBackRebuildsItWithTheNextHeader()
         {
+            // The theme lists one image the server does not have (splash_pattern.webp).
             var screens = Phone.Run("tap Nieuws", "back");
             foreach (var tile in new[] { "Nieuws", "Biografie", "Muziek", "Merchandise", "Foto's", "Video's", "Agenda",
                 "Fanwall", "Links", "Webwinkel", "Bel ons", "Radio", "Sportclub", "App info" })
