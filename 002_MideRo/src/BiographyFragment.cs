@@ -88,6 +88,8 @@ namespace MideRo
 
             //start request
             request.RequestFinishedEventHandler += (sender, e) => {
+                // A view that is gone (screen left) gets no late answer.
+                if (View == null) return;
                 if (e.Entity == null) { Console.WriteLine("There is no entity"); }
                 else {
                     ImageText = e.Entity;
@@ -132,6 +134,7 @@ namespace MideRo
             DynamicImageView imageIcon =  Activity.FindViewById<DynamicImageView>(Resource.Id.biographyImage);
             //Start de request
             request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs e) => {
+                if (View == null) return;
                 if (e.Stream == null) { 
                     Console.WriteLine("Stream is null");
                     return;

@@ -126,6 +126,8 @@ namespace MideRo
 			// LoadGeneralMediaDisplay assumes at least one item, since it reads
 			// DiscDetailsItems[0] unconditionally.
 			dataRequest.RequestFinishedEventHandler += delegate (object sender, RequestFinishedEventArgs<DiscographyDetailsEntity> e) {
+				// A view that is gone (screen left or on the back stack) gets no late answer.
+				if (View == null) return;
 				if (e.Entity == null) {
 					System.Console.WriteLine ("There is no entity");
 					return;
@@ -145,7 +147,8 @@ namespace MideRo
 			// 12345 is the id given to the media display once it has been inflated, so a second
 			// call (or DisplaySpecificData) finds and reuses it instead of adding another copy to
 			// the layout.
-			if (Activity.FindViewById(12345) == null) {
+			bool newDisplay = Activity.FindViewById(12345) == null;
+			if (newDisplay) {
 				LayoutInflater inflater = (LayoutInflater)Activity.GetSystemService (Context.LayoutInflaterService);
 				RelativeLayout errors = Activity.FindViewById (Resource.Id.collection_basic_details_layout) as RelativeLayout;
 				generalMediaDisplay = inflater.Inflate(Resource.Layout.GeneralProductMediaDisplayLayout, errors, false);
@@ -182,7 +185,8 @@ namespace MideRo
 			// The first tab starts in the pressed state because DisplaySpecificData is called with
 			// item 0 at the end of this method.
 			Buttons[0].SetBackgroundDrawable (buttonBackPressed);
-			Buttons[0].Touch += delegate(object sender, View.TouchEventArgs e) {
+			// A view loaded again (OnStart) keeps its handlers, so they are attached once per display.
+			if (newDisplay) Buttons[0].Touch += delegate(object sender, View.TouchEventArgs e) {
 				foreach (Button b in Buttons) {
 					b.SetBackgroundDrawable (buttonBack);
 				}
@@ -193,7 +197,7 @@ namespace MideRo
 			// These handlers are attached whatever the item count, so they index
 			// DiscDetailsItems[1] and [2] directly; the buttons stay Gone when those items don't
 			// exist.
-			Buttons[1].Touch += delegate(object sender, View.TouchEventArgs e) {
+			if (newDisplay) Buttons[1].Touch += delegate(object sender, View.TouchEventArgs e) {
 				foreach (Button b in Buttons) {
 					b.SetBackgroundDrawable (buttonBack);
 				}
@@ -201,7 +205,7 @@ namespace MideRo
 				DisplaySpecificData(DiscDetailsItems[1]);
 			};
 
-			Buttons[2].Touch += delegate(object sender, View.TouchEventArgs e) {
+			if (newDisplay) Buttons[2].Touch += delegate(object sender, View.TouchEventArgs e) {
 				foreach (Button b in Buttons) {
 					b.SetBackgroundDrawable (buttonBack);
 				}
@@ -218,7 +222,7 @@ namespace MideRo
 				Buttons[3].SetTextSize (Android.Util.ComplexUnitType.Sp, 16);
 				Buttons[3].Visibility = ViewStates.Visible;
 				Buttons[3].SetTypeface (Typeface.CreateFromAsset (Application.Context.Assets, "Roboto-Bold.ttf"), Android.Graphics.TypefaceStyle.Normal);
-				Buttons[3].Click += delegate (object sender, EventArgs e) {
+				if (newDisplay) Buttons[3].Click += delegate (object sender, EventArgs e) {
 
 					// The media display is hidden rather than removed so that picking a tab can
 					// show it again through the 12345 lookup.
@@ -264,7 +268,7 @@ namespace MideRo
 					buyButton.SetTextStyle (TextStyleType.UltraLight);
 					buyButton.SetTypeface (Typeface.CreateFromAsset (Application.Context.Assets, "Roboto-Bold.ttf"), Android.Graphics.TypefaceStyle.Normal);
 					buyButton.SetTextSize (Android.Util.ComplexUnitType.Sp, 16);
-					buyButton.Click += delegate (object sender, EventArgs e) {
+					if (newDisplay) buyButton.Click += delegate (object sender, EventArgs e) {
 						Android.Support.V4.App.FragmentTransaction ft = Activity.SupportFragmentManager.BeginTransaction();
 						ft.SetCustomAnimations(Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, Android.Resource.Animation.SlideInLeft, 
 						                       Android.Resource.Animation.SlideOutRight);
@@ -288,7 +292,7 @@ namespace MideRo
 					imageUrl = CollectionItem.ImageUrl.OptimizedImageUri ();
 				} catch (Exception e) {
 					Console.WriteLine (e.StackTrace);
-					imageUrl = CollectionItem.ImageUrl;
+					imageUrl = CollectionItem == null ? null : CollectionItem.ImageUrl;
 				}
 
 				if (imageUrl != null) {
@@ -300,6 +304,7 @@ namespace MideRo
 					// The callback may run off the UI thread, so only the drawable is built here
 					// and the view is updated through RunOnUiThread.
 					dataRequest.RequestFinishedEventHandler += delegate (object sender, RequestFinishedEventArgs e) {
+						if (View == null) return;
 						if (e.Stream == null) {
 							System.Console.WriteLine ("Stream is null");
 							return;
@@ -357,6 +362,7 @@ namespace MideRo
 				headerImage.Visibility = ViewStates.Visible;
 				dataRequest.RequestFinishedEventHandler += delegate (object sender, RequestFinishedEventArgs e) {
 
+					if (View == null) return;
 					if (e.Stream == null) {
 						System.Console.WriteLine ("Stream is null");
 						return;

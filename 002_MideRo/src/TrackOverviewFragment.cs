@@ -112,8 +112,9 @@ namespace MideRo
 			//button 4 is reacties
 			button4.Click += (object sender, EventArgs e) => {
 			// Hides the shared media display that LoadMediaDisplay tagged with id 12345, so the
-			// comments list shows in its place in the same container.
+			// comments list shows in its place in the same container; before it is loaded the tap does nothing.
 			var musicDisplayLayout = this.Activity.FindViewById(12345) as LinearLayout;
+				if (musicDisplayLayout == null) return;
 				musicDisplayLayout.Visibility = ViewStates.Invisible;
 					var fragment = CommentsListFragment.newInstance(this.AppId,this.FormId, mediaID.ToString() ?? "");
 					fragment.FragmentTitle = "Reacties";
@@ -162,6 +163,8 @@ namespace MideRo
 			//when entity is loaded
 			request.RequestFinishedEventHandler += (sender, e) => {
 							
+				// A view that is gone (screen left or on the back stack) gets no late answer.
+				if (View == null) return;
 
 				// On a failed load the buttons keep their default look and no tab is displayed.
 				if (e.Entity == null) {
@@ -399,6 +402,7 @@ namespace MideRo
 
 					request.RequestFinishedEventHandler += (sender, e) => {
 
+							if (View == null) return;
 							if (e.Stream == null) {
 							Console.WriteLine("Stream is null");
 								return;
