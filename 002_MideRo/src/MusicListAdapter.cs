@@ -37,6 +37,7 @@ namespace MideRo
 		private ArrayList mData = new ArrayList ();
 		private ArrayList headers = new ArrayList ();
 		private Java.Util.TreeSet mSeparatorsSet = new Java.Util.TreeSet ();
+		private System.Collections.Generic.Dictionary<ImageView, DataRequest> thumbRequests = new System.Collections.Generic.Dictionary<ImageView, DataRequest> ();
 		
 		public MusicListAdapter ()
 		{
@@ -107,8 +108,8 @@ namespace MideRo
 		}
 
 		/// <summary>
-		/// Item rows reuse convertView, so a thumbnail request started for an earlier row can still
-		/// finish into the same ImageView.
+		/// Item rows reuse convertView; a thumbnail request started for an earlier row of the same
+		/// ImageView is ignored when it finishes.
 		/// </summary>
 		public override View GetView (int position, View convertView, ViewGroup parent)
 		{
@@ -146,11 +147,13 @@ namespace MideRo
 				System.Console.WriteLine ("URL is {0}", imageUri);
 				
 				// A null optimized URI means there is no image, and the thumbnail area is hidden.
-				// A reused view that was hidden earlier is not shown again by this branch.
+				// A reused view that was hidden earlier is shown again by this branch.
 				if (imageUri != null) {
+					(v.FindViewById (Resource.Id.list_item_thumb_container) as RelativeLayout).Visibility = ViewStates.Visible;
 					RequestManager manager = RequestManager.Instance;
 					DataRequest request = new DataRequest (imageUri);
 					var imageIcon = v.FindViewById (Resource.Id.list_item_thumb_image) as ImageView;
+					thumbRequests [imageIcon] = request;
 					
 					// The callback may arrive off the UI thread. A null stream leaves the current
 					// image in place.
@@ -170,6 +173,7 @@ namespace MideRo
 						// The drawable is set on the UI thread, fading in from transparent over
 						// 250 ms.
 						Application.SynchronizationContext.Post (_ => {
+							if (thumbRequests [imageIcon] != request) return;
 							imageIcon.SetImageDrawable(td);
 							td.StartTransition(250);
 						}, null);
