@@ -169,7 +169,7 @@ namespace MideRo
 				string userimageValue = userimage.ToString().Replace("\"", "");
 				updateUserNameAndIcon(con, usernameValue, userimageValue);
 				frag.OnTaskCompleted (2);
-			});
+			}, UIScheduler);
 		}
 
 		public static bool IsLoggedInTo(Context con, string service) 
