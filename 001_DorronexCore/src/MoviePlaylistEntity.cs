@@ -39,9 +39,7 @@ namespace Dorronex.Core
             FeedId = (int)json ["FeedID"];
             Identifier = (string)json ["ApiGUID"];
             Name = (string)json ["name"];
-            // LikeEnabled is read from the comments flag, so the two properties always hold the
-            // same value.
-            LikeEnabled = (bool)json ["flg_CommentsEnabled"];
+            LikeEnabled = (bool)json ["flg_LikeEnabled"];
             CommentsEnabled = (bool)json ["flg_CommentsEnabled"];
         }
     }

@@ -135,7 +135,7 @@ namespace MideRo.Tests
             Assert.Equal(new Uri("http://m.example/s.jpg"), photo.ThumbUrl);
             Assert.Equal(new Uri("http://m.example/b.jpg"), photo.ImageUrl);
 
-            var playlist = new MoviePlaylistEntity(J("{'Album':[{'FeedID':2,'ApiGUID':'PL1','name':'Clips','flg_CommentsEnabled':1}]}")).Items.Single();
+            var playlist = new MoviePlaylistEntity(J("{'Album':[{'FeedID':2,'ApiGUID':'PL1','name':'Clips','flg_LikeEnabled':0,'flg_CommentsEnabled':1}]}")).Items.Single();
             Assert.Equal("2 PL1 Clips True", string.Join(" ", playlist.FeedId, playlist.Identifier, playlist.Name, playlist.CommentsEnabled));
             var video = new YouTubePlaylistEntity(J("{'items':[{'snippet':{'title':'Clip','resourceId':{'videoId':'abc'},'thumbnails':{'default':{'url':'http://img.example/abc.jpg'}}}},{'snippet':{'title':'Gone','resourceId':{'videoId':null}}}]}")).Items.Single();
             Assert.Equal("Clip", video.Title);
