@@ -83,7 +83,7 @@ namespace MideRo
 				string comment = text.Text.ToString();
 				var act = Activity;
 				// The post blocks until the service answers, so it runs on a pool thread and its
-				// result is shown on the UI thread.
+				// result is shown on the UI thread; a screen left in the meantime is not left again.
 				System.Threading.ThreadPool.QueueUserWorkItem(delegate {
 				string response = null;
 
@@ -99,7 +99,7 @@ namespace MideRo
 							//SUCCESSFULLY ADDED COMMENT
 							act.RunOnUiThread(() => {
 							Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-							act.OnBackPressed();
+							if (Activity != null) act.OnBackPressed();
 							});
 							return;
 						}
@@ -112,7 +112,7 @@ namespace MideRo
 					if(!response.Contains(">-1<")){
 						act.RunOnUiThread(() => {
 						Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-						act.OnBackPressed();
+						if (Activity != null) act.OnBackPressed();
 						});
 						return;
 					}
@@ -126,7 +126,7 @@ namespace MideRo
 					if(!response.Contains(">-1<")){
 						act.RunOnUiThread(() => {
 						Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-						act.OnBackPressed();
+						if (Activity != null) act.OnBackPressed();
 						});
 						return;
 					}
@@ -141,7 +141,7 @@ namespace MideRo
 					if(!response.Contains(">-1<")){
 						act.RunOnUiThread(() => {
 						Toast.MakeText(act, "Uw bericht is geplaatst!", ToastLength.Long).Show();
-						act.OnBackPressed();
+						if (Activity != null) act.OnBackPressed();
 						});
 					}
 				}
