@@ -496,6 +496,17 @@ namespace MideRo
 		}
 
 		/// <summary>
+		/// The input screen for this list's target, as the comment button opens it: a track reply
+		/// (feedID), a reply to a comment, or a post or fanwall reply.
+		/// </summary>
+		CommentInputFragment NewInputFragment()
+		{
+			return feedID != null && feedID.Length > 2 ? CommentInputFragment.newInstance(AppId, FormId, false, iGuid, "", feedID)
+				: type == "Comment" ? CommentInputFragment.newInstance(AppId, FormId, false, "", iGuid)
+				: CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
+		}
+
+		/// <summary>
 		/// Provider 1 and 2 come after a successful login and open the input screen for the same
 		/// target as the comment button does. Provider -1 and -2 come after a logout
 		/// of Facebook or Twitter and only show a toast on the UI thread.
@@ -507,9 +518,7 @@ namespace MideRo
 				ft.SetCustomAnimations (
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, 
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
-				CommentInputFragment fragment = feedID != null && feedID.Length > 2 ? CommentInputFragment.newInstance(AppId, FormId, false, iGuid, "", feedID)
-					: type == "Comment" ? CommentInputFragment.newInstance(AppId, FormId, false, "", iGuid)
-					: CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
+				CommentInputFragment fragment = NewInputFragment();
 				fragment.FragmentTitle = FragmentTitle;
 				ft.Replace(Resource.Id.fragment_holder, fragment).AddToBackStack("dorronex");
 				ft.Commit();
@@ -521,9 +530,7 @@ namespace MideRo
 				ft.SetCustomAnimations (
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, 
 					Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
-				CommentInputFragment fragment = feedID != null && feedID.Length > 2 ? CommentInputFragment.newInstance(AppId, FormId, false, iGuid, "", feedID)
-					: type == "Comment" ? CommentInputFragment.newInstance(AppId, FormId, false, "", iGuid)
-					: CommentInputFragment.newInstance(AppId, FormId, fanwall, iGuid, "");
+				CommentInputFragment fragment = NewInputFragment();
 				fragment.FragmentTitle = FragmentTitle;
 				ft.Replace(Resource.Id.fragment_holder, fragment).AddToBackStack("dorronex");
 				ft.Commit();

@@ -86,7 +86,6 @@ namespace MideRo
 						// last touch point is not updated.
 						if (mScaleFactor > 1.0f)
 						{
-							RelativeLayout.LayoutParams imageviewparams = (RelativeLayout.LayoutParams)LayoutParameters;
 		                    int pointerIndex = e.FindPointerIndex(mActivePointerId);
 		                    float x = e.GetX(pointerIndex);
 		                    float y = e.GetY(pointerIndex);
