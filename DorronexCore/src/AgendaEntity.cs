@@ -21,8 +21,8 @@ namespace Dorronex.Core
             try {
                 json = Json.JsonValue.Load(stream);
             } catch(Exception e) {
-                var t = String.Format("Could not parse agenda events for {0}", type);
-                Console.WriteLine("{0}: {1}", t, e.Message);
+                var message = String.Format("Could not parse agenda events for {0}", type);
+                Console.WriteLine("{0}: {1}", message, e.Message);
                 return;
             }
             Console.WriteLine ("{0}", json);

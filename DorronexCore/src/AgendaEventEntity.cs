@@ -54,8 +54,8 @@ namespace Dorronex.Core {
                 // An empty or missing website gives a null Uri rather than an exception.
                 WebsiteUrl = (website != null && website.Length > 0) ? new Uri (website) : null;
                 PhoneNumber = (string)json ["phonenumber"];
-				website = (string) json ["image"];
-                ImageUrl = (website != null && website.Length > 0) ? new Uri (website) : null;
+				var image = (string) json ["image"];
+                ImageUrl = (image != null && image.Length > 0) ? new Uri (image) : null;
 				
 				// The coordinates come as strings and are parsed with the invariant culture so
 				// "52.3" reads the same in every locale. GeoLocation is set only when both values

@@ -58,8 +58,8 @@ namespace Dorronex.Core
             /* banners */
             var arr = json ["Splash"] ["SponsorManager"];
             List<BannerItem> items = new List<BannerItem> ();
-            foreach (Json.JsonObject obj2 in arr) {
-                var item = new BannerItem (obj2);
+            foreach (Json.JsonObject bannerJson in arr) {
+                var item = new BannerItem (bannerJson);
                 items.Add (item);
             }
             Banners = items.ToArray ();

@@ -37,8 +37,8 @@ namespace Dorronex.Core
 				FileStream stream = null;
 				try{
 					stream = File.OpenRead(filePath);
-					var b = new BinaryFormatter();
-					toReturn = (CachedResponse)b.Deserialize(stream);
+					var formatter = new BinaryFormatter();
+					toReturn = (CachedResponse)formatter.Deserialize(stream);
 				} catch (Exception e)
 				{
 					Console.WriteLine(e.Message);
@@ -59,8 +59,8 @@ namespace Dorronex.Core
 			FileStream fileStream = null;
 			try{
 				fileStream = new FileStream(filePath, FileMode.OpenOrCreate);
-				var b = new BinaryFormatter();
-				b.Serialize(fileStream, response);
+				var formatter = new BinaryFormatter();
+				formatter.Serialize(fileStream, response);
 			} catch (Exception e)
 			{
 				Console.WriteLine(e.Message);

@@ -22,8 +22,8 @@ namespace Dorronex.Core
 			var details = json["DiscoDetails"];
 			List<DiscographyDetailItem> items = new List<DiscographyDetailItem>();
 			foreach (JsonObject jsonObject in details) {
-				DiscographyDetailItem newsItem = new DiscographyDetailItem(jsonObject);
-				items.Add(newsItem);
+				DiscographyDetailItem item = new DiscographyDetailItem(jsonObject);
+				items.Add(item);
 			}
 			Items = items.ToArray();
 		}

@@ -21,7 +21,7 @@ namespace Dorronex.Core
                 var personal = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                 var templatePath = System.IO.Path.Combine (personal, directory);
                 
-                // create cache folder if it doesn't exist yet
+                // create template folder if it doesn't exist yet
                 if (!System.IO.Directory.Exists (templatePath)) {
                     System.IO.Directory.CreateDirectory (templatePath);
                 }
@@ -51,8 +51,8 @@ namespace Dorronex.Core
             
             try {
                 stream = File.Open (filePath, FileMode.Create);
-                var b = new BinaryFormatter ();
-                b.Serialize (stream, objectToStore);
+                var formatter = new BinaryFormatter ();
+                formatter.Serialize (stream, objectToStore);
                 
             } catch (Exception e) {
                 Console.WriteLine (e);
@@ -71,8 +71,8 @@ namespace Dorronex.Core
             try
             {
                 stream = File.Open(filePath, FileMode.Open);
-                var b = new BinaryFormatter();
-                toReturn = b.Deserialize(stream);
+                var formatter = new BinaryFormatter();
+                toReturn = formatter.Deserialize(stream);
             }
             catch (Exception e)
             {

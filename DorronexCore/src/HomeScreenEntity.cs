@@ -44,21 +44,21 @@ namespace Dorronex.Core
 
             // Audio Player
             src = json ["Home"] ["Player"];
-            var items2 = new List<AudioPlayerItem> ();
+            var playerItems = new List<AudioPlayerItem> ();
             foreach (Json.JsonObject obj in src) {
                 var item = new AudioPlayerItem (obj);
-                items2.Add (item);
+                playerItems.Add (item);
             }
-            AudioPlayerItems = items2.ToArray ();
+            AudioPlayerItems = playerItems.ToArray ();
 
             // News Info
             src = json ["Home"] ["NewsInfo"];
-            var items3 = new List<NewsInfoItem> ();
+            var newsInfoItems = new List<NewsInfoItem> ();
             foreach (Json.JsonObject obj in src) {
                 var item = new NewsInfoItem (obj);
-                items3.Add (item);
+                newsInfoItems.Add (item);
             }
-            NewsInfoItems = items3.ToArray ();
+            NewsInfoItems = newsInfoItems.ToArray ();
         }
     }
 

@@ -17,9 +17,9 @@ namespace Dorronex.Core
 			
 			// The cast requires a top-level JSON array; any other shape throws
 			// InvalidCastException.
-			var jsonObj = json != null ?  (JsonArray)json : null;
+			var jsonArray = json != null ?  (JsonArray)json : null;
 			var acc = new List<MatchItem>();
-			foreach (JsonObject o in jsonObj) {
+			foreach (JsonObject o in jsonArray) {
 				var item = new MatchItem (o);
 				acc.Add (item);
 			}

@@ -16,9 +16,9 @@ namespace Dorronex.Core
 		{
 			var json = JsonValue.Load (stream);
 			
-			var jsonObj = json != null ? (JsonArray)json : null;
+			var jsonArray = json != null ? (JsonArray)json : null;
 			var acc = new List<ResultItem> ();
-			foreach (JsonObject o in jsonObj) {
+			foreach (JsonObject o in jsonArray) {
 				var item = new ResultItem (o);
 				acc.Add (item);
 			}

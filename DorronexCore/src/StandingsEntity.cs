@@ -18,9 +18,9 @@ namespace Dorronex.Core
 			
 			// The cast requires a top-level JSON array of objects; the items keep the array's
 			// order.
-			var jsonObj = json != null ? (JsonArray)json : null;
+			var jsonArray = json != null ? (JsonArray)json : null;
 			var acc = new List<StandingItem> ();
-			foreach (JsonObject o in jsonObj) {
+			foreach (JsonObject o in jsonArray) {
 				var item = new StandingItem (o);
 				acc.Add (item);
 			}

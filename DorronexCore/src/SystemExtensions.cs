@@ -14,8 +14,8 @@ namespace Dorronex.Core
 		{
 			MD5 md5Hash = MD5.Create ();
 
-			byte[] base64Bytes = Encoding.UTF8.GetBytes(input);
-			byte[] md5Bytes = md5Hash.ComputeHash(base64Bytes);
+			byte[] inputBytes = Encoding.UTF8.GetBytes(input);
+			byte[] md5Bytes = md5Hash.ComputeHash(inputBytes);
 			StringBuilder hexBuilder = new StringBuilder ();
 			for (int i = 0; i < md5Bytes.Length; i++) {
 				hexBuilder.Append (md5Bytes[i].ToString("X2"));

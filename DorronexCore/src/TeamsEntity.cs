@@ -16,9 +16,9 @@ namespace Dorronex.Core
 			
 			// The cast requires a top-level JSON array; any other shape throws
 			// InvalidCastException.
-			var jsonObj = json != null ?  (JsonArray)json : null;
+			var jsonArray = json != null ?  (JsonArray)json : null;
 			var acc = new List<TeamItem>();
-			foreach (JsonObject o in jsonObj) {
+			foreach (JsonObject o in jsonArray) {
 				var item = new TeamItem (o);
 				acc.Add (item);
 			}
