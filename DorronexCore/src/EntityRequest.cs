@@ -56,7 +56,7 @@ namespace Dorronex.Core
 
 		internal override void Notify (MemoryStream stream, Exception e)
 		{
-			EntityBase entity = null;
+			T entity = null;
 			if (stream != null)
 			{
 				stream.Position = 0;
@@ -69,7 +69,7 @@ namespace Dorronex.Core
 					if (stream != null) {
 						stream.Flush();
 					}
-					var args = new RequestFinishedEventArgs<T>( (T)entity, e );
+					var args = new RequestFinishedEventArgs<T>( entity, e );
 					RequestFinishedEventHandler( this, args );
 				}
 			});

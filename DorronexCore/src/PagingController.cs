@@ -51,8 +51,7 @@ namespace Dorronex.Core
 
             // The handler is attached before the request is queued so a fast completion cannot be
             // missed.
-            var mgr = RequestManager.Instance;
-            mgr.AddRequest(request);
+            RequestManager.Instance.AddRequest(request);
             NotifyDidStartLoading(request);
         }
 
