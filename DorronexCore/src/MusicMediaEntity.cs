@@ -73,7 +73,7 @@ namespace Dorronex.Core
 
         public override string ToString()
         {
-            return string.Format("[AlbumMediaItem: MediaId={0}, ImageUrl={1}, SongUrl={2}, BuyUrl={3}, TrackName={4}, BuyEnabled={5}]", MediaId, ImageUrl, SongUrl, BuyUrl, TrackName, BuyEnabled);
+            return string.Format("[MusicMediaItem: MediaId={0}, ImageUrl={1}, SongUrl={2}, BuyUrl={3}, TrackName={4}, BuyEnabled={5}]", MediaId, ImageUrl, SongUrl, BuyUrl, TrackName, BuyEnabled);
         }
     }
 }

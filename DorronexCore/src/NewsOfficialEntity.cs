@@ -23,7 +23,7 @@ namespace Dorronex.Core
             }
             else
             {
-                throw new Exception("Failed to parse stream for NewsConfigEntity.");
+                throw new Exception("Failed to parse stream for NewsOfficialEntity.");
             }
         }
 

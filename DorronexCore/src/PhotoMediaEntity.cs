@@ -26,8 +26,8 @@ namespace Dorronex.Core
 
     public class PhotoMediaItem
     {
-        public Uri ImageUrl { get; private set; }        //        "image_url"
-        public Uri ThumbUrl { get; private set; }        //        "image_url_big"
+        public Uri ImageUrl { get; private set; }        //        "image_url_big"
+        public Uri ThumbUrl { get; private set; }        //        "image_url"
         
         public PhotoMediaItem(JsonValue json)
         {

@@ -19,7 +19,7 @@ namespace Dorronex.Core
 
             var textStyleList = new List<TextStyle>();
             var textStylesArray = (JsonArray)json["Theme"]["Fonts"];
-            //iterate through all downloaded media items and create a media list
+            //iterate through all downloaded fonts and create a text style list
             foreach (var value in textStylesArray)
             {
                 var textStyle = new TextStyle((JsonObject)value);
