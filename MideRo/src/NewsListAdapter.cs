@@ -52,22 +52,21 @@ namespace MideRo
 		  return position;
 		}
 		
-		private int matchesAdded = 0;
+		private int messagesAdded = 0;
 		
-		public void addMatch(NewsMessageItem match)
+		public void addItem(NewsMessageItem newsMessage)
 		{
-			mData.Add (match);
-			matchesAdded++;
+			mData.Add (newsMessage);
+			messagesAdded++;
 			NotifyDataSetChanged();
-			if(matchesAdded%3 == 0){
+			if(messagesAdded%3 == 0){
 				addBanner("");
 			}
 		}
 		
 		public void addBanner(string header)
 		{
-			AppDefaultsManager manager = AppDefaultsManager.Instance;
-			BannerItem banner = manager.getBanner();			
+			BannerItem banner = AppDefaultsManager.Instance.getBanner();			
 			if(banner != null){
 				mData.Add(header);
 				mSeparatorsSet.Add(mData.Count - 1);			
@@ -82,7 +81,7 @@ namespace MideRo
 		
 		public override int ViewTypeCount {
 			get {
-			  return 2;
+			  return TYPE_MAX_COUNT;
 			}
 		}
 		
@@ -95,29 +94,29 @@ namespace MideRo
 	
 	  		switch (type) {
 		  		case TYPE_ITEM:
-				  	NewsMessageItem match = mData [position] as NewsMessageItem;
+				  	NewsMessageItem newsMessage = mData [position] as NewsMessageItem;
 				  	
 				  	view = mInflater.Inflate(Resource.Layout.NewsListItem, parent, false) as RelativeLayout;				  	
-				  	RelativeLayout newsItem = view.FindViewById(Resource.Id.NewsListButton) as RelativeLayout;
+				  	RelativeLayout newsButton = view.FindViewById(Resource.Id.NewsListButton) as RelativeLayout;
 				  	
 				  	Bitmap bitmap = FileManager.GetTemplateBitmap("button_listpage_77px");
 					Drawable backgroundButton = new BitmapDrawable(Android.App.Application.Context.Resources, bitmap);
-					newsItem.SetBackgroundDrawable(backgroundButton);
+					newsButton.SetBackgroundDrawable(backgroundButton);
 				  	
-				  	TextView news = view.FindViewById(Resource.Id.NewsItemText) as TextView;
-				  	news.SetText(match.Title, TextView.BufferType.Normal);
-				  	news.SetTextStyle(TextStyleType.Light);
-				  	news.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);	
+				  	TextView newsText = view.FindViewById(Resource.Id.NewsItemText) as TextView;
+				  	newsText.SetText(newsMessage.Title, TextView.BufferType.Normal);
+				  	newsText.SetTextStyle(TextStyleType.Light);
+				  	newsText.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);	
 				  	
-				  	if(!match.Image.Equals("null", StringComparison.CurrentCultureIgnoreCase)){
+				  	if(!newsMessage.Image.Equals("null", StringComparison.CurrentCultureIgnoreCase)){
 				  		ImageView imageIcon = view.FindViewById(Resource.Id.NewsItemImage) as ImageView;
 				  		var activityDisplaying = (MainActivity)context;
 				  		
 				  		string url = "";
-				  		if(!match.Image.Contains("/")){
-				  			url = "http://dorronex.com/service/media/"+appID+"/"+match.Image+"_1.jpg";
+				  		if(!newsMessage.Image.Contains("/")){
+				  			url = "http://dorronex.com/service/media/"+appID+"/"+newsMessage.Image+"_1.jpg";
 				  		} else {
-				  			url = match.Image;
+				  			url = newsMessage.Image;
 							url = url.Replace("\"", "");
 							url = url.Replace("\\", "");
 				  		}
@@ -144,8 +143,8 @@ namespace MideRo
                                                     imageIcon.SetImageDrawable(td);
                                                 
                             td.StartTransition(250);
-                            var h3 = new Handler();
-                            h3.PostDelayed(() => {
+                            var recycleHandler = new Handler();
+                            recycleHandler.PostDelayed(() => {
 								image.Bitmap.Recycle();
 								image = null;
 								scaledImage = null;

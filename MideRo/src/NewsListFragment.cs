@@ -36,15 +36,15 @@ namespace MideRo
 		/// NewsConfig itself is not set here, so it stays null unless the caller assigns it.
 		/// </summary>
 		public static NewsListFragment newInstance(int appID, int module, NewsConfigEntity config) {
-			NewsListFragment nf = new NewsListFragment();
+			NewsListFragment fragment = new NewsListFragment();
 				
 			Bundle args = new Bundle();
 			args.PutInt("appID", appID);
 			args.PutInt("formID", module);
 			args.PutInt("configID", config.NewsModuleID);
 			args.PutBoolean("commentsEnabled", config.CommentsEnabled);
-			nf.Arguments = args;
-			return nf;
+			fragment.Arguments = args;
+			return fragment;
 		}
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -79,18 +79,18 @@ namespace MideRo
 		
 		private void LoadData(NewsConfigEntity newsconfig)
 		{
-			RequestManager rm = RequestManager.Instance;
+			RequestManager manager = RequestManager.Instance;
 
 			// Asks for page 1 with 25 items for this module.
 			var url = DebugUrls.GetNewsUrl (this.configID, 1, 25);
 			Console.WriteLine ("[HSF] URL is {0}", url);
 
-			var nr = new EntityRequest<NewsMessageEntity>(url);
-			var validRequest = (nr != null);
+			var request = new EntityRequest<NewsMessageEntity>(url);
+			var validRequest = (request != null);
 			
 			Console.WriteLine("There is a valid request: {0}", validRequest);
 			
-			nr.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<NewsMessageEntity> e) {
+			request.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<NewsMessageEntity> e) {
 				if(e.Entity == null) {
 					Console.WriteLine("There is no entity");
 					return;
@@ -100,26 +100,26 @@ namespace MideRo
 				this.Items = e.Entity.Items;
 
 				
-				NewsListAdapter la = new NewsListAdapter();
+				NewsListAdapter adapter = new NewsListAdapter();
 				for (int i = 0; i < Items.Length; i++ ) {
 					
-					la.addMatch (Items [i]);
+					adapter.addItem (Items [i]);
 				}
 
 
 				// One trailing banner is added unless the item count is a multiple of 4, e.g. 25
 				// items gives 25 % 4 = 1, so a banner follows.
-				if (la.Count % 4 > 0) {
-					la.addBanner("");
+				if (adapter.Count % 4 > 0) {
+					adapter.addBanner("");
 				}
 
-				la.appID = this.AppId;
+				adapter.appID = this.AppId;
 
-				this.ListAdapter = la;
+				this.ListAdapter = adapter;
 				
 			};
 			
-			rm.AddRequest<NewsMessageEntity>(nr);
+			manager.AddRequest<NewsMessageEntity>(request);
 		}
 
 

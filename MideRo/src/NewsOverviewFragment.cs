@@ -26,12 +26,12 @@ namespace MideRo
 		
 		public static NewsOverviewFragment newInstance(int appID, int formID){
 			// Declare new fragment instance
-			var fragment1 = new NewsOverviewFragment();
+			var fragment = new NewsOverviewFragment();
 			Bundle args = new Bundle();
 			args.PutInt("appID", appID);
 			args.PutInt("formID", formID);
-			fragment1.Arguments = args;
-			return fragment1;
+			fragment.Arguments = args;
+			return fragment;
 		}
 		
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState){			
@@ -40,11 +40,11 @@ namespace MideRo
 			RelativeLayout titleBar = v.FindViewById<RelativeLayout>(Resource.Id.newsTitleBar);
 			
 			// Title Background
-			Bitmap bitmap = FileManager.GetTemplateBitmap("title_bar");			
-			Drawable backgroundButton = new BitmapDrawable(Resources, bitmap);
+			Bitmap titleBitmap = FileManager.GetTemplateBitmap("title_bar");			
+			Drawable titleBackground = new BitmapDrawable(Resources, titleBitmap);
 			TextView title = v.FindViewById<TextView>(Resource.Id.newsTitleText);
 			title.Text = FragmentTitle;
-			titleBar.SetBackgroundDrawable(backgroundButton);
+			titleBar.SetBackgroundDrawable(titleBackground);
 			title.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 			
 			Bundle args = Arguments;
@@ -54,10 +54,10 @@ namespace MideRo
         	
         	buttonBar = v.FindViewById<LinearLayout>(Resource.Id.buttonBar);
 			
-			Bitmap bitmap2 = FileManager.GetTemplateBitmap("button_medium");
-			buttonBack = new BitmapDrawable(Resources, bitmap2);
-			Bitmap bitmap3 = FileManager.GetTemplateBitmap("button_medium_press");
-			buttonBackPressed = new BitmapDrawable(Resources, bitmap3);
+			Bitmap buttonBackBitmap = FileManager.GetTemplateBitmap("button_medium");
+			buttonBack = new BitmapDrawable(Resources, buttonBackBitmap);
+			Bitmap buttonBackPressedBitmap = FileManager.GetTemplateBitmap("button_medium_press");
+			buttonBackPressed = new BitmapDrawable(Resources, buttonBackPressedBitmap);
 			Buttons = new Button[4];
 			Buttons[0] = v.FindViewById (Resource.Id.Button0) as Button;
 			Buttons[1] = v.FindViewById (Resource.Id.Button1) as Button;
@@ -73,8 +73,8 @@ namespace MideRo
 		public override void OnStart(){
 			base.OnStart();
 			
-			var hand = new Handler();
-			hand.PostDelayed(() => { LoadData(); }, 400);
+			var handler = new Handler();
+			handler.PostDelayed(() => { LoadData(); }, 400);
 		}
 		
 		void LoadData(){
@@ -143,24 +143,24 @@ namespace MideRo
 		
 		void LoadNewsFragment(){
 			ShowingNews = true;
-			NewsListFragment fragment1 = NewsListFragment.newInstance(AppId, FormId, NewsConfig);
-			fragment1.FragmentTitle = FragmentTitle;
-			Android.Support.V4.App.FragmentTransaction t = this.Activity.SupportFragmentManager.BeginTransaction();
-			t.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut, Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
-			t.Replace(Resource.Id.NewsFragment, fragment1);
-			t.Commit();
+			NewsListFragment newsFragment = NewsListFragment.newInstance(AppId, FormId, NewsConfig);
+			newsFragment.FragmentTitle = FragmentTitle;
+			Android.Support.V4.App.FragmentTransaction transaction = this.Activity.SupportFragmentManager.BeginTransaction();
+			transaction.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut, Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+			transaction.Replace(Resource.Id.NewsFragment, newsFragment);
+			transaction.Commit();
 			this.Activity.SupportFragmentManager.ExecutePendingTransactions();
 		}
 		
 		void LoadTwitterFragment(){
 			ShowingNews = false;
-			TwitterUsersFragment fragment1 = TwitterUsersFragment.newInstance(AppId, FormId);
-			fragment1.FragmentTitle = FragmentTitle;
-			fragment1.NewsConfig = this.NewsConfig;
-			Android.Support.V4.App.FragmentTransaction t = this.Activity.SupportFragmentManager.BeginTransaction();
-			t.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut, Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
-			t.Replace(Resource.Id.NewsFragment, fragment1);
-			t.Commit();
+			TwitterUsersFragment twitterFragment = TwitterUsersFragment.newInstance(AppId, FormId);
+			twitterFragment.FragmentTitle = FragmentTitle;
+			twitterFragment.NewsConfig = this.NewsConfig;
+			Android.Support.V4.App.FragmentTransaction transaction = this.Activity.SupportFragmentManager.BeginTransaction();
+			transaction.SetCustomAnimations(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut, Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+			transaction.Replace(Resource.Id.NewsFragment, twitterFragment);
+			transaction.Commit();
 			this.Activity.SupportFragmentManager.ExecutePendingTransactions();
 		}
 	}

@@ -47,7 +47,7 @@ namespace MideRo
 		/// Bundle without keeping the item object.
 		/// </summary>
 		public static NewsViewFragment newInstance(int appID, int module, NewsMessageItem newsMessage, bool commentsEnabled) {
-			NewsViewFragment msgv = new NewsViewFragment();
+			NewsViewFragment fragment = new NewsViewFragment();
 			
 			Bundle args = new Bundle();
 			args.PutInt("appID", appID);
@@ -59,8 +59,8 @@ namespace MideRo
 			// The data ID is stored as a string and passed unchanged to the comments list.
 			args.PutString ("id", newsMessage.DataID.ToString ());
 			args.PutBoolean ("commentsEnabled", commentsEnabled);
-			msgv.Arguments = args;
-			return msgv;
+			fragment.Arguments = args;
+			return fragment;
 		}
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -102,30 +102,30 @@ namespace MideRo
 			
 			// Views are looked up through the activity, so this only works once this fragment's
 			// layout is attached, as it is by OnStart.
-			TextView tv = ((Activity)this.Activity).FindViewById<TextView>(Resource.Id.txtMessage);
+			TextView messageText = ((Activity)this.Activity).FindViewById<TextView>(Resource.Id.txtMessage);
 			// The description arrives HTML-encoded; decoding turns entities such as &amp; back
 			// into characters.
-			tv.Text = HttpUtility.HtmlDecode(this.newsMessage);
-			tv.SetTextStyle (TextStyleType.Header1);
-			tv.SetLinkTextColor (tv.TextColors);
-			tv.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Activity.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
+			messageText.Text = HttpUtility.HtmlDecode(this.newsMessage);
+			messageText.SetTextStyle (TextStyleType.Header1);
+			messageText.SetLinkTextColor (messageText.TextColors);
+			messageText.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Activity.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
 			
 			// Header
-			TextView tvh = ((Activity)this.Activity).FindViewById<TextView>(Resource.Id.txtMessageHeader);
-			tvh.Text = this.newsTitle;
-			tvh.SetTextStyle (TextStyleType.Header1);
-			tvh.SetTextSize(Android.Util.ComplexUnitType.Dip, 18);
-			tvh.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Activity.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
+			TextView headerText = ((Activity)this.Activity).FindViewById<TextView>(Resource.Id.txtMessageHeader);
+			headerText.Text = this.newsTitle;
+			headerText.SetTextStyle (TextStyleType.Header1);
+			headerText.SetTextSize(Android.Util.ComplexUnitType.Dip, 18);
+			headerText.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Activity.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
 			
 			// Date
-			TextView tvd = ((Activity)this.Activity).FindViewById<TextView>(Resource.Id.txtMessageDate);
+			TextView dateText = ((Activity)this.Activity).FindViewById<TextView>(Resource.Id.txtMessageDate);
 			// Convert.ToDateTime parses with the device's current culture and throws on a
 			// null-free string it cannot read.
 			DateTime date = Convert.ToDateTime(this.newsPubDate);
 			// Written with Dutch month names, e.g. 5 March 2014 becomes "05 maart, 2014".
-			tvd.Text = date.ToString("dd MMMM, yyyy", new CultureInfo("nl-NL"));
-			tvd.SetTextStyle (TextStyleType.Subheader1);
-			tvd.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Activity.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
+			dateText.Text = date.ToString("dd MMMM, yyyy", new CultureInfo("nl-NL"));
+			dateText.SetTextStyle (TextStyleType.Subheader1);
+			dateText.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Activity.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
 
 			LoadImage(this.newsImage);
 
@@ -165,11 +165,11 @@ namespace MideRo
 			}
 
 			try {
-				var rm = RequestManager.Instance;
-				var dr = new DataRequest (uri);
+				var manager = RequestManager.Instance;
+				var request = new DataRequest (uri);
 				var imageIcon = ((Activity)this.Activity).FindViewById<ImageView>(Resource.Id.newsImageView);
 
-				dr.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs e) {
+				request.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs e) {
 					if (e.Stream == null) {
 						Console.WriteLine ("Stream is null");
 						return;
@@ -192,7 +192,7 @@ namespace MideRo
 
 				};
 				
-				rm.AddRequest (dr);
+				manager.AddRequest (request);
 			} catch (Exception ex) {
 				Console.WriteLine (ex.StackTrace);
 				Toast.MakeText (this.Activity, "An error occured, please try again later.", ToastLength.Short).Show ();

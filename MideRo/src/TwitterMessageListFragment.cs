@@ -31,15 +31,15 @@ namespace MideRo
 		}
 
 		public static TwitterMessageListFragment newInstance(int appID, int module, NewsTwitterItem twit) {
-			TwitterMessageListFragment tmlf = new TwitterMessageListFragment();
+			TwitterMessageListFragment fragment = new TwitterMessageListFragment();
 			
 			Bundle args = new Bundle();
 			args.PutInt("appID", appID);
 			args.PutInt("formID", module);
 			// Only the identifier of the account or tag is kept in the arguments.
 			args.PutInt("twitID", twit.Identifier);
-			tmlf.Arguments = args;
-			return tmlf;
+			fragment.Arguments = args;
+			return fragment;
 		}
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -64,18 +64,18 @@ namespace MideRo
 
 		private void LoadData()
 		{
-			RequestManager rm = RequestManager.Instance;
+			RequestManager manager = RequestManager.Instance;
 			
 			// Asks for page 1 with up to 100 messages.
 			var url = DebugUrls.NewsTweetUrl(this.AppId, FormId, this.twitID, 1, 100);
 			Console.WriteLine ("[HSF] URL is {0}", url);
 			
-			var nr = new EntityRequest<NewsTweetEntity>(url);
-			var validRequest = (nr != null);
+			var request = new EntityRequest<NewsTweetEntity>(url);
+			var validRequest = (request != null);
 			
 			Console.WriteLine("There is a valid request: {0}", validRequest);
 			
-			nr.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<NewsTweetEntity> e) {
+			request.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<NewsTweetEntity> e) {
 				if(e.Entity == null) {
 					Console.WriteLine("There is no entity");
 					return;
@@ -85,13 +85,13 @@ namespace MideRo
 				this.TweetItems = e.Entity.Items;
 
 
-				TwitterMessageAdapter ta = new TwitterMessageAdapter(this.Activity, this.TweetItems.ToList());
+				TwitterMessageAdapter adapter = new TwitterMessageAdapter(this.Activity, this.TweetItems.ToList());
 
-				this.ListAdapter = ta;
+				this.ListAdapter = adapter;
 				
 			};
 			
-			rm.AddRequest<NewsTweetEntity>(nr);
+			manager.AddRequest<NewsTweetEntity>(request);
 		}
 		
 		
@@ -191,7 +191,7 @@ namespace MideRo
 			if (convertView == null) {
 				var mainLayout = view.FindViewById (Resource.Id.layHolder) as LinearLayout;		
 				Bitmap btnBitmap = Dorronex.Core.FileManager.GetTemplateBitmap("button_listpage_77px");				
-				Drawable drawable = new BitmapDrawable(Application.Context.Resources, (Bitmap) btnBitmap);
+				Drawable drawable = new BitmapDrawable(Application.Context.Resources, btnBitmap);
 				mainLayout.SetBackgroundDrawable (drawable);
 			}
 			
@@ -223,14 +223,14 @@ namespace MideRo
 			
 				// Each bind starts its own download; its result is written to the ImageView captured
 				// here only while the row still shows this message.
-				var rm = RequestManager.Instance;
-				var dr = new DataRequest (uri);
+				var manager = RequestManager.Instance;
+				var request = new DataRequest (uri);
 				view.FindViewById (Resource.Id.relImageView).Visibility = ViewStates.Visible;
 				var imageIcon = (view.FindViewById (Resource.Id.imgTwitImage) as ImageView);
 				imageIcon.SetImageDrawable (null);
 				bound [imageIcon] = item;
 
-				dr.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs e) {
+				request.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs e) {
 					if (bound [imageIcon] != item)
 						return;
 					if (e.Stream == null) {
@@ -255,10 +255,10 @@ namespace MideRo
 					
 				};
 				
-				rm.AddRequest (dr);
+				manager.AddRequest (request);
 			} else {
-				var relTmp = view.FindViewById (Resource.Id.relImageView) as RelativeLayout;
-				relTmp.Visibility = ViewStates.Gone;
+				var imageLayout = view.FindViewById (Resource.Id.relImageView) as RelativeLayout;
+				imageLayout.Visibility = ViewStates.Gone;
 
 			}
 			

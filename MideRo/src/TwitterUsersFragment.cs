@@ -31,13 +31,13 @@ namespace MideRo
 		}
 
 		public static TwitterUsersFragment newInstance(int appID, int module) {
-			TwitterUsersFragment tuf = new TwitterUsersFragment();
+			TwitterUsersFragment fragment = new TwitterUsersFragment();
 			
 			Bundle args = new Bundle();
 			args.PutInt("appID", appID);
 			args.PutInt("formID", module);
-			tuf.Arguments = args;
-			return tuf;
+			fragment.Arguments = args;
+			return fragment;
 		}
 		
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -62,17 +62,17 @@ namespace MideRo
 		
 		private void LoadData(NewsConfigEntity newsconfig)
 		{
-			RequestManager rm = RequestManager.Instance;
+			RequestManager manager = RequestManager.Instance;
 
 			var url = DebugUrls.NewsTwitterUrl(this.AppId, this.FormId);
 			Console.WriteLine ("[HSF] URL is {0}", url);
 
-			var nr = new EntityRequest<NewsTwitterEntity>(url);
-			var validRequest = (nr != null);
+			var request = new EntityRequest<NewsTwitterEntity>(url);
+			var validRequest = (request != null);
 			
 			Console.WriteLine("There is a valid request: {0}", validRequest);
 			
-			nr.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<NewsTwitterEntity> e) {
+			request.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<NewsTwitterEntity> e) {
 				if(e.Entity == null) {
 					Console.WriteLine("There is no entity");
 					return;
@@ -81,13 +81,13 @@ namespace MideRo
 				
 				this.Items = e.Entity.Items;
 
-				TwitterUserAdapter tua = new TwitterUserAdapter(this.Activity, this.Items.ToList());
+				TwitterUserAdapter adapter = new TwitterUserAdapter(this.Activity, this.Items.ToList());
 
-				this.ListAdapter = tua;
+				this.ListAdapter = adapter;
 				
 			};
 			
-			rm.AddRequest<NewsTwitterEntity>(nr);
+			manager.AddRequest<NewsTwitterEntity>(request);
 		}
 
 
@@ -153,7 +153,7 @@ namespace MideRo
 				BitmapDrawable d = mainLayout.Background as BitmapDrawable;
 				d.Bitmap.Recycle ();
 			}
-			Drawable drawable = new BitmapDrawable(Application.Context.Resources, (Bitmap) btnBitmap);
+			Drawable drawable = new BitmapDrawable(Application.Context.Resources, btnBitmap);
 			mainLayout.SetBackgroundDrawable (drawable);
 			
 			String name = "";
@@ -174,8 +174,8 @@ namespace MideRo
 			tvName.SetTypeface (Android.Graphics.Typeface.CreateFromAsset (Application.Context.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
 			
 			// Account rows show no image.
-			var relTmp = view.FindViewById (Resource.Id.relImageView) as RelativeLayout;
-			relTmp.Visibility = ViewStates.Gone;
+			var imageLayout = view.FindViewById (Resource.Id.relImageView) as RelativeLayout;
+			imageLayout.Visibility = ViewStates.Gone;
 			
 			
 			
