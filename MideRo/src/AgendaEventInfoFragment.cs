@@ -49,9 +49,7 @@ namespace MideRo
 
 		public static AgendaEventInfoFragment newInstance()
 		{
-			AgendaEventInfoFragment f = new AgendaEventInfoFragment();
-
-			return f;
+			return new AgendaEventInfoFragment();
 		}
 
 		public override Android.Views.View OnCreateView (Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
@@ -135,7 +133,7 @@ namespace MideRo
 
 				Console.WriteLine ("URL is {0}", uri);
 
-				RequestManager rm = RequestManager.Instance;
+				RequestManager manager = RequestManager.Instance;
 
 				DataRequest request = new DataRequest (uri);
 				// Runs when the request finishes; view changes are marshalled to the UI thread
@@ -166,7 +164,7 @@ namespace MideRo
 
 				};
 
-				rm.AddRequest (request);
+				manager.AddRequest (request);
 
 				// Posted so it runs after layout; the image takes 31% of the screen width, e.g.
 				// 1080 px wide gives 334 px.
@@ -184,18 +182,16 @@ namespace MideRo
 			}
 
 			var imageSeperator = Activity.FindViewById (Resource.Id.imageView1) as ImageView;
-			var image3 = FileManager.GetTemplateBitmap ("horizontal_line");
-			Drawable d = new BitmapDrawable (Resources, image3);
+			var lineBitmap = FileManager.GetTemplateBitmap ("horizontal_line");
+			Drawable d = new BitmapDrawable (Resources, lineBitmap);
 			imageSeperator.SetBackgroundDrawable (d);
 		
 		}
 
-		int ConvertPixelsToDp(float pixelValue)
+		int ConvertDpToPixels(float dpValue)
 		{
-			// Multiplies by density, so despite its name this turns dp into pixels: 10 at density
-			// 2.0 gives 20.
-			int dp = (int) ((pixelValue) * Resources.DisplayMetrics.Density);
-			return dp;
+			// Multiplies by density, so this turns dp into pixels: 10 at density 2.0 gives 20.
+			return (int) ((dpValue) * Resources.DisplayMetrics.Density);
 		}
 
 		void SetButtons()
@@ -295,8 +291,8 @@ namespace MideRo
 			if(AgendaEntity.Address.Length > 4 && AgendaEntity.City.Length > 1){
 
 				if(AgendaEntity.GeoLocation.Value.Latitude <= 0){
-					Geocoder geocoder2 = new Geocoder (Activity);
-					var adresses = await geocoder2.GetFromLocationNameAsync ("Amsterdam", 1);
+					Geocoder geocoder = new Geocoder (Activity);
+					var adresses = await geocoder.GetFromLocationNameAsync ("Amsterdam", 1);
 					var list = adresses;
 					loc = new LatLng (list [0].Latitude, list [0].Longitude);
 				}else{

@@ -25,15 +25,15 @@ namespace MideRo
 
 		public static AgendaEventOverviewFragment newInstance(int appID, int module, int eventID)
 		{
-			AgendaEventOverviewFragment f = new AgendaEventOverviewFragment();
+			AgendaEventOverviewFragment fragment = new AgendaEventOverviewFragment();
 
 			Bundle args = new Bundle();
 			args.PutInt("appID", appID);
 			args.PutInt("formID", module);
 			args.PutInt("eventID", eventID);
-			f.Arguments = args;
+			fragment.Arguments = args;
 
-			return f;
+			return fragment;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -63,12 +63,12 @@ namespace MideRo
 
 		void LoadData()
 		{
-			RequestManager rm = RequestManager.Instance;
+			RequestManager manager = RequestManager.Instance;
 			var url = DebugUrls.AgendaEventUrl (AppId, FormId, EventId);
 			Console.WriteLine ("[HSF] URL is {0}", url);
-			var r = new EntityRequest<AgendaEventEntity>(url);
+			var request = new EntityRequest<AgendaEventEntity>(url);
 
-			r.RequestFinishedEventHandler += (sender, e) => {
+			request.RequestFinishedEventHandler += (sender, e) => {
 				if (e.Entity == null) {
 					Console.WriteLine ("There is no entity");
 					return;
@@ -85,7 +85,7 @@ namespace MideRo
 				Activity.SupportFragmentManager.ExecutePendingTransactions ();
 			};
 
-			rm.AddRequest<AgendaEventEntity>(r);
+			manager.AddRequest<AgendaEventEntity>(request);
 		}
 	}
 }

@@ -32,13 +32,13 @@ namespace MideRo
 		Java.Util.TreeSet mHeaderSet = new Java.Util.TreeSet();
 		LayoutInflater mInflater;
 		public int appID;
-		int matchesAdded;
+		int eventsAdded;
 
 		Bitmap viewBackgroundNormal;
 		Drawable normal;
 
 		Bitmap titlebarBackground;
-		Drawable d;
+		Drawable headerBack;
 		
 		
 		public AgendaListAdapter()
@@ -50,7 +50,7 @@ namespace MideRo
 			normal = new BitmapDrawable (Android.App.Application.Context.Resources, viewBackgroundNormal);
 
 			titlebarBackground = FileManager.GetTemplateBitmap("banner_agenda");
-			d = new BitmapDrawable (Android.App.Application.Context.Resources, titlebarBackground);
+			headerBack = new BitmapDrawable (Android.App.Application.Context.Resources, titlebarBackground);
 		}
 
 		/// <summary>
@@ -75,25 +75,25 @@ namespace MideRo
 
 		public int addedItems()
 		{
-			return matchesAdded;
+			return eventsAdded;
 		}
 
-		public void addMatch(AgendaEventItem match)
+		public void addItem(AgendaEventItem eventItem)
 		{
-			mData.Add (match);
-			matchesAdded++;
+			mData.Add (eventItem);
+			eventsAdded++;
 			NotifyDataSetChanged ();
 			// After every third event a banner row follows directly, as long as a banner is
 			// available. For example, events 1–3 are followed by a banner, then events 4–6, and so
 			// on.
-			if ((matchesAdded) % 3 == 0) {
+			if ((eventsAdded) % 3 == 0) {
 				addBanner("");
 			}
 		}
 
-		public void addHeader(AgendaEventItem match)
+		public void addHeader(AgendaEventItem header)
 		{
-			mData.Add (match);
+			mData.Add (header);
 			// The adapter position of each header is recorded so GetItemViewType can tell header
 			// rows apart.
 			mHeaderSet.Add (mData.Count - 1);
@@ -101,8 +101,7 @@ namespace MideRo
 		}
 
 		public void addBanner(string header) {
-			AppDefaultsManager a = AppDefaultsManager.Instance;
-			var banner = a.getBanner ();
+			var banner = AppDefaultsManager.Instance.getBanner ();
 			// With no banner configured, nothing is added. Callers therefore cannot assume a
 			// banner row exists after calling this.
 			if (banner != null) {
@@ -136,15 +135,15 @@ namespace MideRo
 		/// </summary>
 		public int getItemPosition(int position)
 		{
-			int m = 0;
+			int eventCount = 0;
 
 			for (int i = 0; i < position; ++i)
 			{
 				if (this.GetItemViewType (i) == TYPE_ITEM) {
-					m++;
+					eventCount++;
 				}
 			}
-			return m;
+			return eventCount;
 		}
 		
 		
@@ -157,44 +156,44 @@ namespace MideRo
 			View v = null;
 			switch (rowType) {
 			case TYPE_ITEM:
-				var item0 = mData [position] as AgendaEventItem;
+				var eventItem = mData [position] as AgendaEventItem;
 				v = mInflater.Inflate (Resource.Layout.matchitem, parent, false) as RelativeLayout;
 
 				var collectionBack = v.FindViewById (Resource.Id.collection_item_background) as RelativeLayout;
 				collectionBack.SetBackgroundDrawable(normal);
 
-				var t0 = v.FindViewById (Resource.Id.matchitem_date_name) as TextView;
+				var dateNameText = v.FindViewById (Resource.Id.matchitem_date_name) as TextView;
 				// The date is always formatted with Dutch culture, for example "5 mrt".
-				t0.SetText (item0.Date.ToString("d MMM", new System.Globalization.CultureInfo("nl-NL")) + " - " + item0.Name, TextView.BufferType.Normal);
-				t0.SetTextStyle (TextStyleType.Label30);
-				t0.SetTypeface (Typeface.CreateFromAsset (context.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
+				dateNameText.SetText (eventItem.Date.ToString("d MMM", new System.Globalization.CultureInfo("nl-NL")) + " - " + eventItem.Name, TextView.BufferType.Normal);
+				dateNameText.SetTextStyle (TextStyleType.Label30);
+				dateNameText.SetTypeface (Typeface.CreateFromAsset (context.Assets, "Roboto-Regular.ttf"), Android.Graphics.TypefaceStyle.Normal);
 
 				var imageBack = v.FindViewById (Resource.Id.matchimage_layout) as RelativeLayout;
 				imageBack.Visibility = ViewStates.Gone;
 
-				var im0 = v.FindViewById (Resource.Id.list_arrow) as ImageView;
-				im0.SetImageBitmap(FileManager.GetTemplateBitmap("listbutton_arrow"));
+				var arrowImage = v.FindViewById (Resource.Id.list_arrow) as ImageView;
+				arrowImage.SetImageBitmap(FileManager.GetTemplateBitmap("listbutton_arrow"));
 				
 				break;
 				
 			case TYPE_HEADER:
-				var item1 = mData [position] as AgendaEventItem;
+				var headerItem = mData [position] as AgendaEventItem;
 				v = mInflater.Inflate (Resource.Layout.header_item, parent, false) as RelativeLayout;
-				v.SetBackgroundDrawable (d);
+				v.SetBackgroundDrawable (headerBack);
 
-				var t11 = v.FindViewById (Resource.Id.agenda_serie_name) as TextView;
-				t11.SetText (item1.Name, TextView.BufferType.Normal);
-				t11.SetTextStyle (TextStyleType.Serie);
-				t11.SetTypeface (Typeface.CreateFromAsset (Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), Android.Graphics.TypefaceStyle.Normal);
+				var headerText = v.FindViewById (Resource.Id.agenda_serie_name) as TextView;
+				headerText.SetText (headerItem.Name, TextView.BufferType.Normal);
+				headerText.SetTextStyle (TextStyleType.Serie);
+				headerText.SetTypeface (Typeface.CreateFromAsset (Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), Android.Graphics.TypefaceStyle.Normal);
 
 				break;
 			
 			case TYPE_SEPARATOR:
 				v = mInflater.Inflate (Resource.Layout.banner_ad, parent, false) as LinearLayout;
-				var imad = v.FindViewById (Resource.Id.banner_ad_image) as ImageView;
+				var bannerImage = v.FindViewById (Resource.Id.banner_ad_image) as ImageView;
 				var back = FileManager.GetTemplateBitmap ("horizontal_line");
 				Drawable line = new BitmapDrawable (Android.App.Application.Context.Resources, back);
-				imad.SetBackgroundDrawable (line);
+				bannerImage.SetBackgroundDrawable (line);
 				break;
 			}
 			return v;

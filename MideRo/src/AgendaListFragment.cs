@@ -54,8 +54,8 @@ namespace MideRo
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) 
 		{
 			View v = inflater.Inflate(Resource.Layout.list_fragment, container, false);
-			RelativeLayout listI = v.FindViewById<RelativeLayout>(Resource.Id.list_layout);
-			listI.Visibility = ViewStates.Gone;
+			RelativeLayout listLayout = v.FindViewById<RelativeLayout>(Resource.Id.list_layout);
+			listLayout.Visibility = ViewStates.Gone;
 
 			Bundle args = this.Arguments;
 			AppId = args.GetInt("appID");
@@ -86,15 +86,15 @@ namespace MideRo
 		/// </summary>
 		private void LoadDataFuture()
 		{
-			RequestManager rm = RequestManager.Instance;
+			RequestManager manager = RequestManager.Instance;
 			var url = DebugUrls.AgendaFutureUrl (AppId, FormId);
-			var r = new EntityRequest<AgendaFutureEntity>(url);
-			bool br = r != null;
-			Console.WriteLine ("There is a valid request: {0}", br);	
+			var request = new EntityRequest<AgendaFutureEntity>(url);
+			bool validRequest = request != null;
+			Console.WriteLine ("There is a valid request: {0}", validRequest);	
 
-			r.RequestFinishedEventHandler += OnFutureRequestFinished;
+			request.RequestFinishedEventHandler += OnFutureRequestFinished;
 			
-			rm.AddRequest<AgendaFutureEntity>(r);	
+			manager.AddRequest<AgendaFutureEntity>(request);	
 		}
 
 		/// <summary>
@@ -103,15 +103,15 @@ namespace MideRo
 		/// </summary>
 		private void LoadDataPast()
 		{
-			RequestManager rm = RequestManager.Instance;
+			RequestManager manager = RequestManager.Instance;
 			var url = DebugUrls.AgendaPastUrl (AppId, FormId);
-			var r = new EntityRequest<AgendaPastEntity>(url);
-			bool br = r != null;
-			Console.WriteLine ("There is a valid request: {0}", br);	
+			var request = new EntityRequest<AgendaPastEntity>(url);
+			bool validRequest = request != null;
+			Console.WriteLine ("There is a valid request: {0}", validRequest);	
 			
-			r.RequestFinishedEventHandler += OnPastRequestFinished;
+			request.RequestFinishedEventHandler += OnPastRequestFinished;
 			
-			rm.AddRequest<AgendaPastEntity>(r);	
+			manager.AddRequest<AgendaPastEntity>(request);	
 		}
 
 		/// <summary>
@@ -126,8 +126,8 @@ namespace MideRo
 			// Only event rows (view type 0) open details. Header and banner rows are ignored.
 			if (ListAdapter.GetItemViewType (position) == 0) {
 				var collectionBack = v.FindViewById (Resource.Id.collection_item_background) as RelativeLayout;
-				var norm = FileManager.GetTemplateBitmap("button_listpage_77px_press");
-				Drawable d = new BitmapDrawable (Resources, norm);
+				var pressedImage = FileManager.GetTemplateBitmap("button_listpage_77px_press");
+				Drawable d = new BitmapDrawable (Resources, pressedImage);
 				collectionBack.SetBackgroundDrawable (d);
 				// The pressed background is only a brief visual cue, so it is cleared after 500
 				// ms.
@@ -174,30 +174,30 @@ namespace MideRo
 			adapt = new AgendaListAdapter ();
 			foreach (AgendaEventSection section in AgendaEntity.Sections)
 			{
-				var secH = new AgendaEventItem (headerjson);
+				var sectionHeader = new AgendaEventItem (headerjson);
 				Console.WriteLine (section.Title);
-				secH.Name = section.Title;
-				var p = secH.Name;
+				sectionHeader.Name = section.Title;
+				var sectionTitle = sectionHeader.Name;
 				char[] delimiters = new char[] { ' '};
-				string[] split = p.Split (delimiters);
+				string[] split = sectionTitle.Split (delimiters);
 				// The section title is split on single spaces and its first two words are used, so
 				// a title with no space throws IndexOutOfRangeException here; words after the
 				// second are dropped.
-				secH.Name = Utils.getDutchMonth(split[0]) + " " + split[1];
-				events.Add (secH);
-				adapt.addHeader (secH);
+				sectionHeader.Name = Utils.getDutchMonth(split[0]) + " " + split[1];
+				events.Add (sectionHeader);
+				adapt.addHeader (sectionHeader);
 				foreach (AgendaEventItem item in section.Items) {
 					events.Add (item);
 					actualEvents.Add (item);
-					adapt.addMatch (item);
+					adapt.addItem (item);
 				}
 			}
-			// matchesAdded counts only event rows, not headers or banners. With fewer than 3
+			// eventsAdded counts only event rows, not headers or banners. With fewer than 3
 			// events no automatic banner was added, so one is appended at the end.
 			if (adapt.addedItems () < 3) {
 				adapt.addBanner ("");
 			}
-			// addMatch already inserts a banner after every third event, so the count is checked
+			// addItem already inserts a banner after every third event, so the count is checked
 			// again here before another banner is appended. For example, 7 events gives 7 % 3 = 1,
 			// so a banner is appended; 6 events gives 0, so none is. Both checks against 3 are the
 			// same test.
@@ -229,19 +229,19 @@ namespace MideRo
 			adapt = new AgendaListAdapter ();
 			foreach (AgendaEventSection section in AgendaEntity.Sections)
 			{
-				var secH = new AgendaEventItem (headerjson);
+				var sectionHeader = new AgendaEventItem (headerjson);
 				Console.WriteLine (section.Title);
-				secH.Name = section.Title;
-				var p = secH.Name;
+				sectionHeader.Name = section.Title;
+				var sectionTitle = sectionHeader.Name;
 				char[] delimiters = new char[] { ' '};
-				string[] split = p.Split (delimiters);
-				secH.Name = Utils.getDutchMonth(split[0]) + " " + split[1];
-				events.Add (secH);
-				adapt.addHeader (secH);
+				string[] split = sectionTitle.Split (delimiters);
+				sectionHeader.Name = Utils.getDutchMonth(split[0]) + " " + split[1];
+				events.Add (sectionHeader);
+				adapt.addHeader (sectionHeader);
 				foreach (AgendaEventItem item in section.Items) {
 					events.Add (item);
 					actualEvents.Add (item);
-					adapt.addMatch (item);
+					adapt.addItem (item);
 				}
 			}
 			if (adapt.addedItems () < 3) {

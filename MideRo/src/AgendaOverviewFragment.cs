@@ -65,10 +65,10 @@ namespace MideRo
 			FormId = args.GetInt ("formID");
 
 			buttonBar = v.FindViewById<LinearLayout>(Resource.Id.button_bar);
-			var b = FileManager.GetTemplateBitmap ("button_medium");
-			buttonBack = new BitmapDrawable (Resources, b);
-			var bp = FileManager.GetTemplateBitmap ("button_medium_press");
-			buttonBackPressed = new BitmapDrawable (Resources, bp);
+			var buttonBitmap = FileManager.GetTemplateBitmap ("button_medium");
+			buttonBack = new BitmapDrawable (Resources, buttonBitmap);
+			var buttonPressedBitmap = FileManager.GetTemplateBitmap ("button_medium_press");
+			buttonBackPressed = new BitmapDrawable (Resources, buttonPressedBitmap);
 
 			// Four button slots exist in the layout. Only the first two are ever shown; all of
 			// them start hidden.
@@ -90,10 +90,10 @@ namespace MideRo
 		public override void OnStart()
 		{
 			base.OnStart ();
-			var ha = new Handler ();
+			var handler = new Handler ();
 			// The agenda is set up 400 ms after start instead of at once. isFutureEnabled and
 			// isPastEnabled make blocking HTTP calls, so initAgenda runs them on a pool thread.
-			ha.PostDelayed (() => {
+			handler.PostDelayed (() => {
 				initAgenda();
 			}, 400);
 		}
@@ -143,7 +143,7 @@ namespace MideRo
 
 				// Touch fires on every touch event, not only on a click. The showingFuture check
 				// stops the list from being reloaded while it is already showing.
-				Buttons[0].Touch += (senderX, eX) => {
+				Buttons[0].Touch += (sender, e) => {
 					if (showingFuture == false) {
 						foreach (Button b in Buttons) {
 							b.SetBackgroundDrawable (buttonBack);	
@@ -153,7 +153,7 @@ namespace MideRo
 					}
 				};
 				
-				Buttons[1].Touch += (senderX, eX) => {
+				Buttons[1].Touch += (sender, e) => {
 					if (showingFuture == true) {
 						foreach (Button b in Buttons) {
 							b.SetBackgroundDrawable (buttonBack);	
@@ -203,16 +203,16 @@ namespace MideRo
 			var responseStream = response.GetResponseStream();
 			using (var reader = new StreamReader(responseStream))
 			{
-				var r = reader.ReadToEnd();
+				var body = reader.ReadToEnd();
 
 				// An empty or whitespace-only body means the part is disabled, as does the literal
 				// text "disabled" in any letter case. Any other body counts as enabled. Network
 				// errors are not caught here.
-				if (string.IsNullOrWhiteSpace (r)) {
+				if (string.IsNullOrWhiteSpace (body)) {
 					Console.Out.WriteLine ("Response contained empty body...");
 					return false;
 				}
-				else if (r.Equals ("disabled", StringComparison.OrdinalIgnoreCase)) {
+				else if (body.Equals ("disabled", StringComparison.OrdinalIgnoreCase)) {
 					return false;
 				}
 				else {
@@ -235,13 +235,13 @@ namespace MideRo
 			var responseStream = response.GetResponseStream();
 			using (var reader = new StreamReader(responseStream))
 			{
-				var r = reader.ReadToEnd();
+				var body = reader.ReadToEnd();
 
-				if (string.IsNullOrWhiteSpace (r)) {
+				if (string.IsNullOrWhiteSpace (body)) {
 					Console.Out.WriteLine ("Response contained empty body...");
 					return false;
 				}
-				else if (r.Equals ("disabled", StringComparison.OrdinalIgnoreCase)) {
+				else if (body.Equals ("disabled", StringComparison.OrdinalIgnoreCase)) {
 					return false;
 				}
 				else {
