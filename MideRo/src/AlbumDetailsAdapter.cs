@@ -30,7 +30,7 @@ namespace MideRo
 		public int appID;
 
 		private LayoutInflater mInflater;
-		private int matchesAdded;
+		private int tracksAdded;
 
 		private ArrayList mData = new ArrayList ();
 		private ArrayList headers = new ArrayList ();
@@ -62,14 +62,14 @@ namespace MideRo
 		/// <summary>
 		/// Appends a track and, at every multiple of 3 tracks, a banner row if one is available.
 		/// </summary>
-		public void addMatch(Dorronex.Core.MusicMediaItem match) {
-			//Add match
-			mData.Add (match);
-			matchesAdded += 1;
+		public void addItem(Dorronex.Core.MusicMediaItem track) {
+			//Add track
+			mData.Add (track);
+			tracksAdded += 1;
 			NotifyDataSetChanged ();
 
-			//Add a banner after every third match
-			if (matchesAdded % 3 == 0) {
+			//Add a banner after every third track
+			if (tracksAdded % 3 == 0) {
 				addBanner ("");
 			}
 		}
@@ -102,7 +102,7 @@ namespace MideRo
 		}
 
 		public int addedItems(){
-			return matchesAdded;
+			return tracksAdded;
 		}
 		
 		/// <summary>
@@ -118,7 +118,7 @@ namespace MideRo
 			switch (type)
 			{
 			case TYPE_ITEM:
-				MusicMediaItem match = mData[position] as MusicMediaItem;
+				MusicMediaItem track = mData[position] as MusicMediaItem;
 				v = (convertView ?? mInflater.Inflate (Resource.Layout.collections_list_item, parent, false)) as RelativeLayout;
 				
 				//create and set background drawable
@@ -133,14 +133,14 @@ namespace MideRo
 				imageContainer.Visibility = ViewStates.Gone;
 
 				//title
-				TextView matchTitle = v.FindViewById (Resource.Id.list_title) as TextView;
-				matchTitle.SetText(match.TrackName,TextView.BufferType.Normal);
-				matchTitle.SetTextStyle(TextStyleType.ListTitles);
-				matchTitle.SetTypeface(Typeface.CreateFromAsset(Application.Context.Assets,"Roboto-Regular.ttf"), TypefaceStyle.Normal);
+				TextView trackTitle = v.FindViewById (Resource.Id.list_title) as TextView;
+				trackTitle.SetText(track.TrackName,TextView.BufferType.Normal);
+				trackTitle.SetTextStyle(TextStyleType.ListTitles);
+				trackTitle.SetTypeface(Typeface.CreateFromAsset(Application.Context.Assets,"Roboto-Regular.ttf"), TypefaceStyle.Normal);
 				
 				//arrow
-				ImageView matchImageView = v.FindViewById (Resource.Id.list_item_arrow) as ImageView;
-				matchImageView.SetImageBitmap (FileManager.GetTemplateBitmap("listbutton_arrow"));			
+				ImageView arrowImageView = v.FindViewById (Resource.Id.list_item_arrow) as ImageView;
+				arrowImageView.SetImageBitmap (FileManager.GetTemplateBitmap("listbutton_arrow"));			
 				
 				break;
 			case TYPE_SEPARATOR:

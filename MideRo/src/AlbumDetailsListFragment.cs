@@ -109,7 +109,7 @@ namespace MideRo
                     return;
                 }
                 
-                MusicMediaEntity entity = (MusicMediaEntity)e.Entity;
+                MusicMediaEntity entity = e.Entity;
                 this.musicItems = entity.Items;
 
                 // An empty album leaves ListAdapter unset and the album image untouched.
@@ -121,7 +121,7 @@ namespace MideRo
 
                     foreach (MusicMediaItem item in this.musicItems)
                     {
-                        adapter.addMatch (item);
+                        adapter.addItem (item);
                     }
  
                     // Banner padding: fewer than 3 tracks gets one banner; more than 3 gets one

@@ -114,7 +114,7 @@ namespace MideRo
 		private void LoadData ()
 		{
 			RequestManager requestManager = RequestManager.Instance;
-			Uri url = DebugUrls.DiscographyhDetailUrl (AppId, FormId, collectionID);
+			Uri url = DebugUrls.DiscographyDetailUrl (AppId, FormId, collectionID);
 			System.Console.WriteLine ("[HSF] URL is {0}", url);
 			var dataRequest = new EntityRequest<DiscographyDetailsEntity> (url);
 
@@ -150,10 +150,10 @@ namespace MideRo
 			bool newDisplay = Activity.FindViewById(12345) == null;
 			if (newDisplay) {
 				LayoutInflater inflater = (LayoutInflater)Activity.GetSystemService (Context.LayoutInflaterService);
-				RelativeLayout errors = Activity.FindViewById (Resource.Id.collection_basic_details_layout) as RelativeLayout;
-				generalMediaDisplay = inflater.Inflate(Resource.Layout.GeneralProductMediaDisplayLayout, errors, false);
+				RelativeLayout detailsLayout = Activity.FindViewById (Resource.Id.collection_basic_details_layout) as RelativeLayout;
+				generalMediaDisplay = inflater.Inflate(Resource.Layout.GeneralProductMediaDisplayLayout, detailsLayout, false);
 				generalMediaDisplay.Id = 12345;
-				errors.AddView (generalMediaDisplay);
+				detailsLayout.AddView (generalMediaDisplay);
 			}
 			else {
 				generalMediaDisplay = Activity.FindViewById(12345);
@@ -226,8 +226,8 @@ namespace MideRo
 
 					// The media display is hidden rather than removed so that picking a tab can
 					// show it again through the 12345 lookup.
-					LinearLayout errors = Activity.FindViewById(12345) as LinearLayout;
-					errors.Visibility = ViewStates.Invisible;
+					LinearLayout mediaDisplay = Activity.FindViewById(12345) as LinearLayout;
+					mediaDisplay.Visibility = ViewStates.Invisible;
 
 					foreach (Button b in Buttons) {
 						b.SetBackgroundDrawable (buttonBack);
@@ -309,13 +309,13 @@ namespace MideRo
 							System.Console.WriteLine ("Stream is null");
 							return;
 						}
-						var di = new Image (e.Stream.ToArray ());
+						var image = new Image (e.Stream.ToArray ());
 
 						// Fading in from transparent over 250 ms avoids the image popping in once
 						// it has loaded.
 						TransitionDrawable td = new TransitionDrawable (new Drawable [] {
 							new ColorDrawable (Android.Graphics.Color.Transparent),
-							new BitmapDrawable (Resources, ((BitmapDrawable)di).Bitmap)
+							new BitmapDrawable (Resources, ((BitmapDrawable)image).Bitmap)
 						});
 						
 						Activity.RunOnUiThread(() => {
@@ -333,8 +333,8 @@ namespace MideRo
 						ImageView icon = Activity.FindViewById (Resource.Id.product_header_image_icon) as ImageView;
 						int widthToUse = (int)(Resources.DisplayMetrics.WidthPixels * 0.35);
 						LinearLayout.LayoutParams param = new LinearLayout.LayoutParams (widthToUse, LinearLayout.LayoutParams.MatchParent);
-						int leftMarginInDp = ConvertPixelsToDp (8);
-						param.SetMargins (leftMarginInDp, ConvertPixelsToDp (5), ConvertPixelsToDp (5), ConvertPixelsToDp (5));
+						int leftMarginInPixels = ConvertDpToPixels (8);
+						param.SetMargins (leftMarginInPixels, ConvertDpToPixels (5), ConvertDpToPixels (5), ConvertDpToPixels (5));
 						icon.LayoutParameters = param;
 					};
 					imageIcon.Post (setIconImage);
@@ -344,8 +344,8 @@ namespace MideRo
 					TextView productHeaderTextView = generalMediaDisplay.FindViewById(Resource.Id.product_detail_type_text) as TextView;
 					// 8 is read as dp and scaled to pixels, so the text keeps the left margin the
 					// hidden icon would have given it.
-					int pixels = ConvertPixelsToDp(8);
-					productHeaderTextView.SetPadding(pixels, ConvertPixelsToDp(0), ConvertPixelsToDp(0), ConvertPixelsToDp(0));
+					int pixels = ConvertDpToPixels(8);
+					productHeaderTextView.SetPadding(pixels, ConvertDpToPixels(0), ConvertDpToPixels(0), ConvertDpToPixels(0));
 				}
 	
 			} else {
@@ -368,11 +368,11 @@ namespace MideRo
 						return;
 					}
 
-					var di = new Image (e.Stream.ToArray ());
+					var image = new Image (e.Stream.ToArray ());
 
 					TransitionDrawable td = new TransitionDrawable (new Drawable [] {
 						new ColorDrawable (Android.Graphics.Color.Transparent),
-						new BitmapDrawable (Resources, ((BitmapDrawable)di).Bitmap)
+						new BitmapDrawable (Resources, ((BitmapDrawable)image).Bitmap)
 					});
 					
 					Activity.RunOnUiThread(() => {
@@ -394,13 +394,12 @@ namespace MideRo
 		}
 
 		/// <summary>
-		/// Despite the name, this converts dp to pixels by multiplying by screen density, e.g. 8 dp
+		/// Converts dp to pixels by multiplying by screen density, e.g. 8 dp
 		/// at density 2.0 gives 16 px; the result is truncated toward zero.
 		/// </summary>
-		private int ConvertPixelsToDp(float pixelValue)
+		private int ConvertDpToPixels(float dpValue)
 		{
-			var dp = (int)(pixelValue*Resources.DisplayMetrics.Density);
-			return dp;
+			return (int)(dpValue*Resources.DisplayMetrics.Density);
 		}
 
 		private void DisplaySpecificData (DiscographyDetailItem item)
@@ -421,10 +420,10 @@ namespace MideRo
 			// LoadGeneralMediaDisplay has added the view, or after the comments button hid it.
 			if (Activity.FindViewById(12345) == null) {
 				LayoutInflater inflater = (LayoutInflater)Activity.GetSystemService (Context.LayoutInflaterService);
-				RelativeLayout errors = Activity.FindViewById (Resource.Id.collection_basic_details_layout) as RelativeLayout;
-				generalMediaDisplay = inflater.Inflate(Resource.Layout.GeneralProductMediaDisplayLayout, errors, false);
+				RelativeLayout detailsLayout = Activity.FindViewById (Resource.Id.collection_basic_details_layout) as RelativeLayout;
+				generalMediaDisplay = inflater.Inflate(Resource.Layout.GeneralProductMediaDisplayLayout, detailsLayout, false);
 				generalMediaDisplay.Id = 12345;
-				errors.AddView (generalMediaDisplay);
+				detailsLayout.AddView (generalMediaDisplay);
 			}
 			else {
 				generalMediaDisplay = Activity.FindViewById(12345);

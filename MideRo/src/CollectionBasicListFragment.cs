@@ -36,7 +36,7 @@ namespace MideRo
 		public int appID;
 
 		private LayoutInflater mInflater;
-		private int matchesAdded;
+		private int itemsAdded;
 
 		private ArrayList mData = new ArrayList ();
 		private ArrayList headers = new ArrayList ();
@@ -64,7 +64,7 @@ namespace MideRo
 		}
 
 		public int addedItems(){
-			return matchesAdded;
+			return itemsAdded;
 		}
 		public override long GetItemId (int position)
 		{
@@ -75,14 +75,14 @@ namespace MideRo
 		/// Appends one item. Once the running item count reaches a multiple of 3, it also appends a
 		/// banner row; for example, the 3rd, 6th and 9th items are each followed by one.
 		/// </summary>
-		public void addMatch(Dorronex.Core.CollectionItem match) {
-			//Add match
-			mData.Add (match);
-			matchesAdded += 1;
+		public void addItem(Dorronex.Core.CollectionItem item) {
+			//Add item
+			mData.Add (item);
+			itemsAdded += 1;
 			NotifyDataSetChanged ();
 
-			//Add a banner after every third match
-			if (matchesAdded % 3 == 0) {
+			//Add a banner after every third item
+			if (itemsAdded % 3 == 0) {
 				addBanner ("");
 			}
 		}
@@ -128,7 +128,7 @@ namespace MideRo
 			switch (type)
 			{
 			case TYPE_ITEM:
-				CollectionItem match = mData[position] as CollectionItem;
+				CollectionItem item = mData[position] as CollectionItem;
 				v = mInflater.Inflate (Resource.Layout.collections_list_item, parent, false) as RelativeLayout;
 
 				//create and set background drawable
@@ -139,19 +139,19 @@ namespace MideRo
 				menuButtonContainer.SetBackgroundDrawable(menuImageDrawable);
 
 				//title
-				TextView matchTitle = v.FindViewById (Resource.Id.list_title) as TextView;
-				matchTitle.SetText(match.Name,TextView.BufferType.Normal);
-				matchTitle.SetTextStyle(TextStyleType.ListTitles);
-				matchTitle.SetTypeface(Typeface.CreateFromAsset(Application.Context.Assets,"Roboto-Regular.ttf"), TypefaceStyle.Normal);
+				TextView itemTitle = v.FindViewById (Resource.Id.list_title) as TextView;
+				itemTitle.SetText(item.Name,TextView.BufferType.Normal);
+				itemTitle.SetTextStyle(TextStyleType.ListTitles);
+				itemTitle.SetTypeface(Typeface.CreateFromAsset(Application.Context.Assets,"Roboto-Regular.ttf"), TypefaceStyle.Normal);
 								
 				//arrow
-				ImageView matchImageView = v.FindViewById (Resource.Id.list_item_arrow) as ImageView;
-				matchImageView.SetImageBitmap (FileManager.GetTemplateBitmap("listbutton_arrow"));			
+				ImageView arrowImageView = v.FindViewById (Resource.Id.list_item_arrow) as ImageView;
+				arrowImageView.SetImageBitmap (FileManager.GetTemplateBitmap("listbutton_arrow"));			
 
 				// URLs of six characters or fewer, like null, are treated as having no image, and
 				// the thumbnail area is hidden.
-				if (match.ImageUrl != null && match.ImageUrl.ToString().Length > 6) {
-					System.Uri imageUri = WidgetExtensions.OptimizedImageUri(match.ImageUrl);
+				if (item.ImageUrl != null && item.ImageUrl.ToString().Length > 6) {
+					System.Uri imageUri = WidgetExtensions.OptimizedImageUri(item.ImageUrl);
 					System.Console.WriteLine ("URL is {0}", imageUri);
 					RequestManager manager = RequestManager.Instance;
 					DataRequest request = new DataRequest (imageUri);
@@ -165,11 +165,11 @@ namespace MideRo
 							return;
 						}
 						
-						Image im = new Image (e.Stream.ToArray ());
+						Image image = new Image (e.Stream.ToArray ());
 						
 						TransitionDrawable td = new TransitionDrawable(new Drawable[]{
 							new ColorDrawable(Android.Graphics.Color.Transparent),
-							new BitmapDrawable(context.Resources, (im as BitmapDrawable).Bitmap)
+							new BitmapDrawable(context.Resources, image.Bitmap)
 						});
 
 						// View changes are posted to the UI thread, where the image fades in from
@@ -263,10 +263,10 @@ namespace MideRo
 		{
 			base.OnStart ();
 		
-			Handler h = new Handler();
+			Handler handler = new Handler();
 			// Loading starts 400 ms after OnStart, and a new request is sent every time the
 			// fragment starts.
-			h.PostDelayed(() => { LoadData ();}, 400);
+			handler.PostDelayed(() => { LoadData ();}, 400);
 		}
 
 		private void LoadData()
@@ -293,8 +293,8 @@ namespace MideRo
 
 				CollectionListAdapter collectionListAdapter = new CollectionListAdapter ();
 
-				foreach(Dorronex.Core.CollectionItem match in collectionItems) {
-					collectionListAdapter.addMatch(match);
+				foreach(Dorronex.Core.CollectionItem item in collectionItems) {
+					collectionListAdapter.addItem(item);
 				}
 				
 				// Count includes banner rows. When there are fewer than 3 rows, one trailing
@@ -314,9 +314,9 @@ namespace MideRo
 			
 			manager.AddRequest<CollectionEntity>(request);
 
-			AppDefaultsManager manager2 = AppDefaultsManager.Instance;
+			AppDefaultsManager defaultsManager = AppDefaultsManager.Instance;
 
-			if(manager2.AppDefaults != null) {
+			if(defaultsManager.AppDefaults != null) {
 				Console.WriteLine("Niet null");
 			}
 		}
@@ -351,7 +351,7 @@ namespace MideRo
 						// Replace whatever is in the fragment_container view with this fragment,
 					// and add the transaction to the back stack so the user can navigate back
 					
-				CollectionItem collectionItem = (CollectionItem)collectionItems[(int)dividedPosition];
+				CollectionItem collectionItem = collectionItems[dividedPosition];
 
 				CollectionBasicDetailsFragment collectionFragment = CollectionBasicDetailsFragment.newInstance (AppId, FormId, collectionItem);
 				

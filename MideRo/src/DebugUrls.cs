@@ -183,7 +183,7 @@ namespace MideRo
 			return new Uri(url);
 		}
 
-		public static Uri DiscographyhDetailUrl (int appId, int formId, int mediaId)
+		public static Uri DiscographyDetailUrl (int appId, int formId, int mediaId)
 		{
 			CultureInfo ci = CultureInfo.CurrentCulture;
 			var url = string.Format("http://dorronex.com/service/AlbumService.asmx/GetDiscographyDetail?iAppID={0}&iFormID={1}&iMediaID={2}&strCulName={3}", appId, formId, mediaId, ci.Name);

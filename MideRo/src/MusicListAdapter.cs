@@ -32,7 +32,7 @@ namespace MideRo
 		public int appID;
 		
 		private LayoutInflater mInflater;
-		private int matchesAdded;
+		private int itemsAdded;
 		
 		private ArrayList mData = new ArrayList ();
 		private ArrayList headers = new ArrayList ();
@@ -66,14 +66,14 @@ namespace MideRo
 		/// The banner is added after the item, so the separator takes the next index; for example,
 		/// after 3 items the banner sits at index 3.
 		/// </summary>
-		public void addMatch(Dorronex.Core.MusicItem match) {
-			//Add match
-			mData.Add (match);
-			matchesAdded += 1;
+		public void addItem(Dorronex.Core.MusicItem item) {
+			//Add item
+			mData.Add (item);
+			itemsAdded += 1;
 			NotifyDataSetChanged ();
 			
-			//Add a banner after every third match
-			if (matchesAdded % 3 == 0) {
+			//Add a banner after every third item
+			if (itemsAdded % 3 == 0) {
 				addBanner ("");
 			}
 		}
@@ -104,7 +104,7 @@ namespace MideRo
 		}
 		
 		public int addedItems(){
-			return matchesAdded;
+			return itemsAdded;
 		}
 
 		/// <summary>
@@ -120,7 +120,7 @@ namespace MideRo
 			switch (type)
 			{
 			case TYPE_ITEM:
-				MusicItem match = mData[position] as MusicItem;
+				MusicItem item = mData[position] as MusicItem;
 				// convertView is cast to RelativeLayout. This only works because ViewTypeCount
 				// keeps separator views from being handed in for item rows.
 				v = (convertView ?? mInflater.Inflate (Resource.Layout.collections_list_item, parent, false)) as RelativeLayout;
@@ -133,16 +133,16 @@ namespace MideRo
 				menuButtonContainer.SetBackgroundDrawable(menuImageDrawable);
 				
 				//title
-				TextView matchTitle = v.FindViewById (Resource.Id.list_title) as TextView;
-				matchTitle.SetText(match.Title,TextView.BufferType.Normal);
-				matchTitle.SetTextStyle(TextStyleType.ListTitles);
-				matchTitle.SetTypeface(Typeface.CreateFromAsset(Application.Context.Assets,"Roboto-Regular.ttf"), TypefaceStyle.Normal);
+				TextView itemTitle = v.FindViewById (Resource.Id.list_title) as TextView;
+				itemTitle.SetText(item.Title,TextView.BufferType.Normal);
+				itemTitle.SetTextStyle(TextStyleType.ListTitles);
+				itemTitle.SetTypeface(Typeface.CreateFromAsset(Application.Context.Assets,"Roboto-Regular.ttf"), TypefaceStyle.Normal);
 				
 				//arrow
-				ImageView matchImageView = v.FindViewById (Resource.Id.list_item_arrow) as ImageView;
-				matchImageView.SetImageBitmap (FileManager.GetTemplateBitmap("listbutton_arrow"));			
+				ImageView arrowImageView = v.FindViewById (Resource.Id.list_item_arrow) as ImageView;
+				arrowImageView.SetImageBitmap (FileManager.GetTemplateBitmap("listbutton_arrow"));			
 				
-				System.Uri imageUri = match.ImageUrl == null ? null : WidgetExtensions.OptimizedImageUri(match.ImageUrl);
+				System.Uri imageUri = item.ImageUrl == null ? null : WidgetExtensions.OptimizedImageUri(item.ImageUrl);
 								
 				System.Console.WriteLine ("URL is {0}", imageUri);
 				
@@ -163,11 +163,11 @@ namespace MideRo
 							return;
 						}
 						
-						Image im = new Image (e.Stream.ToArray ());
+						Image image = new Image (e.Stream.ToArray ());
 						
 						TransitionDrawable td = new TransitionDrawable(new Drawable[]{
 							new ColorDrawable(Android.Graphics.Color.Transparent),
-							new BitmapDrawable (context.Resources, (im as BitmapDrawable).Bitmap)
+							new BitmapDrawable (context.Resources, image.Bitmap)
 						});
 						
 						// The drawable is set on the UI thread, fading in from transparent over

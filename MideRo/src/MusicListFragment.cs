@@ -51,13 +51,13 @@ namespace MideRo
             View view = inflater.Inflate(Resource.Layout.page_detailview, container, false);
 
             RelativeLayout bg = view.FindViewById<RelativeLayout>(Resource.Id.background);
-            Bitmap bitmapBackgroun = FileManager.GetTemplateBitmap("title_bar");
-            Drawable d = new BitmapDrawable(base.Resources, bitmapBackgroun);
+            Bitmap bitmapBackground = FileManager.GetTemplateBitmap("title_bar");
+            Drawable background = new BitmapDrawable(base.Resources, bitmapBackground);
 
             TextView FragmentTitleView = view.FindViewById<TextView>(Resource.Id.FragmentTitleView);
 			FragmentTitleView.Text = FragmentTitle;
 
-            bg.SetBackgroundDrawable(d);
+            bg.SetBackgroundDrawable(background);
 
             FragmentTitleView.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 
@@ -102,14 +102,13 @@ namespace MideRo
                     return;
                 }
 
-                var entity = e.Entity;
-                this.musicItems = entity.Items;
+                this.musicItems = e.Entity.Items;
 
                 MusicListAdapter adapter = new MusicListAdapter();
 
                 foreach (var item in musicItems)
                 {
-                    adapter.addMatch(item);
+                    adapter.addItem(item);
                 }
 
                 // Fewer than 3 albums gets one banner; more than 3 gets one when the count is not
@@ -141,8 +140,8 @@ namespace MideRo
             {
                 // A banner is assumed at every fourth row, e.g. row 7 becomes 7 - 1 = 6; with
                 // adverts off the row is the index.
-                int number = (int)Math.Floor((double)position/(double)4);
-                int index = position - number;
+                int bannerCount = (int)Math.Floor((double)position/(double)4);
+                int index = position - bannerCount;
                 
                 if (!Utils.hasAdverts())
                 {
@@ -151,8 +150,8 @@ namespace MideRo
 
                 RelativeLayout holder = v.FindViewById(Resource.Id.ClickItem) as RelativeLayout;
                 Bitmap selectedImage = FileManager.GetTemplateBitmap("button_listpage_77px_press");
-                Drawable drawble = new BitmapDrawable(this.Activity.Resources, selectedImage);
-                holder.SetBackgroundDrawable(drawble);
+                Drawable pressedDrawable = new BitmapDrawable(this.Activity.Resources, selectedImage);
+                holder.SetBackgroundDrawable(pressedDrawable);
 
                 FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
                 transaction.SetCustomAnimations(Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, 

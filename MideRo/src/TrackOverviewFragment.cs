@@ -434,9 +434,9 @@ namespace MideRo
 					// is 378 px wide.
 					int imageWidth = (int)(Resources.DisplayMetrics.WidthPixels *  0.35);
 					var layoutParams = new LinearLayout.LayoutParams(imageWidth,LinearLayout.LayoutParams.MatchParent);
-					int padding = ConvertPixelsToDp (8);
+					int padding = ConvertDpToPixels (8);
 					
-					layoutParams.SetMargins(padding,ConvertPixelsToDp(5),ConvertPixelsToDp(5),ConvertPixelsToDp(5));
+					layoutParams.SetMargins(padding,ConvertDpToPixels(5),ConvertDpToPixels(5),ConvertDpToPixels(5));
 					
 					imageIcon.LayoutParameters = layoutParams;
 				};			
@@ -459,13 +459,12 @@ namespace MideRo
 		}
 
 		/// <summary>
-		/// This multiplies by density, so the value goes from dp to pixels despite the name. For
+		/// This multiplies by density, so the value goes from dp to pixels. For
 		/// example, 8 at density 2.0 gives 16 px.
 		/// </summary>
-		int ConvertPixelsToDp(float pixelValue)
+		int ConvertDpToPixels(float dpValue)
 		{
-			var dp = (int)((pixelValue) * Resources.DisplayMetrics.Density);
-			return dp;
+			return (int)((dpValue) * Resources.DisplayMetrics.Density);
 		}
 	}
 }
