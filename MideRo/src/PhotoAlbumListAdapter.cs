@@ -41,7 +41,7 @@ namespace MideRo
 		/// This counts albums only, so a banner follows every third album whatever banners were
 		/// added elsewhere.
 		/// </summary>
-		private int matchesAdded;
+		private int albumsAdded;
 	    private TreeSet mSeparatorsSet = new TreeSet();
 	    // The album each row's image view was last bound to.
 	    private System.Collections.Generic.Dictionary<ImageView, PhotoItem> imageItems = new System.Collections.Generic.Dictionary<ImageView, PhotoItem>();
@@ -70,23 +70,22 @@ namespace MideRo
 			return position;
 		}
 		
-		public void addMatch (PhotoItem match)
+		public void addItem (PhotoItem album)
 		{
-			mData.Add (match);
-			matchesAdded++;
+			mData.Add (album);
+			albumsAdded++;
 			NotifyDataSetChanged ();
 			
 			// After the banner, every fourth entry in the list is a banner, and that is what the
 			// click handler's position / 4 relies on. Example: albums a b c give a b c B.
-			if (matchesAdded % 3 == 0) {
+			if (albumsAdded % 3 == 0) {
 				this.addBanner ("");
 			}
 		}
 
 		public void addBanner (string header)
 		{
-			AppDefaultsManager manager = AppDefaultsManager.Instance;
-			BannerItem banner = manager.getBanner();
+			BannerItem banner = AppDefaultsManager.Instance.getBanner();
 			// When no banner is configured, nothing is added and the positions hold albums only,
 			// matching the no-advert branch of the click handler.
 			if (banner != null) {
@@ -113,7 +112,7 @@ namespace MideRo
 		public override View GetView (int position, View convertView, ViewGroup parent)
 		{
 			int type = GetItemViewType (position);
-			View vtemp = null;
+			View rowView = null;
 			switch (type)
 			{
 				case TYPE_ITEM:
@@ -121,7 +120,7 @@ namespace MideRo
 					// A recycled view can only be an album row, because the list recycles by view
 					// type.
 					RelativeLayout v = (convertView ?? mInflater.Inflate (Resource.Layout.list_item_photoalbum, parent, false)) as RelativeLayout;
-					vtemp = v;
+					rowView = v;
 					
 					var itembackgroundlayout = v.FindViewById(Resource.Id.PhotoAlbumItemLayout) as RelativeLayout;
 					Bitmap itembackground = FileManager.GetTemplateBitmap("button_listpage_77px");
@@ -188,14 +187,14 @@ namespace MideRo
 					break;
 				case TYPE_SEPARATOR:
 					// Separator rows are inflated fresh each time instead of reusing convertView.
-					vtemp = (LinearLayout)mInflater.Inflate (Resource.Layout.list_separator_photo, parent, false);
-					var disSeparatorImage = vtemp.FindViewById(Resource.Id.sepImageView) as ImageView;
+					rowView = (LinearLayout)mInflater.Inflate (Resource.Layout.list_separator_photo, parent, false);
+					var disSeparatorImage = rowView.FindViewById(Resource.Id.sepImageView) as ImageView;
 					Bitmap disSeparator = FileManager.GetTemplateBitmap("horizontal_line");
 					BitmapDrawable disSeparatorDrawable = new BitmapDrawable (Application.Context.Resources, disSeparator);
 					disSeparatorImage.SetBackgroundDrawable(disSeparatorDrawable);
 					break;
 			}
-			return vtemp;
+			return rowView;
 		}
 
 	}

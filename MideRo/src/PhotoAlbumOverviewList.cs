@@ -19,7 +19,7 @@ namespace MideRo
 	/// </summary>
 	public class PhotoAlbumOverviewList : BaseListFragment
 	{
-		private PhotoItem[] collectionItems;
+		private PhotoItem[] albumItems;
 		
 		public PhotoAlbumOverviewList ()
 		{
@@ -82,9 +82,9 @@ namespace MideRo
 			Uri url = DebugUrls.PhotoUrl(AppId,FormId);
 			Console.WriteLine("[HSF] URL is {0}", url);
 			EntityRequest<PhotoEntity> request = new EntityRequest<PhotoEntity>(url);
-			var nowReq = request != null ? true:false;
-			Console.WriteLine("There is a valid request: {0}", nowReq);
-			// On a null entity the list keeps its old adapter; collectionItems stays as it was.
+			var validRequest = request != null ? true:false;
+			Console.WriteLine("There is a valid request: {0}", validRequest);
+			// On a null entity the list keeps its old adapter; albumItems stays as it was.
 			request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs<PhotoEntity> e) => {
 				if (e.Entity == null)
 				{
@@ -92,18 +92,18 @@ namespace MideRo
 					return;
 				}
 				PhotoEntity entity = e.Entity;
-				// collectionItems holds only albums, without banners, so click positions must be
+				// albumItems holds only albums, without banners, so click positions must be
 				// converted before indexing it.
-				this.collectionItems = entity.Items;
+				this.albumItems = entity.Items;
 				
 				PhotoAlbumListAdapter adapter = new PhotoAlbumListAdapter();
 				 
-			    foreach (PhotoItem photoitem in this.collectionItems) 
+			    foreach (PhotoItem photoitem in this.albumItems) 
 				{  
-			        adapter.addMatch(photoitem);  
+			        adapter.addItem(photoitem);  
 			    }
 				
-				// With fewer than 3 entries, addMatch never adds a banner, so one is added here;
+				// With fewer than 3 entries, addItem never adds a banner, so one is added here;
 				// addBanner adds nothing when no banner is configured.
 				if (adapter.Count < 3) {
 					adapter.addBanner("");
@@ -132,8 +132,8 @@ namespace MideRo
 			Uri url = DebugUrls.PhotoMediaUrl(AppId,FormId,albumID);
 			Console.WriteLine("[HSF] URL is {0}", url);
 			EntityRequest<PhotoMediaEntity> request = new EntityRequest<PhotoMediaEntity>(url);
-			var nowReq = request != null ? true:false;
-			Console.WriteLine("There is a valid request: {0}", nowReq);
+			var validRequest = request != null ? true:false;
+			Console.WriteLine("There is a valid request: {0}", validRequest);
 			request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs<PhotoMediaEntity> e) => {
 				if (e.Entity == null)
 				{
@@ -170,7 +170,7 @@ namespace MideRo
 				itemselectedlayout.SetBackgroundDrawable(itembackgroundDrawableSelected);
 				Android.Support.V4.App.FragmentTransaction fragmentTransaction = Activity.SupportFragmentManager.BeginTransaction ();
 				fragmentTransaction.SetCustomAnimations (Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight); 
-				PhotoItem selecteditem = collectionItems[realpos];
+				PhotoItem selecteditem = albumItems[realpos];
 				PhotoGridFragment f = PhotoGridFragment.newInstance(AppId,FormId,selecteditem.AlbumId,selecteditem.Flickr,selecteditem.FeedID);
 				f.FragmentTitle = FragmentTitle;
 				fragmentTransaction.Replace (Resource.Id.rootLayout, f).AddToBackStack ("dorronex");

@@ -37,7 +37,7 @@ namespace MideRo
 		}
 		
 		public static PhotoGridFragment newInstance(int appID, int module,int albumID,string flickr,string feedid) {
-			PhotoGridFragment f = new PhotoGridFragment ();
+			PhotoGridFragment fragment = new PhotoGridFragment ();
 
 			Bundle args = new Bundle();
 			args.PutInt("appID", appID);
@@ -45,9 +45,9 @@ namespace MideRo
 			args.PutInt("albumID",albumID);
 			args.PutString("flickr",flickr);
 			args.PutString("feedid",feedid);
-			f.Arguments = args;
+			fragment.Arguments = args;
 
-			return f;
+			return fragment;
 		}
 		
 		public override void OnCreate (Bundle savedInstanceState)
@@ -99,9 +99,9 @@ namespace MideRo
 			Console.WriteLine ("Clicked pos {0}",position);
 			// Photos is set only by LoadData's callback. A tap before it arrives would hit null,
 			// but the grid has no adapter until then.
-			var singlePhotoFragment = PhotoViewPagerFragment.newInstance (Photos.ToList<PhotoMediaItem>(),position);
-			singlePhotoFragment.FragmentTitle = FragmentTitle;
-			fragmentTransaction.Replace (Resource.Id.rootLayout, singlePhotoFragment).AddToBackStack ("dorronex");
+			var pagerFragment = PhotoViewPagerFragment.newInstance (Photos.ToList<PhotoMediaItem>(),position);
+			pagerFragment.FragmentTitle = FragmentTitle;
+			fragmentTransaction.Replace (Resource.Id.rootLayout, pagerFragment).AddToBackStack ("dorronex");
 			fragmentTransaction.Commit ();
 			Activity.SupportFragmentManager.ExecutePendingTransactions ();
 		}
@@ -110,15 +110,15 @@ namespace MideRo
 		{
 			RequestManager requestManager = RequestManager.Instance;
 			Uri url = DebugUrls.PhotoMediaUrl(AppId, FormId, AlbumID, Flickr, FeedID);
-			string newString = url.ToString();
+			string urlText = url.ToString();
 			// Every quoted "no" is removed from the URL text before it is parsed again.
-			newString = newString.Replace("\"no\"","");
-			Uri newUrl = new Uri(newString);
+			urlText = urlText.Replace("\"no\"","");
+			Uri newUrl = new Uri(urlText);
 			Console.WriteLine("[HSF] URL is {0}", newUrl);
 			
 			EntityRequest<PhotoMediaEntity> request = new EntityRequest<PhotoMediaEntity>(newUrl);
-			var nowReq = request != null ? true:false;
-			Console.WriteLine("There is a valid request: {0}", nowReq);
+			var validRequest = request != null ? true:false;
+			Console.WriteLine("There is a valid request: {0}", validRequest);
 			request.RequestFinishedEventHandler += (object sender, RequestFinishedEventArgs<PhotoMediaEntity> e) => {
 				if (e.Entity == null)
 				{
@@ -126,10 +126,9 @@ namespace MideRo
 					return;
 				}
 				
-				PhotoMediaEntity entity = e.Entity;
 				// Photos and the adapter's list are built from the same items, so grid positions
 				// index Photos directly.
-				Photos = entity.Items; 
+				Photos = e.Entity.Items; 
 				
 				this.GridView.Adapter = new PhotoGridAdapter (this.Activity,Photos.ToList<PhotoMediaItem>());
 			};

@@ -19,7 +19,7 @@ namespace MideRo
 {
 	public class PhotoViewPagerFragment : BaseFragment
 	{
-		List<PhotoMediaItem> frags;
+		List<PhotoMediaItem> photos;
 		int position;
 		public PhotoViewPagerFragment ()
 		{
@@ -28,11 +28,11 @@ namespace MideRo
 		/// The list is held by reference, not copied, so changes by the caller show up when the
 		/// view is built.
 		/// </summary>
-		public static PhotoViewPagerFragment newInstance(List<PhotoMediaItem> frags, int position) 
+		public static PhotoViewPagerFragment newInstance(List<PhotoMediaItem> photos, int position) 
 		{
 			PhotoViewPagerFragment photoViewPagerFragment = new PhotoViewPagerFragment (); 
-			photoViewPagerFragment.frags = null;
-			photoViewPagerFragment.frags = frags;
+			photoViewPagerFragment.photos = null;
+			photoViewPagerFragment.photos = photos;
 			photoViewPagerFragment.position = position;
 			return photoViewPagerFragment; 
 		}
@@ -41,7 +41,7 @@ namespace MideRo
 			base.OnDestroy ();
 			Console.WriteLine("vierpager frag on destroy");
 			// Releases the item list; a view created after this gets a pager with no pages.
-			frags = null;
+			photos = null;
 		}
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) 
 		{
@@ -60,14 +60,14 @@ namespace MideRo
 
 			List<SinglePhotoView> fragList = new List<SinglePhotoView>();
 
-			SinglePhotoView s;
+			SinglePhotoView photoView;
 			// One page fragment is built per item on every view creation, so an empty list (or none,
 			// as after the system recreated this fragment) gives a pager with no pages.
-			foreach (PhotoMediaItem p in frags ?? new List<PhotoMediaItem>()) 
+			foreach (PhotoMediaItem photo in photos ?? new List<PhotoMediaItem>()) 
 			{
 				Console.WriteLine (" instantiating new photoviews");
-				s = SinglePhotoView.newInstance (p.ImageUrl);
-				fragList.Add (s);
+				photoView = SinglePhotoView.newInstance (photo.ImageUrl);
+				fragList.Add (photoView);
 			}
 			PhotoViewPagerAdapter adapter = null;
 			// Uses this fragment's child manager, so the pages go with this fragment.

@@ -43,7 +43,7 @@ namespace MideRo
 		}
 
 		public static SingleVideoOverview newInstance(int appID, int module, YouTubeMovieItem chosen, string feedID) {
-			SingleVideoOverview list = new SingleVideoOverview ();
+			SingleVideoOverview fragment = new SingleVideoOverview ();
 			Bundle args = new Bundle ();
 
 			args.PutInt ("appID", appID);
@@ -56,24 +56,24 @@ namespace MideRo
 			args.PutString ("videoIdentifier", chosen.Identifier);
 			args.PutString ("feedID", feedID);
 
-			list.Arguments = args;
+			fragment.Arguments = args;
 
-			return list;
+			return fragment;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
 			Bundle savedInstanceState)
 		{
-			var noContentFragment = inflater.Inflate(Resource.Layout.blog_detailed, container, false);
+			var view = inflater.Inflate(Resource.Layout.blog_detailed, container, false);
 
 
 			//Set the title bar
-			var titleBar = noContentFragment.FindViewById<RelativeLayout>(Resource.Id.title_bar);
+			var titleBar = view.FindViewById<RelativeLayout>(Resource.Id.title_bar);
 			var bitmap = FileManager.GetTemplateBitmap("title_bar");
-			var selector = new BitmapDrawable(this.Resources, bitmap);
-			var text = noContentFragment.FindViewById<TextView>(Resource.Id.title_text);
+			var titleBackground = new BitmapDrawable(this.Resources, bitmap);
+			var text = view.FindViewById<TextView>(Resource.Id.title_text);
 			text.Text = FragmentTitle;
-			titleBar.SetBackgroundDrawable(selector);
+			titleBar.SetBackgroundDrawable(titleBackground);
 			var roboto = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf");
 			text.SetTypeface(roboto, TypefaceStyle.Normal);
 
@@ -87,7 +87,7 @@ namespace MideRo
 			feedID = args.GetString("feedID");
 			videoIdentifier = args.GetString("videoIdentifier");
 
-			return noContentFragment;
+			return view;
 		}
 
 		public override void OnStart()
@@ -104,25 +104,25 @@ namespace MideRo
 		
 			text.Text = videoTitle;
 			text.SetTextStyle(TextStyleType.TextStyleTypeWebContent);
-			var light = Typeface.CreateFromAsset(Activity.Assets, "Roboto-Regular.ttf");
-			text.SetTypeface(light, TypefaceStyle.Normal);
+			var robotoRegular = Typeface.CreateFromAsset(Activity.Assets, "Roboto-Regular.ttf");
+			text.SetTypeface(robotoRegular, TypefaceStyle.Normal);
 
-			var line1 = Activity.FindViewById (Resource.Id.horizontal_line) as ImageView;
+			var line = Activity.FindViewById (Resource.Id.horizontal_line) as ImageView;
 
-			var lineResource1 = FileManager.GetTemplateBitmap("horizontal_line");
-			var lineDrawable1 = new BitmapDrawable(Activity.Resources, lineResource1);
-			line1.SetBackgroundDrawable(lineDrawable1);
+			var lineBitmap = FileManager.GetTemplateBitmap("horizontal_line");
+			var lineDrawable = new BitmapDrawable(Activity.Resources, lineBitmap);
+			line.SetBackgroundDrawable(lineDrawable);
 	
 			LoadImage (videoImage);
 
 			//Show comments if comments are enabled
 			if (commentsEnabled) {
 				// A null identifier is replaced with an empty string before being passed on.
-				var playlistFragment = CommentsListFragment.newInstance (AppId, FormId, videoIdentifier != null ?  videoIdentifier : "", "Feeds", feedID);
+				var commentsFragment = CommentsListFragment.newInstance (AppId, FormId, videoIdentifier != null ?  videoIdentifier : "", "Feeds", feedID);
 				
 				var transaction = Activity.SupportFragmentManager.BeginTransaction ();
 
-				transaction.Replace (Resource.Id.blogComments, playlistFragment);
+				transaction.Replace (Resource.Id.blogComments, commentsFragment);
 
 				transaction.Commit ();
 			}

@@ -43,7 +43,7 @@ namespace MideRo
 		TreeSet mSeparatorsSet = new TreeSet();
 
 		public int appID;
-		private int matchesAdded;
+		private int playlistsAdded;
 
 		public VideoAlbumAdapter()
 		{
@@ -74,21 +74,21 @@ namespace MideRo
 		/// </summary>
 		public int addedItems()
 		{
-			return matchesAdded;
+			return playlistsAdded;
 		}
 
 		/// <summary>
 		/// Appends an entry; after the 3rd, 6th, 9th... entry a separator is appended too.
 		/// </summary>
-		public void addMatch(MoviePlaylistItem match)
+		public void addItem(MoviePlaylistItem playlist)
 		{
-			mData.Add(match);
-			matchesAdded++;
+			mData.Add(playlist);
+			playlistsAdded++;
 
 			NotifyDataSetChanged();
 
 			//According to specifications, we must insert a banner after each set of three items
-			if (matchesAdded % 3 == 0) {
+			if (playlistsAdded % 3 == 0) {
 				addBanner("");
 			}
 		}
@@ -98,10 +98,8 @@ namespace MideRo
 		/// </summary>
 		public void addBanner(string header)
 		{
-			var manager = AppDefaultsManager.Instance;
-
 			//Banner isn't always present
-			var banner = manager.getBanner();
+			var banner = AppDefaultsManager.Instance.getBanner();
 			if (banner == null) {
 				return;
 			}
@@ -155,8 +153,8 @@ namespace MideRo
 				headline.SetText(item.Name, TextView.BufferType.Normal);
 				headline.SetTextStyle(TextStyleType.TextStyleTypeListViewHeader);
 
-				var light = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf");
-				headline.SetTypeface(light, TypefaceStyle.Normal);
+				var robotoRegular = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf");
+				headline.SetTypeface(robotoRegular, TypefaceStyle.Normal);
 
 				var extraLayout = v.FindViewById(Resource.Id.base_extra_layout) as RelativeLayout;
 				// Playlist rows have no thumbnail, so the extra area is hidden.
@@ -170,9 +168,9 @@ namespace MideRo
 
 				var line = v.FindViewById(Resource.Id.loggedInOrNotFacebook) as ImageView;
 
-				var lineResource = FileManager.GetTemplateBitmap("horizontal_line");
+				var lineBitmap = FileManager.GetTemplateBitmap("horizontal_line");
 
-				var lineDrawable = new BitmapDrawable(Android.App.Application.Context.Resources, lineResource);
+				var lineDrawable = new BitmapDrawable(Android.App.Application.Context.Resources, lineBitmap);
 				line.SetBackgroundDrawable(lineDrawable);
 
 				break;

@@ -39,13 +39,13 @@ namespace MideRo
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
 			Bundle savedInstanceState)
 		{
-			var noContentFragment = inflater.Inflate(Resource.Layout.list_view_overlay_layout, container, false);
+			var view = inflater.Inflate(Resource.Layout.list_view_overlay_layout, container, false);
 
 			//Set the title bar
-			var titleBar = noContentFragment.FindViewById<RelativeLayout>(Resource.Id.title_bar);
+			var titleBar = view.FindViewById<RelativeLayout>(Resource.Id.title_bar);
 			var bitmap = FileManager.GetTemplateBitmap("title_bar");
 			var selector = new BitmapDrawable(this.Resources, bitmap);
-			var text = noContentFragment.FindViewById<TextView>(Resource.Id.title_text);
+			var text = view.FindViewById<TextView>(Resource.Id.title_text);
 			text.Text = FragmentTitle;
 			titleBar.SetBackgroundDrawable(selector);
 			var roboto = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf");
@@ -57,7 +57,7 @@ namespace MideRo
 			AppId = args.GetInt("appID");
 			FormId = args.GetInt("formID");
 
-			return noContentFragment;
+			return view;
 		}
 
 		public override void OnStart()
@@ -90,16 +90,14 @@ namespace MideRo
 					return;
 				}
 
-				var video = e.Entity;
-
 				// Kept so a click can map a list position back to a playlist.
-				collectionItems = video.Items;
+				collectionItems = e.Entity.Items;
 
 				var adapter = new VideoAlbumAdapter();
 
-				foreach (var channel in collectionItems)
+				foreach (var playlist in collectionItems)
 				{
-					adapter.addMatch(channel);
+					adapter.addItem(playlist);
 				}
 
 				// With fewer than three entries no automatic separator was added, so one is
@@ -123,15 +121,15 @@ namespace MideRo
 		{
 			//Item was clicked if itemViewType is 0, otherwise it's separator (ad or horizontal line)
 			if (ListAdapter.GetItemViewType (position) == 0) {
-				// Integer division already truncates, so div is position / 4; with a separator
+				// Integer division already truncates, so bannerCount is position / 4; with a separator
 				// after every three entries, each block of four rows holds one separator. Example:
-				// position 5 gives div 1 and mod 4.
-				var div = (int)Math.Floor ((double)(position / 4)); 
-				var mod = position - div;
+				// position 5 gives bannerCount 1 and index 4.
+				var bannerCount = (int)Math.Floor ((double)(position / 4)); 
+				var index = position - bannerCount;
 
 				// Without adverts no separators are assumed, so the position is used as is.
 				if (!Utils.hasAdverts())
-					mod = position;
+					index = position;
 
 				var bitmap = FileManager.GetTemplateBitmap("button_listpage_77px_press");
 				var selector = new BitmapDrawable(Activity.Resources, bitmap);
@@ -142,7 +140,7 @@ namespace MideRo
 
 				transaction.SetCustomAnimations (Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
 				
-				var frag = VideoOverviewList.newInstance (AppId, FormId, collectionItems[mod]);
+				var frag = VideoOverviewList.newInstance (AppId, FormId, collectionItems[index]);
 				frag.FragmentTitle = FragmentTitle;
 
 				transaction.Replace (Resource.Id.frame_layout, frag).AddToBackStack ("dorronex");

@@ -45,7 +45,7 @@ namespace MideRo
 		TreeSet mSeparatorsSet = new TreeSet();
 		
 		public int appID;
-		int matchesAdded;
+		int videosAdded;
 
 		public VideoOverviewAdapter()
 		{
@@ -74,15 +74,15 @@ namespace MideRo
 		/// <summary>
 		/// Appends a video; after the 3rd, 6th, 9th... video a separator is appended too.
 		/// </summary>
-		public void addMatch(YouTubeMovieItem match)
+		public void addItem(YouTubeMovieItem video)
 		{
-			mData.Add(match);
-			matchesAdded++;
+			mData.Add(video);
+			videosAdded++;
 			
 			NotifyDataSetChanged();
 			
 			//According to specifications, we must insert a banner after each set of three items
-			if (matchesAdded % 3 == 0) {
+			if (videosAdded % 3 == 0) {
 				addBanner("");
 			}
 		}
@@ -93,9 +93,7 @@ namespace MideRo
 		public void addBanner(string header)
 		{
 			//Banner isn't always present
-			var manager = AppDefaultsManager.Instance;
-			
-			var banner = manager.getBanner();
+			var banner = AppDefaultsManager.Instance.getBanner();
 			if (banner == null) {
 				return;
 			}
@@ -122,7 +120,7 @@ namespace MideRo
 		
 		public int addedItems()
 		{
-			return matchesAdded;
+			return videosAdded;
 		}
 		
 		/// <summary>
@@ -152,8 +150,8 @@ namespace MideRo
 				headline.SetText(item.Title, TextView.BufferType.Normal);
 				headline.SetTextStyle(TextStyleType.TextStyleTypeListViewHeader);
 
-				var light = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf");
-				headline.SetTypeface(light, TypefaceStyle.Normal);
+				var robotoRegular = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf");
+				headline.SetTypeface(robotoRegular, TypefaceStyle.Normal);
 				
 				var extraLayout = v.FindViewById(Resource.Id.base_extra_layout) as RelativeLayout;
 
@@ -228,9 +226,9 @@ namespace MideRo
 				
 				var line = v.FindViewById(Resource.Id.loggedInOrNotFacebook) as ImageView;
 				
-				var lineResource = FileManager.GetTemplateBitmap("horizontal_line");
+				var lineBitmap = FileManager.GetTemplateBitmap("horizontal_line");
 				
-				var lineDrawable = new BitmapDrawable(Android.App.Application.Context.Resources, lineResource);
+				var lineDrawable = new BitmapDrawable(Android.App.Application.Context.Resources, lineBitmap);
 				line.SetBackgroundDrawable(lineDrawable);
 				
 				break;

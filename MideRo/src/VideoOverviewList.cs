@@ -51,15 +51,15 @@ namespace MideRo
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
 			Bundle savedInstanceState)
 		{
-			var noContentFragment = inflater.Inflate(Resource.Layout.list_view_overlay_layout, container, false);
+			var view = inflater.Inflate(Resource.Layout.list_view_overlay_layout, container, false);
 
 			//Set the title bar
-			var titleBar = noContentFragment.FindViewById<RelativeLayout>(Resource.Id.title_bar);
+			var titleBar = view.FindViewById<RelativeLayout>(Resource.Id.title_bar);
 			var bitmap = FileManager.GetTemplateBitmap("title_bar");
-			var selector = new BitmapDrawable(this.Resources, bitmap);
-			var text = noContentFragment.FindViewById<TextView>(Resource.Id.title_text);
+			var titleBackground = new BitmapDrawable(this.Resources, bitmap);
+			var text = view.FindViewById<TextView>(Resource.Id.title_text);
 			text.Text = FragmentTitle;
-			titleBar.SetBackgroundDrawable(selector);
+			titleBar.SetBackgroundDrawable(titleBackground);
 			var roboto = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf");
 			text.SetTypeface(roboto, TypefaceStyle.Normal);
 
@@ -72,7 +72,7 @@ namespace MideRo
 			// commentsEnabled is read from the bundle and later copied onto the detail fragment.
 			commentsEnabled = args.GetBoolean("commentsEnabled");
 
-			return noContentFragment;
+			return view;
 		}
 
 		public override void OnStart()
@@ -99,16 +99,14 @@ namespace MideRo
 					return;
 				}
 
-				var video = e.Entity;
-
 				// Kept so a click can map a list position back to a video.
-				collectionItems = video.Items;
+				collectionItems = e.Entity.Items;
 
 				var adapter = new VideoOverviewAdapter();
 
-				foreach (var video1 in collectionItems)
+				foreach (var video in collectionItems)
 				{
-					adapter.addMatch(video1);
+					adapter.addItem(video);
 				}
 
 				// With fewer than three entries no automatic separator was added, so one is
@@ -133,23 +131,23 @@ namespace MideRo
 			//Item was clicked if itemViewType is 0, otherwise it's separator (ad or horizontal line)
 			if (ListAdapter.GetItemViewType (position) == 0) {
 				// Each block of four rows holds three videos and one separator. Example: position
-				// 6 gives div 1 and mod 5.
-				var div = (int)Math.Floor ((double)(position / 4)); 
-				var mod = position - div;
+				// 6 gives bannerCount 1 and index 5.
+				var bannerCount = (int)Math.Floor ((double)(position / 4)); 
+				var index = position - bannerCount;
 				
 				if (!Utils.hasAdverts())
-					mod = position;
+					index = position;
 				
 				var bitmap = FileManager.GetTemplateBitmap("button_listpage_77px_press");
-				var selector = new BitmapDrawable(Activity.Resources, bitmap);
+				var pressedBackground = new BitmapDrawable(Activity.Resources, bitmap);
 				var rowLayout = v.FindViewById (Resource.Id.base_layout) as RelativeLayout;
-				rowLayout.SetBackgroundDrawable(selector);
+				rowLayout.SetBackgroundDrawable(pressedBackground);
 				
 				var transaction = Activity.SupportFragmentManager.BeginTransaction ();
 
 				transaction.SetCustomAnimations (Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight, Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight);
 				
-				var frag = SingleVideoOverview.newInstance (AppId, FormId, collectionItems[mod], feedID);
+				var frag = SingleVideoOverview.newInstance (AppId, FormId, collectionItems[index], feedID);
 				frag.FragmentTitle = FragmentTitle;
 				// Set on the instance after newInstance, since this flag is not in the arguments
 				// bundle.
