@@ -54,9 +54,9 @@ namespace MideRo
 			return position;
 		}
 
-		public void addMatch(StandingItem match)
+		public void addItem(StandingItem standing)
 		{
-			mData.Add(match);
+			mData.Add(standing);
 			NotifyDataSetChanged();
 		}
 
@@ -93,14 +93,14 @@ namespace MideRo
 
 			View view = null;
 
-			StandingItem match = null;
+			StandingItem standing = null;
             LinearLayout row = convertView as LinearLayout;
 
 			switch(type)
 			{
 				case TYPE_ITEM:
 				{
-	                match = mData[position] as StandingItem;
+	                standing = mData[position] as StandingItem;
 
 					// A recycled convertView here always comes from this same view type, because
 					// ViewTypeCount is 2, so the cast to LinearLayout holds.
@@ -115,38 +115,38 @@ namespace MideRo
 					// Ranking
 					var ranking = (TextView)row.FindViewById(Resource.Id.ranking);
 					ranking.SetTextStyle(TextStyleType.Style3);
-					ranking.Text = match.Ranking + "";
+					ranking.Text = standing.Ranking + "";
 					ranking.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 					// Team
 					var team = (TextView)row.FindViewById(Resource.Id.team);
 					team.SetTextStyle(TextStyleType.Style3);
-					team.Text = match.Team;
+					team.Text = standing.Team;
 					team.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 					var matchesPlayed = (TextView)row.FindViewById(Resource.Id.matches_played);
 					matchesPlayed.SetTextStyle(TextStyleType.Style3);
-					matchesPlayed.Text = match.MatchesPlayed + "";
+					matchesPlayed.Text = standing.MatchesPlayed + "";
 					matchesPlayed.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 					var matchesWon = (TextView)row.FindViewById(Resource.Id.matches_won);
 					matchesWon.SetTextStyle(TextStyleType.Style3);
-					matchesWon.Text = match.MatchesWon + "";
+					matchesWon.Text = standing.MatchesWon + "";
 					matchesWon.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 					var matchesDraw = (TextView)row.FindViewById(Resource.Id.matches_draw);
 					matchesDraw.SetTextStyle(TextStyleType.Style3);
-					matchesDraw.Text = match.MatchesDraw + "";
+					matchesDraw.Text = standing.MatchesDraw + "";
 					matchesDraw.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 					var matchesLost = (TextView)row.FindViewById(Resource.Id.matches_lost);
 					matchesLost.SetTextStyle(TextStyleType.Style3);
-					matchesLost.Text = match.MatchesLost + "";
+					matchesLost.Text = standing.MatchesLost + "";
 					matchesLost.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 					var points = (TextView)row.FindViewById(Resource.Id.points);
 					points.SetTextStyle(TextStyleType.Style3);
-					points.Text = match.Points + "";
+					points.Text = standing.Points + "";
 					points.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 					view = row;
@@ -154,7 +154,7 @@ namespace MideRo
 				}
 				case TYPE_SEPARATOR:
 				{
-	                string match2 = mData[position] as string;
+	                string headerText = mData[position] as string;
 
 					// Separator rows always inflate a new view and ignore convertView.
 					view = (RelativeLayout)mInflater.Inflate(Resource.Layout.standings_header, parent, false);
@@ -167,7 +167,7 @@ namespace MideRo
 					var header = (TextView)view.FindViewById(Resource.Id.date);
 					// Shows the day number and full Dutch month name, with no year. A string that
 					// cannot be parsed throws FormatException here.
-					header.SetText(DateTime.Parse(match2).ToString("d MMMM", new CultureInfo("nl-NL")), Android.Widget.TextView.BufferType.Normal);
+					header.SetText(DateTime.Parse(headerText).ToString("d MMMM", new CultureInfo("nl-NL")), Android.Widget.TextView.BufferType.Normal);
 					header.SetTextStyle(TextStyleType.Style2);
 					header.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 					break;

@@ -37,7 +37,7 @@ namespace MideRo
         /// </summary>
         bool hasResults = true;
 
-        public static TeamDetailsOverviewFragment newInstance(int appID, int module, TeamItem teamid)
+        public static TeamDetailsOverviewFragment newInstance(int appID, int module, TeamItem team)
         {
             TeamDetailsOverviewFragment fragment = new TeamDetailsOverviewFragment();
 
@@ -46,8 +46,8 @@ namespace MideRo
             args.PutInt("formID", module);
             // Only the identifier and the name are passed, so the details page never holds the
             // TeamItem itself.
-            args.PutInt("eventID", teamid.Identifier);
-            args.PutString("name", teamid.Name);
+            args.PutInt("eventID", team.Identifier);
+            args.PutString("name", team.Name);
             
             fragment.Arguments = args;
 
@@ -78,12 +78,12 @@ namespace MideRo
             // Title background and text
             RelativeLayout mTopLayout = v.FindViewById<RelativeLayout>(Resource.Id.topTeam);
             Bitmap viewBackground = Dorronex.Core.FileManager.GetTemplateBitmap("title_bar");
-            Drawable topder = new BitmapDrawable(this.Resources, viewBackground);
+            Drawable titleBackground = new BitmapDrawable(this.Resources, viewBackground);
 
             TextView mTop = v.FindViewById<TextView>(Resource.Id.mTeamsTopText);
             mTop.Text = args.GetString("name");
 
-            mTopLayout.SetBackgroundDrawable(topder);
+            mTopLayout.SetBackgroundDrawable(titleBackground);
             mTop.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 
 

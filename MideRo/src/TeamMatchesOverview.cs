@@ -119,8 +119,8 @@ namespace MideRo
 				url = EntityUrls.SportMatchesUrl(FormId);
 			}
 			Console.WriteLine("Link is {0}",url.ToString());
-			var TeamsRequest = new EntityRequest<MatchesEntity>(url);
-			TeamsRequest.RequestFinishedEventHandler += (sender, e) => {
+			var matchesRequest = new EntityRequest<MatchesEntity>(url);
+			matchesRequest.RequestFinishedEventHandler += (sender, e) => {
 				// No entity leaves the list empty and the adapter unset.
 				if (e.Entity == null)
 				{
@@ -130,15 +130,15 @@ namespace MideRo
 				MatchesAdapter tmpAdapter = new MatchesAdapter();
 
 				DateTime? oldDate = null;
-				List<MatchItem> loader = e.Entity.Matches.ToList<MatchItem>();
+				List<MatchItem> matches = e.Entity.Matches.ToList<MatchItem>();
 
 				// Sorting needs every StartTime to have a value; a null one throws when Value is
 				// read.
-				loader.Sort(delegate(MatchItem ps1, MatchItem ps2)
+				matches.Sort(delegate(MatchItem first, MatchItem second)
 				            {
-					return DateTime.Compare(ps1.StartTime.Value, ps2.StartTime.Value);
+					return DateTime.Compare(first.StartTime.Value, second.StartTime.Value);
 				});
-				foreach (MatchItem m in loader)
+				foreach (MatchItem m in matches)
 				{
 					// The first match always opens a header; later ones open one only when month
 					// or day changes, so the same day in another year shares a header.
@@ -182,7 +182,7 @@ namespace MideRo
 				ListView.Invalidate();
 			};
 			
-			manager.AddRequest(TeamsRequest); 
+			manager.AddRequest(matchesRequest); 
 		}	
 		
 	}
@@ -273,9 +273,7 @@ namespace MideRo
 		public  void addBanner(string header) {
 			
 			// When no banner is set up, nothing is added and positions stay unchanged.
-			AppDefaultsManager defaultsManager = AppDefaultsManager.Instance;
-			
-			BannerItem item = defaultsManager.getBanner();
+			BannerItem item = AppDefaultsManager.Instance.getBanner();
 			if (item != null)
 			{
 				mData.Add (header);
@@ -342,8 +340,8 @@ namespace MideRo
 
 					title.SetText(match.StartTime.Value.ToString("HH:mm", new System.Globalization.CultureInfo("nl-NL")) + "    "+ match.HostTeam + " - " + match.GuestTeam, TextView.BufferType.Normal);
 
-					var descriptionImg = view.FindViewById(Resource.Id.ListArrow) as ImageView;
-					descriptionImg.SetImageBitmap(FileManager.GetTemplateBitmap("listbutton_arrow"));
+					var arrowImage = view.FindViewById(Resource.Id.ListArrow) as ImageView;
+					arrowImage.SetImageBitmap(FileManager.GetTemplateBitmap("listbutton_arrow"));
 				} else if (item is String)
 				{
 					string header = mData[position] as string;

@@ -91,46 +91,46 @@ namespace MideRo
 				url = EntityUrls.SportResultsUrl(FormId);
 			}
 			Console.WriteLine("Link is {0}",url.ToString());
-			var TeamsRequest = new EntityRequest<ResultsEntity>(url);
-			TeamsRequest.RequestFinishedEventHandler += (sender, e) => {
+			var resultsRequest = new EntityRequest<ResultsEntity>(url);
+			resultsRequest.RequestFinishedEventHandler += (sender, e) => {
 				if (e.Entity == null)
 				{
 					Console.WriteLine("TeamsOverview is leeg");
 					return;
 				}
-				ResultsAdapter tmpAdapter = new ResultsAdapter();
+				ResultsAdapter resultsAdapter = new ResultsAdapter();
 
 				
 				DateTime newDate = DateTime.MaxValue;
-				foreach (ResultItem m in e.Entity.Results )
+				foreach (ResultItem result in e.Entity.Results )
 				{
 					// A header is added only when a result is earlier than every one before it, so
 					// results are expected newest first; a later date gets no header of its own.
-					if (m.MatchDate.Value < newDate)
+					if (result.MatchDate.Value < newDate)
 					{
-						newDate = m.MatchDate.Value;
-						tmpAdapter.addHeader(newDate.ToString());
+						newDate = result.MatchDate.Value;
+						resultsAdapter.addHeader(newDate.ToString());
 					}
-					tmpAdapter.addMatch(m);
+					resultsAdapter.addMatch(result);
 				}
 				// Fewer than three results, zero included, get one banner at the end.
-				if (tmpAdapter.MatchesAdded() < 3)
+				if (resultsAdapter.MatchesAdded() < 3)
 				{
 					
-					tmpAdapter.addBanner("");	
+					resultsAdapter.addBanner("");	
 				}
 				// Past three results a closing banner is added when the count is not a multiple of
 				// three, where addMatch already appended one.
-				if (tmpAdapter.MatchesAdded() > 3 && tmpAdapter.MatchesAdded() > 3 && tmpAdapter.MatchesAdded() % 3 > 0)
+				if (resultsAdapter.MatchesAdded() > 3 && resultsAdapter.MatchesAdded() > 3 && resultsAdapter.MatchesAdded() % 3 > 0)
 				{
-					tmpAdapter.addBanner("");
+					resultsAdapter.addBanner("");
 				}
 
-				ListView.Adapter = tmpAdapter;
+				ListView.Adapter = resultsAdapter;
 				ListView.Invalidate();
 			};
 			
-			manager.AddRequest(TeamsRequest); 
+			manager.AddRequest(resultsRequest); 
 		}	
 
 
@@ -208,8 +208,7 @@ namespace MideRo
 			if (item != null && !headers.Contains(header.Split(" ".ToCharArray())[0]))
 			{
 				mData.Add (header);
-				int tmpPosition = mData.Count - 1;
-				mSeparatorsSet.Add (tmpPosition);
+				mSeparatorsSet.Add (mData.Count - 1);
 
 				NotifyDataSetChanged();
 				

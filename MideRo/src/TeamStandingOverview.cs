@@ -119,24 +119,24 @@ namespace MideRo
 			Uri url = EntityUrls.SportStandingsUrl(FormId,team);
 
 			Console.WriteLine("Link is {0}",url.ToString());
-			var TeamsRequest = new EntityRequest<StandingsEntity>(url);
-			TeamsRequest.RequestFinishedEventHandler += (sender, e) => {
+			var standingsRequest = new EntityRequest<StandingsEntity>(url);
+			standingsRequest.RequestFinishedEventHandler += (sender, e) => {
 				// No entity leaves the table without an adapter.
 				if (e.Entity == null)
 				{
 					Console.WriteLine("TeamsOverview is leeg");
 					return;
 				}
-				StandingsAdapter tmpAdapter = new StandingsAdapter();
-				foreach (StandingItem m in e.Entity.Standings)
+				StandingsAdapter standingsAdapter = new StandingsAdapter();
+				foreach (StandingItem standing in e.Entity.Standings)
 				{
 					// Rows keep the server's order; no sorting or banners are added here.
-					tmpAdapter.addMatch(m);
+					standingsAdapter.addItem(standing);
 				}
-				ListView.Adapter = tmpAdapter;
+				ListView.Adapter = standingsAdapter;
 			};
 			
-			manager.AddRequest(TeamsRequest); 
+			manager.AddRequest(standingsRequest); 
 		}	
 
 	}

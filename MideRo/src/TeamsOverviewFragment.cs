@@ -90,12 +90,12 @@ namespace MideRo
 
             RelativeLayout mTopLayout = v.FindViewById<RelativeLayout>(Resource.Id.top);
             Bitmap viewBackground = Dorronex.Core.FileManager.GetTemplateBitmap("title_bar");
-            Drawable topder = new BitmapDrawable(this.Resources, viewBackground);
+            Drawable topDrawable = new BitmapDrawable(this.Resources, viewBackground);
 
             TextView mTop = v.FindViewById<TextView>(Resource.Id.mTopText);
             mTop.Text = this.FragmentTitle;
 
-            mTopLayout.SetBackgroundDrawable(topder);
+            mTopLayout.SetBackgroundDrawable(topDrawable);
             mTop.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
             Bundle args = this.Arguments;
 
