@@ -25,12 +25,12 @@ namespace MideRo
 		}
 		
 		public static LinkListFragment newInstance(int appID, int module) {
-			LinkListFragment func = new LinkListFragment();
+			LinkListFragment fragment = new LinkListFragment();
 			Bundle args = new Bundle();
 			args.PutInt("appID",appID);
 			args.PutInt("formID",module);
-			func.Arguments = args;
-            return func;
+			fragment.Arguments = args;
+            return fragment;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -38,15 +38,15 @@ namespace MideRo
 			View view = inflater.Inflate(Resource.Layout.page_detailview, container, false);
 
 			RelativeLayout bg = view.FindViewById<RelativeLayout>(Resource.Id.background);
-			Bitmap bitmapBackgroun = FileManager.GetTemplateBitmap("title_bar");
-			Drawable d = new BitmapDrawable(base.Resources, bitmapBackgroun);
+			Bitmap backgroundBitmap = FileManager.GetTemplateBitmap("title_bar");
+			Drawable d = new BitmapDrawable(base.Resources, backgroundBitmap);
 			
-			TextView FragmentTitleView = view.FindViewById<TextView>(Resource.Id.FragmentTitleView);
-			FragmentTitleView.Text = FragmentTitle;
+			TextView fragmentTitleView = view.FindViewById<TextView>(Resource.Id.FragmentTitleView);
+			fragmentTitleView.Text = FragmentTitle;
 			
 			bg.SetBackgroundDrawable(d);
 
-			FragmentTitleView.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
+			fragmentTitleView.SetTypeface(Typeface.CreateFromAsset(Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 			
 			var args = this.Arguments;
 			AppId = args.GetInt("appID");
@@ -85,14 +85,13 @@ namespace MideRo
 					return;
 				}
 
-				var entity = e.Entity;
-				this.linkItems = entity.Items;
+				this.linkItems = e.Entity.Items;
 
 				LinksAdapter adapter = new LinksAdapter();
 
 				foreach (var item in linkItems)
 				{
-					adapter.addMatch(item);
+					adapter.addItem(item);
 				}
 				
 				// Padding here uses Count and groups of 4, unlike the music lists, which use
@@ -123,8 +122,8 @@ namespace MideRo
 			{
 				// Row-to-link mapping assumes a banner every fourth row, e.g. row 9 becomes 9 - 2
 				// = 7; without adverts rows map directly.
-				int number = (int)Math.Floor((double)position/(double)4);
-				int index = position - number;
+				int bannerCount = (int)Math.Floor((double)position/(double)4);
+				int index = position - bannerCount;
 				
 				if (!Utils.hasAdverts())
 				{
@@ -133,8 +132,8 @@ namespace MideRo
 				
 				RelativeLayout holder = v.FindViewById(Resource.Id.ClickItem) as RelativeLayout;
 				Bitmap selectedImage = FileManager.GetTemplateBitmap("button_listpage_77px_press");
-				Drawable drawble = new BitmapDrawable(this.Activity.Resources, selectedImage);
-				holder.SetBackgroundDrawable(drawble);
+				Drawable drawable = new BitmapDrawable(this.Activity.Resources, selectedImage);
+				holder.SetBackgroundDrawable(drawable);
 				
 				FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
 				transaction.SetCustomAnimations(Android.Resource.Animation.SlideInLeft, Android.Resource.Animation.SlideOutRight,

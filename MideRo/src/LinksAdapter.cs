@@ -47,7 +47,7 @@ namespace MideRo
 		/// </summary>
 		private Java.Util.TreeSet mSeparatorsSet = new Java.Util.TreeSet ();
 
-		private int matchesAdded;
+		private int linksAdded;
 
 		public LinksAdapter()
 		{
@@ -82,13 +82,13 @@ namespace MideRo
 		/// The counter counts links only, so separators never shift the rhythm. With a banner set,
 		/// links 3, 6 and 9 are followed by separators at positions 3, 7 and 11.
 		/// </summary>
-		public void addMatch (LinkItem match)
+		public void addItem (LinkItem link)
 		{
-			mData.Add(match);
-			matchesAdded++;
+			mData.Add(link);
+			linksAdded++;
 			NotifyDataSetChanged();
 
-			if (matchesAdded % 3 == 0) {
+			if (linksAdded % 3 == 0) {
 				addBanner ("");
 			}
 
@@ -100,9 +100,7 @@ namespace MideRo
 		/// </summary>
 		public void addBanner (String header) {
 
-			var manager = AppDefaultsManager.Instance;
-
-			var banner = manager.getBanner ();
+			var banner = AppDefaultsManager.Instance.getBanner ();
 
 			if (banner != null) {
 
@@ -176,12 +174,12 @@ namespace MideRo
 					// Separator rows always inflate a new view and ignore convertView.
 					v = mInflater.Inflate (Resource.Layout.ListLineSeperatorView, parent, false) as LinearLayout;
 
-					var button = v.FindViewById (Resource.Id.linkLine1) as ImageView;
+					var line = v.FindViewById (Resource.Id.linkLine1) as ImageView;
 
                     var img = FileManager.GetTemplateBitmap("horizontal_line");
 					var dr = new BitmapDrawable (Application.Context.Resources, img);
 
-					button.SetBackgroundDrawable (dr);
+					line.SetBackgroundDrawable (dr);
 
 					break;
 				}

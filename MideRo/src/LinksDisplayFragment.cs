@@ -117,11 +117,11 @@ namespace MideRo
 		public class LinkDisplayWebClient : WebViewClient
 		{
 			Context context;
-			LinksDisplayFragment store;
-			public LinkDisplayWebClient(Context context, LinksDisplayFragment store)
+			LinksDisplayFragment fragment;
+			public LinkDisplayWebClient(Context context, LinksDisplayFragment fragment)
 			{
 				this.context = context;
-				this.store = store;
+				this.fragment = fragment;
 			}
 			// To handle "tel:" and other URL schemes
 			public override bool ShouldOverrideUrlLoading (WebView view, string url)
@@ -148,7 +148,7 @@ namespace MideRo
 
 				// The bar is shown again for every page, including pages that are followed inside
 				// the view.
-				this.store.PB.Visibility = ViewStates.Visible;
+				this.fragment.PB.Visibility = ViewStates.Visible;
 			}
 			
 			public override void OnPageFinished (WebView view, string url)
@@ -156,7 +156,7 @@ namespace MideRo
 				base.OnPageFinished(view, url);
 
 				// The bar is hidden once the page has finished loading.
-				this.store.PB.Visibility = ViewStates.Gone;
+				this.fragment.PB.Visibility = ViewStates.Gone;
 			}
 		}
 	}

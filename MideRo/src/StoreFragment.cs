@@ -70,8 +70,8 @@ namespace MideRo {
             if(fromPhone == false) {
                 // Showing these screens too fast resulted in crashes on Lollipop devices
                 // Therefor we add a slight delay
-                Handler h = new Handler();
-                h.PostDelayed(() => {
+                Handler handler = new Handler();
+                handler.PostDelayed(() => {
                     LoadStoreURL();
                 }, 400);
             } else {
@@ -89,17 +89,17 @@ namespace MideRo {
 
         private void LoadStoreURL() {
             Console.WriteLine("[HSF] Loading store screen");
-            RequestManager m = RequestManager.Instance;
+            RequestManager manager = RequestManager.Instance;
             // The appID and formID arguments set in newInstance choose which store entry the
             // request fetches.
-            Uri filmUri = DebugUrls.StoreDataUrl(Arguments.GetInt("appID"), Arguments.GetInt("formID"));
-            Console.WriteLine("[HSF] URL is {0}", filmUri);
-            EntityRequest<StoreEntity> r = new EntityRequest<StoreEntity>(filmUri);
+            Uri storeDataUrl = DebugUrls.StoreDataUrl(Arguments.GetInt("appID"), Arguments.GetInt("formID"));
+            Console.WriteLine("[HSF] URL is {0}", storeDataUrl);
+            EntityRequest<StoreEntity> request = new EntityRequest<StoreEntity>(storeDataUrl);
 
-            bool isValid = (r != null);
+            bool isValid = (request != null);
             Console.WriteLine("There is a valid request: {0}", isValid);
 
-            r.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<StoreEntity> e) {
+            request.RequestFinishedEventHandler += delegate(object sender, RequestFinishedEventArgs<StoreEntity> e) {
                 if(Activity == null) return;
                 if(e.Entity == null) {
                     Console.WriteLine("There is no entity");
@@ -126,11 +126,11 @@ namespace MideRo {
                     intent.PutExtra("url", storeURL.ToString());
                     Activity.StartService(intent);
 
-                    Handler h = new Handler();
+                    Handler handler = new Handler();
                     // The delay gives the stop command time to be handled before play is
                     // requested, and the fragment is then popped so the user returns to the
                     // previous screen.
-                    h.PostDelayed(() => {
+                    handler.PostDelayed(() => {
                         if(Activity == null) return;
                         Intent iPlay = new Intent(StreamingBackgroundService.ActionPlay);
                         iPlay.PutExtra("url", storeURL.ToString());
@@ -143,7 +143,7 @@ namespace MideRo {
 
             };
 
-            m.AddRequest(r);
+            manager.AddRequest(request);
 
         }
 
@@ -182,7 +182,7 @@ namespace MideRo {
                     AlertDialog dlgAlert  = new AlertDialog.Builder(Activity).Create();
                     dlgAlert.SetTitle("Bellen niet mogelijk");
                     dlgAlert.SetMessage("U kunt geen telefoongesprekken plegen met dit toestel.");
-                    dlgAlert.SetButton("OK", (senderx, ex) => {
+                    dlgAlert.SetButton("OK", (sender, e) => {
                         dlgAlert.Dismiss();
                     });
                     dlgAlert.Show();
