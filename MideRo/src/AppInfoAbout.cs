@@ -70,8 +70,8 @@ namespace MideRo
 		{
 			Uri url = new Uri ("http://www.app-logos.example/service/logo/"+AppId+"@2x.png");
 			RequestManager manager = Dorronex.Core.RequestManager.Instance;
-			DataRequest getImageThread = new DataRequest(url);
-			getImageThread.RequestFinishedEventHandler += (sender, e) => {
+			DataRequest request = new DataRequest(url);
+			request.RequestFinishedEventHandler += (sender, e) => {
 				if (Activity == null) return;
 				if (e.Stream == null) {
 					System.Console.WriteLine ("Stream is null");
@@ -83,7 +83,7 @@ namespace MideRo
 					});
 				}
 			};
-			manager.AddRequest (getImageThread);
+			manager.AddRequest (request);
 		}
 	}
 }

@@ -44,8 +44,7 @@ namespace MideRo
 		/// <returns>The instance.</returns>
 		public static AppInfoAccounts newInstance() 
 		{
-			AppInfoAccounts appInfoAccounts = new AppInfoAccounts(); 
-			return appInfoAccounts; 
+			return new AppInfoAccounts(); 
 		}
 		/// <summary>
 		/// set up the view
@@ -67,7 +66,7 @@ namespace MideRo
 			titleText.SetTypeface (Typeface.CreateFromAsset (Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 
 			//setup the facebook login/logout button
-			Button b = appinfoLayoutView.FindViewById( Resource.Id.facebookButton) as Button;
+			Button facebookButton = appinfoLayoutView.FindViewById( Resource.Id.facebookButton) as Button;
 			facebookText = appinfoLayoutView.FindViewById(Resource.Id.facebookText) as TextView;
 			// Only the logged-out label is set here; when already logged in the label keeps the
 			// text from the layout resource.
@@ -79,7 +78,7 @@ namespace MideRo
 			}
 			// The login state is checked again at click time rather than captured here, so one
 			// button toggles between login and logout.
-			b.Click += (sender, e) =>
+			facebookButton.Click += (sender, e) =>
 			{
 				//are we logged into facebook
 				if(!CommentUtils.IsLoggedInTo(this.Activity, "facebook"))
@@ -95,7 +94,7 @@ namespace MideRo
 			};
 
 			//setup the twitter login/logout button
-			Button b2 = appinfoLayoutView.FindViewById( Resource.Id.twitterButton) as Button;
+			Button twitterButton = appinfoLayoutView.FindViewById( Resource.Id.twitterButton) as Button;
 			twitterText = appinfoLayoutView.FindViewById(Resource.Id.twitterText) as TextView;
 			twitterText.SetTextSize (Android.Util.ComplexUnitType.Dip, 16);
 			//are we logged into twitter
@@ -103,7 +102,7 @@ namespace MideRo
 			{
 				twitterText.Text = "Aanmelden bij Twitter";
 			}
-			b2.Click += (sender, e) =>
+			twitterButton.Click += (sender, e) =>
 			{
 				//are we logged into twitter
 				if(!CommentUtils.IsLoggedInTo(this.Activity, "twitter"))

@@ -41,10 +41,10 @@ namespace MideRo
 			View v = inflater.Inflate(Resource.Layout.AppInfoList, container, false);
 
 			RelativeLayout titleBar = v.FindViewById<RelativeLayout> (Resource.Id.appInfoTitleBar);
-			Drawable d = new BitmapDrawable (Resources, FileManager.GetTemplateBitmap ("title_bar"));
+			Drawable titleBackground = new BitmapDrawable (Resources, FileManager.GetTemplateBitmap ("title_bar"));
 			var text = v.FindViewById<TextView> (Resource.Id.appInfoTitleText);
 			text.Text = FragmentTitle;
-			titleBar.SetBackgroundDrawable (d);
+			titleBar.SetBackgroundDrawable (titleBackground);
 			text.SetTypeface (Typeface.CreateFromAsset (Android.App.Application.Context.Assets, "Roboto-Bold.ttf"), TypefaceStyle.Normal);
 
 			Bundle args = this.Arguments;
@@ -83,12 +83,12 @@ namespace MideRo
 
 		void LoadData()
 		{
-			RequestManager rm = RequestManager.Instance;
+			RequestManager manager = RequestManager.Instance;
 			var url = DebugUrls.AppInfoUrl (AppId, FormId);
 			Console.WriteLine ("[HSF] URL is {0}", url);
-			var r = new EntityRequest<AppInfoEntity>(url);
+			var request = new EntityRequest<AppInfoEntity>(url);
 
-			r.RequestFinishedEventHandler += (sender, e) => {
+			request.RequestFinishedEventHandler += (sender, e) => {
 				if (e.Entity == null) {
 					Console.WriteLine ("There is no entity");
 					return;
@@ -98,7 +98,7 @@ namespace MideRo
 				accountsRow.Visibility = AppInfo.ShowAccount ? ViewStates.Visible : ViewStates.Gone;
 			};
 
-			rm.AddRequest<AppInfoEntity>(r);
+			manager.AddRequest<AppInfoEntity>(request);
 		}
 
 		void Open(BaseFragment fragment)

@@ -56,11 +56,11 @@ namespace MideRo
 			//HEADER
 			RelativeLayout header = view.FindViewById<RelativeLayout>(Resource.Id.appBarLayout);
 			Bitmap bm = FileManager.GetTemplateBitmap ("title_bar");
-			Drawable draw = new BitmapDrawable (Resources, bm);
+			Drawable titleDrawable = new BitmapDrawable (Resources, bm);
 
 			TextView titleLabel = view.FindViewById<TextView> (Resource.Id.appBarTitle);
 			titleLabel.Text = FragmentTitle;
-			header.SetBackgroundDrawable (draw);
+			header.SetBackgroundDrawable (titleDrawable);
 			titleLabel.SetTypeface (Typeface.CreateFromAsset(Android.App.Application.Context.Assets,"Roboto-Bold.ttf"),TypefaceStyle.Normal);
 
 			Bundle args = this.Arguments;
@@ -74,8 +74,8 @@ namespace MideRo
 			EditText text = view.FindViewById (Resource.Id.input) as EditText;
 			Button submit = view.FindViewById (Resource.Id.submitButton) as Button;
 			Bitmap bg = FileManager.GetTemplateBitmap ("button_medium");
-			BitmapDrawable bgd = new BitmapDrawable (Resources, bg);
-			submit.SetBackgroundDrawable(bgd);
+			BitmapDrawable buttonDrawable = new BitmapDrawable (Resources, bg);
+			submit.SetBackgroundDrawable(buttonDrawable);
 			submit.SetTextStyle (TextStyleType.Button);
 			submit.SetTextSize (Android.Util.ComplexUnitType.Dip, 16);
 			submit.SetTypeface (Typeface.CreateFromAsset(Android.App.Application.Context.Assets,"Roboto-Bold.ttf"),TypefaceStyle.Normal);

@@ -35,7 +35,7 @@ namespace MideRo
 		Drawable balloonBackgroundDraw;
 		Drawable counterBalloondraw;
 		string color;
-		Color colorr;
+		Color subtitleColor;
 
 readonly System.Globalization.CultureInfo nl = new System.Globalization.CultureInfo("nl-NL");
 
@@ -62,7 +62,7 @@ readonly System.Globalization.CultureInfo nl = new System.Globalization.CultureI
 			TextView colorview = new TextView(context);
 			colorview.SetTextStyle (TextStyleType.SubTitle);
 			color = "#" + colorview.TextColors.DefaultColor.ToString("X").Substring(2, 6);
-			colorr = Android.Graphics.Color.ParseColor(color);
+			subtitleColor = Android.Graphics.Color.ParseColor(color);
 			counterBalloon = FileManager.GetTemplateBitmap("icon_comment_small");
 			counterBalloondraw = new BitmapDrawable(Android.App.Application.Context.Resources, counterBalloon);
 		}
@@ -79,7 +79,7 @@ readonly System.Globalization.CultureInfo nl = new System.Globalization.CultureI
 			balloonBackgroundDraw = null;
 			balloonBackgroundDraw = context.Resources.GetDrawable(Resource.Drawable.balloonr);
 			balloonBackgroundDraw.SetColorFilter (
-				new PorterDuffColorFilter (colorr,
+				new PorterDuffColorFilter (subtitleColor,
 					Android.Graphics.PorterDuff.Mode.Multiply));
 			textTitle.SetBackgroundDrawable (balloonBackgroundDraw);
 
@@ -100,12 +100,11 @@ readonly System.Globalization.CultureInfo nl = new System.Globalization.CultureI
 			if (item.IconUrl != null) {
 				MainActivity main = (MainActivity)context;
 				Uri url = item.IconUrl;
-				var convertedURL = url;
-				System.Console.WriteLine ("URL is {0}", convertedURL);
+				System.Console.WriteLine ("URL is {0}", url);
 				RequestManager manager = RequestManager.Instance;
-				DataRequest getImageThread = new DataRequest (convertedURL);
+				DataRequest request = new DataRequest (url);
 				var imageIcon = view.FindViewById(Resource.Id.commentRow_Icon) as ImageView;
-				getImageThread.RequestFinishedEventHandler += (sender, e) => {
+				request.RequestFinishedEventHandler += (sender, e) => {
 					Bitmap bitmap;
 					if (e.Stream == null) {
 						bitmap = Android.Graphics.BitmapFactory.DecodeResource(context.Resources, Resource.Drawable.bg_personHead);
@@ -129,7 +128,7 @@ readonly System.Globalization.CultureInfo nl = new System.Globalization.CultureI
 							
 					}
 				};
-				manager.AddRequest (getImageThread);
+				manager.AddRequest (request);
 			} else {
 				var imageIcon = view.FindViewById(Resource.Id.commentRow_Icon) as ImageView;
 				imageIcon.SetBackgroundResource(Resource.Drawable.bg_personHead);

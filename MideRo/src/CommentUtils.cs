@@ -41,8 +41,7 @@ namespace MideRo
 			JsonObject jsonObject = (JsonObject)JsonObject.Parse (response);
 			JsonValue fanwallid;
 			jsonObject.TryGetValue ("id", out fanwallid);
-			string fanwallidValue = fanwallid.ToString().Replace("\"", "");
-			return fanwallidValue;
+			return fanwallid.ToString().Replace("\"", "");
 		}
 
 		public static string putComment(Context con, string formID, string targetID, string parentID, string feedID, string comment)
@@ -67,7 +66,7 @@ namespace MideRo
 			return response;
 		}
 
-		static EventHandler<AuthenticatorErrorEventArgs> aaaErrorHandler = null;
+		static EventHandler<AuthenticatorErrorEventArgs> authErrorHandler = null;
 
 		public static void LoginToFacebook(Context con, bool allowCancel, OnTaskCompleted fragment)
 		{
@@ -83,20 +82,20 @@ namespace MideRo
 				System.Console.WriteLine("Error occured " + e.Message.ToString());
 			};
 
-			auth.Completed += delegate(object s, AuthenticatorCompletedEventArgs ee) {
-				if (!ee.IsAuthenticated)
+			auth.Completed += delegate(object sender, AuthenticatorCompletedEventArgs e) {
+				if (!e.IsAuthenticated)
 					Console.WriteLine("Failed to authenticate ");
 				else
 				{
 					var store = AccountStore.Create(con);
-					store.Save(ee.Account, "facebook");
+					store.Save(e.Account, "facebook");
 
 					// Now that we're logged in, make a OAuth2 request to get the user's account
 					var request = new OAuth2Request(
 						method: "GET",
 						url: new Uri("https://graph.facebook.com/me"),
 						parameters: null,
-						account: ee.Account
+						account: e.Account
 					);
 					request.GetResponseAsync().ContinueWith(t => {
 						var builder = new AlertDialog.Builder(con);
@@ -107,29 +106,27 @@ namespace MideRo
 						else if (t.IsCanceled)
 							builder.SetTitle("Task Canceled");
 						else {
-							var obj = System.Json.JsonValue.Parse(t.Result.GetResponseText());
-							System.Json.JsonValue idvalue = obj["id"];
-							System.Json.JsonValue namevalue = obj["name"];
+							var profile = System.Json.JsonValue.Parse(t.Result.GetResponseText());
+							System.Json.JsonValue idvalue = profile["id"];
+							System.Json.JsonValue namevalue = profile["name"];
 
 							string imagelink = "http://graph.facebook.com/"+(string)idvalue+"/picture?type=large";
 							System.Console.WriteLine("Picture address "+imagelink);
 							System.Console.WriteLine("link: "+imagelink);
 							string username = namevalue.ToString().Replace("\"", "");
-							string userimage = imagelink;
-							updateUserNameAndIcon(con, username, userimage);
+							updateUserNameAndIcon(con, username, imagelink);
 							fragment.OnTaskCompleted(1);
 						}
 					}, UIScheduler);
 				}
 			};
 
-			var uicc = auth.GetUI(con);
-			(con as Activity).StartActivityForResult (uicc, -1);
+			var loginIntent = auth.GetUI(con);
+			(con as Activity).StartActivityForResult (loginIntent, -1);
 		}
 
 		public static void LoginToTwitter(Context con, bool allowCancel, OnTaskCompleted fragment)
 		{
-			var conn = con;
 			var auth = new OAuth1Authenticator (
 				consumerKey: "TWITTER_CONSUMER_KEY",
 				consumerSecret: "TWITTER_CONSUMER_SECRET",
@@ -142,11 +139,11 @@ namespace MideRo
 				if (eventArgs.IsAuthenticated) {
 					var store = AccountStore.Create(con);
 					store.Save(eventArgs.Account, "twitter");
-					GetTwitterData(conn, eventArgs.Account, fragment);
+					GetTwitterData(con, eventArgs.Account, fragment);
 				}
 			};
-			var uicc = auth.GetUI(con);
-			(con as Activity).StartActivityForResult (uicc, -1);
+			var loginIntent = auth.GetUI(con);
+			(con as Activity).StartActivityForResult (loginIntent, -1);
 		}
 
 		public static async void GetTwitterData(Context con, Xamarin.Auth.Account loggedInAccount, OnTaskCompleted frag) {

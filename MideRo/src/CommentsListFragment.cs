@@ -163,7 +163,7 @@ namespace MideRo
 			comment.SetTextStyle (TextStyleType.PopUpImportant);
 			comment.SetTextSize (ComplexUnitType.Sp, 16);
 			comment.SetTypeface (robotoBold, TypefaceStyle.Normal);
-			comment.Click += delegate(object senderX, EventArgs eX) {
+			comment.Click += delegate(object sender, EventArgs e) {
 				comment.SetBackgroundDrawable (buttonBackPressedDrawable);
 
 				// The identity dialog opens only when neither Facebook nor Twitter is logged in.
@@ -366,52 +366,52 @@ namespace MideRo
 		public override void OnViewCreated (View view, Bundle savedInstanceState)
 		{
 			base.OnViewCreated (view, savedInstanceState);
-            Bundle b = Arguments;
-            AppId = b.GetInt("appID");
-            FormId = b.GetInt("formID");
-			iGuid = b.GetString("iGuid");
-			type = b.GetString("type");
-			feedID = b.GetString("feedID");
-			fanwall = b.GetBoolean("fanwall", false);
+            Bundle bundle = Arguments;
+            AppId = bundle.GetInt("appID");
+            FormId = bundle.GetInt("formID");
+			iGuid = bundle.GetString("iGuid");
+			type = bundle.GetString("type");
+			feedID = bundle.GetString("feedID");
+			fanwall = bundle.GetBoolean("fanwall", false);
 
 			// An empty or missing "iGuid" loads the paged comments list, with the iGuid property
 			// set to "" rather than null. Once the first test fails, iGuid is known to be
 			// non-null, so the else-if below is always true and the final else is never reached.
-			if (b.GetString ("iGuid") == null || b.GetString ("iGuid").Length == 0) {
+			if (bundle.GetString ("iGuid") == null || bundle.GetString ("iGuid").Length == 0) {
 				iGuid = "";
 				LoadData (null, null);
-			} else if (b.GetString ("iGuid") != null 
-			|| (b.GetString ("iGuid").Length > 0 
-			&& b.GetString ("type") != null 
-			|| b.GetString ("type").Length > 0)) {
+			} else if (bundle.GetString ("iGuid") != null 
+			|| (bundle.GetString ("iGuid").Length > 0 
+			&& bundle.GetString ("type") != null 
+			|| bundle.GetString ("type").Length > 0)) {
 				// If no "type" was passed, LoadData gets null and asks for type "Database".
-				LoadData (b.GetString ("iGuid"), b.GetString ("type"));
-				string parent = b.GetString ("parent");
+				LoadData (bundle.GetString ("iGuid"), bundle.GetString ("type"));
+				string parent = bundle.GetString ("parent");
 				// Only the newInstance overload that takes a parentComment sets "parent", so only
 				// a drilled-in reply list shows the parent card.
 				if (parent != null) {
 					LoadParentComment (parent);
 				}
 			} else {
-				LoadData (b.GetString ("iGuid"), null);
+				LoadData (bundle.GetString ("iGuid"), null);
 			}
 		}
 		
 		private void LoadParentComment (string comment)
 		{
-			JsonValue c = JsonValue.Parse (comment);
+			JsonValue commentJson = JsonValue.Parse (comment);
 			mAct = Activity;
 			LinearLayout view = Activity.LayoutInflater.Inflate (Resource.Layout.list_comment_item, null, false) as LinearLayout;
 			LinearLayout header = view.FindViewById (Resource.Id.item_header) as LinearLayout;
 			header.Visibility = ViewStates.Gone;
-			string message = (string)c ["text"];
-			string author = (string)c ["author"];
+			string message = (string)commentJson ["text"];
+			string author = (string)commentJson ["author"];
 			// "date" is parsed with the current culture but shown with the "d" short date pattern
 			// of nl-NL. The "text", "author", "date" and "icon" keys are read directly, and a
 			// missing key fails here.
-			DateTime time = DateTime.Parse ((string)c ["date"]);
+			DateTime time = DateTime.Parse ((string)commentJson ["date"]);
 			// A comment without an icon carries "" and gets the placeholder branch below.
-			Uri icon = ((string)c ["icon"]).Length > 0 ? new Uri ((string)c ["icon"]) : null;
+			Uri icon = ((string)commentJson ["icon"]).Length > 0 ? new Uri ((string)commentJson ["icon"]) : null;
 			TextView commentText = view.FindViewById (Resource.Id.comment_text) as TextView;
 			commentText.SetText (message, TextView.BufferType.Normal);
 			commentText.SetTextStyle (TextStyleType.WidgetComment);
@@ -424,10 +424,10 @@ namespace MideRo
 			// 0x10 or higher, so Substring(2, 6) drops the alpha and keeps RRGGBB. For example,
 			// FF336699 becomes "#336699". The card background is then multiplied by that opaque
 			// color.
-			string temp = "#" + authorText.TextColors.DefaultColor.ToString("X").Substring(2, 6);
-			Android.Graphics.Color tempColor = Android.Graphics.Color.ParseColor(temp);
+			string colorHex = "#" + authorText.TextColors.DefaultColor.ToString("X").Substring(2, 6);
+			Android.Graphics.Color textColor = Android.Graphics.Color.ParseColor(colorHex);
 			Android.Graphics.Drawables.Drawable bg = Activity.Resources.GetDrawable(Resource.Drawable.card_background_whitebg);
-			bg.SetColorFilter(new PorterDuffColorFilter(tempColor, PorterDuff.Mode.Multiply));
+			bg.SetColorFilter(new PorterDuffColorFilter(textColor, PorterDuff.Mode.Multiply));
 			commentText.SetBackgroundDrawable(bg);
 			RelativeLayout imageholder = view.FindViewById (Resource.Id.image_holder) as RelativeLayout;
 			imageholder.Visibility = ViewStates.Invisible;
@@ -487,8 +487,8 @@ namespace MideRo
 			// "parent" bundle string. The new fragment then lists replies to this item under type
 			// "Comment".
 			System.Console.WriteLine ("JSON representation is {0}", Items [position].toString ());
-			JsonValue i = JsonValue.Parse (Items [position].toString ());
-			CommentsListFragment fragment = CommentsListFragment.newInstance (AppId, FormId, Items[position].Id.ToString () ?? "", "Comment", i);
+			JsonValue parentComment = JsonValue.Parse (Items [position].toString ());
+			CommentsListFragment fragment = CommentsListFragment.newInstance (AppId, FormId, Items[position].Id.ToString () ?? "", "Comment", parentComment);
 			fragment.FragmentTitle = FragmentTitle;
 			ft.Replace (Resource.Id.fragment_holder, fragment).AddToBackStack ("dorronex");
 			ft.Commit ();
