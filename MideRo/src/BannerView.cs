@@ -65,15 +65,15 @@ namespace MideRo
 				alert.SetMessage("Open " + banner.Name + " website?");
 				alert.SetCancelable(false);
 				
-				alert.SetPositiveButton("Ja", delegate(object param0, DialogClickEventArgs param1) 
+				alert.SetPositiveButton("Ja", delegate(object sender, DialogClickEventArgs e) 
 				{
 					if(banner.TargetUrl != null && banner.TargetUrl.ToString().Length > 0)
 					{
-						Intent i = new Intent(Intent.ActionView, Android.Net.Uri.Parse(banner.TargetUrl.ToString()));
+						Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(banner.TargetUrl.ToString()));
 						// NewTask is needed because the intent is started from the application
 						// context, not from an activity.
-						i.AddFlags(ActivityFlags.NewTask);
-						Android.App.Application.Context.StartActivity(i);
+						intent.AddFlags(ActivityFlags.NewTask);
+						Android.App.Application.Context.StartActivity(intent);
 					}
 					else
 					{
@@ -82,7 +82,7 @@ namespace MideRo
 					
 				});
 				
-				alert.SetNegativeButton("Annuleren", delegate(object param0, DialogClickEventArgs param1) { });
+				alert.SetNegativeButton("Annuleren", delegate(object sender, DialogClickEventArgs e) { });
 				
 				alert.Show();
 			};
@@ -117,7 +117,7 @@ namespace MideRo
                new Drawable[]
                {
 					new ColorDrawable(Android.Graphics.Color.Transparent),
-					new BitmapDrawable(Android.App.Application.Context.Resources,((BitmapDrawable)image).Bitmap)
+					new BitmapDrawable(Android.App.Application.Context.Resources,image.Bitmap)
                });
 			
             	Android.App.Application.SynchronizationContext.Post(new SendOrPostCallback(delegate(object _)

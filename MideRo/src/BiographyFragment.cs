@@ -83,8 +83,8 @@ namespace MideRo
             EntityRequest<ImageTextEntity> request = new EntityRequest<ImageTextEntity>(url);
 
             // request was just constructed, so this is always true.
-            bool aaa = (request != null) ? true : false; 
-            Console.WriteLine("There is a valid request: {0}", aaa);
+            bool validRequest = (request != null) ? true : false; 
+            Console.WriteLine("There is a valid request: {0}", validRequest);
 
             //start request
             request.RequestFinishedEventHandler += (sender, e) => {
@@ -129,7 +129,7 @@ namespace MideRo
             Console.WriteLine("URL is {0}",imageURL);
 
             //Haal de request manager op
-            RequestManager RequestManager = RequestManager.Instance;
+            RequestManager requestManager = RequestManager.Instance;
             DataRequest request = new DataRequest(imageURL);
             DynamicImageView imageIcon =  Activity.FindViewById<DynamicImageView>(Resource.Id.biographyImage);
             //Start de request
@@ -151,7 +151,7 @@ namespace MideRo
                     td.StartTransition(250);
                 });
             };
-            RequestManager.AddRequest(request);
+            requestManager.AddRequest(request);
 
         }
     }

@@ -22,13 +22,13 @@ namespace MideRo
         /// </summary>
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
-            Drawable d = Drawable;
+            Drawable drawable = Drawable;
 
-            if (d != null)
+            if (drawable != null)
             {
                 int width = MeasureSpec.GetSize(widthMeasureSpec);
                 int height = (int)System.Math.Ceiling((float)width *
-                    (float)d.IntrinsicHeight / d.IntrinsicWidth);
+                    (float)drawable.IntrinsicHeight / drawable.IntrinsicWidth);
                 SetMeasuredDimension(width, height);
             }
             else

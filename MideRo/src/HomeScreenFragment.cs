@@ -84,8 +84,8 @@ namespace MideRo
                 Console.WriteLine("[HSF] URL is {0}", url);
                 EntityRequest<HomeScreenEntity> request = new EntityRequest<HomeScreenEntity>(url);
 
-                bool aaa = (request != null) ? true : false;
-                Console.WriteLine("There is a valid request: {0}", aaa);
+                bool validRequest = (request != null) ? true : false;
+                Console.WriteLine("There is a valid request: {0}", validRequest);
 
                 //start request
                 request.RequestFinishedEventHandler += (sender, e) => {
@@ -148,8 +148,7 @@ namespace MideRo
 
             //news info items
             if(ent.NewsInfoItems.Length > 0){
-                DorronexApplication app = DorronexApplication.Current;
-                app.NewsInfoItems = ent.NewsInfoItems;
+                DorronexApplication.Current.NewsInfoItems = ent.NewsInfoItems;
             }
 
             //audio player items
@@ -204,8 +203,7 @@ namespace MideRo
 
             //news info items
             if(e.Entity.NewsInfoItems.Length > 0){
-                DorronexApplication app = DorronexApplication.Current;
-                app.NewsInfoItems = e.Entity.NewsInfoItems;
+                DorronexApplication.Current.NewsInfoItems = e.Entity.NewsInfoItems;
             }
 
             //audio player items

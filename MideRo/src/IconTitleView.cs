@@ -48,9 +48,9 @@ namespace MideRo
 			Title.SetTypeface (Typeface.CreateFromAsset (context.Assets, "Roboto-Regular.ttf"), TypefaceStyle.Normal);
 
 			// Pressed artwork is looked up by convention as the icon name with "_press" appended.
-			this.iconNormal = (Bitmap)FileManager.GetTemplateBitmap (module.IconName);
-			string modulePressed = module.IconName + "_press";
-			this.iconPressed = (Bitmap)FileManager.GetTemplateBitmap (modulePressed);
+			this.iconNormal = FileManager.GetTemplateBitmap (module.IconName);
+			string pressedIconName = module.IconName + "_press";
+			this.iconPressed = FileManager.GetTemplateBitmap (pressedIconName);
 			Icon.SetImageBitmap (iconNormal);
 
 			// The pressed icon shows on Down and is put back after 500 ms even if Up never comes,
@@ -159,10 +159,10 @@ namespace MideRo
 				break;
 			
 			case 14:
-				TeamsOverviewFragment team = TeamsOverviewFragment.newInstance (AppId, this.AppModule.FormId);
-				team.FragmentTitle = this.GetTitle ();
+				TeamsOverviewFragment teamsFragment = TeamsOverviewFragment.newInstance (AppId, this.AppModule.FormId);
+				teamsFragment.FragmentTitle = this.GetTitle ();
 				
-				transaction.Replace (Resource.Id.fragment_container, team).AddToBackStack ("dorronex");
+				transaction.Replace (Resource.Id.fragment_container, teamsFragment).AddToBackStack ("dorronex");
 				transaction.Commit ();
 				((FragmentActivity)context).SupportFragmentManager.ExecutePendingTransactions ();
 				break;
@@ -180,10 +180,10 @@ namespace MideRo
 				}
 				
 				if (this.AppModule.MediaType.Equals ("CollectionBasic", StringComparison.OrdinalIgnoreCase)) {					
-					CollectionBasicListFragment musicFragment = CollectionBasicListFragment.newInstance (AppId, this.AppModule.FormId);
-					musicFragment.FragmentTitle = this.GetTitle ();
+					CollectionBasicListFragment collectionFragment = CollectionBasicListFragment.newInstance (AppId, this.AppModule.FormId);
+					collectionFragment.FragmentTitle = this.GetTitle ();
 					
-					transaction.Replace (Resource.Id.fragment_container, musicFragment).AddToBackStack ("dorronex");
+					transaction.Replace (Resource.Id.fragment_container, collectionFragment).AddToBackStack ("dorronex");
 					transaction.Commit ();
 					((FragmentActivity)context).SupportFragmentManager.ExecutePendingTransactions ();
 				}
@@ -244,10 +244,10 @@ namespace MideRo
 				((FragmentActivity)context).SupportFragmentManager.ExecutePendingTransactions ();
 				break;
 			case 13: // store 
-				StoreFragment infoStoreFragment = StoreFragment.newInstance(AppId, this.AppModule.FormId);
-				infoStoreFragment.FragmentTitle = this.GetTitle ();
+				StoreFragment storeFragment = StoreFragment.newInstance(AppId, this.AppModule.FormId);
+				storeFragment.FragmentTitle = this.GetTitle ();
 				
-				transaction.Replace (Resource.Id.fragment_container, infoStoreFragment).AddToBackStack ("dorronex");
+				transaction.Replace (Resource.Id.fragment_container, storeFragment).AddToBackStack ("dorronex");
 				transaction.Commit ();
 				((FragmentActivity)context).SupportFragmentManager.ExecutePendingTransactions ();
 				

@@ -21,7 +21,6 @@ using Android.Support.V4.Widget;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
 
-using Android.Content.PM;
 using Android.Support.V7.Widget;
 using Gcm.Client;
 

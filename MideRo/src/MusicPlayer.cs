@@ -156,19 +156,18 @@ namespace MideRo {
             }
             
             if (this.title != null) {
-                var app = DorronexApplication.Current;
-                this.title.Text = app.getCurrentSong ().TrackName;
-                i++;
+                this.title.Text = DorronexApplication.Current.getCurrentSong ().TrackName;
+                titleUpdateCount++;
                 
                 // Logs the title only on every tenth update, about every 2.5 seconds.
-                if (i % 10 == 0) {
+                if (titleUpdateCount % 10 == 0) {
                     Console.WriteLine ("Title is {0}", this.title.Text);
-                    i = 0;    
+                    titleUpdateCount = 0;    
                 }
             }
         }
         
-        private int i;
+        private int titleUpdateCount;
         
         /// <summary>
         /// Gives minutes and seconds only; hours are dropped, so 3,725,000 ms (1:02:05) shows as

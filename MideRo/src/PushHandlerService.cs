@@ -142,7 +142,7 @@ namespace MideRo
 
 				String apiId = Application.Context.Resources.GetString(Resource.String.appID);
 
-				// Builds a URL that is only logged; the actual request goes to url2 below.
+				// Builds a URL that is only logged; the actual request goes to updateTokenUrl below.
 				string url = DebugUrls.RegisterTokenUrl(apiId, android_id,GcmClient.GetRegistrationId(Application.Context)).ToString();
 
 				WebClient webClient = new WebClient ();
@@ -156,14 +156,14 @@ namespace MideRo
 
 				HttpURLConnection httpURLConnection = null;
 
-				URL url2 = new URL ("https://dorronex.com/service/app.asmx/UpdateToken");
+				URL updateTokenUrl = new URL ("https://dorronex.com/service/app.asmx/UpdateToken");
 
 				// Obtain post param bytes
 				byte[] bytes = Encoding.UTF8.GetBytes (param);
 
 				try{
 					// Open a HTTP connection to the URL
-					httpURLConnection = (HttpURLConnection) url2.OpenConnection();
+					httpURLConnection = (HttpURLConnection) updateTokenUrl.OpenConnection();
 					// Allow Outputs
 					httpURLConnection.DoOutput = true;
 					// Don't use a cached copy.

@@ -26,10 +26,10 @@ namespace MideRo
 		{		
 			base.OnCreate (bundle);
 			SetContentView (Resource.Layout.Splash);
-			var iv = FindViewById<ImageView> (Resource.Id.imageViewSplash);
+			var splashView = FindViewById<ImageView> (Resource.Id.imageViewSplash);
 			DorronexApplication.Current.retrievedOnce = false;
 			var image = BitmapFactory.DecodeResource (this.Resources, Resource.Drawable.splash);
-			iv.SetImageBitmap (image);
+			splashView.SetImageBitmap (image);
 			String appIDvar  = this.Resources.GetString(Resource.String.appID).ToString();
 			String deviceId_string = string.Empty;
 			String serialNumber_sim = string.Empty;

@@ -57,13 +57,13 @@ namespace MideRo {
         public override StartCommandResult OnStartCommand (Intent intent, StartCommandFlags flags, int startId)
         {
             Console.WriteLine("Command received: {0}", intent?.Action );
-            string Mp3;
+            string url;
             switch (intent?.Action) {
             case ActionPlay:
-                // The local Mp3 shadows the constant of the same name, so the URL always comes
-                // from the "url" extra of the intent.
-                Mp3 = intent.GetStringExtra("url");
-                Play (Mp3);
+                // The URL always comes from the "url" extra of the intent, never from the Mp3
+                // constant.
+                url = intent.GetStringExtra("url");
+                Play (url);
                 break;
             case ActionStop:
                 Stop ();
@@ -152,10 +152,10 @@ namespace MideRo {
                 AquireWifiLock ();
                 StartForeground(mp3);
                 
-                var br = new Intent (ActionNewSong);
-                SendOrderedBroadcast (br, null);
+                var newSongIntent = new Intent (ActionNewSong);
+                SendOrderedBroadcast (newSongIntent, null);
                                 
-                Handler h = new Handler();
+                Handler handler = new Handler();
                 Action act = () => {};
                 // The lambda is assigned twice so it can post itself again; the captured variable
                 // act refers to the final delegate when it runs. Only the latest Play's loop goes
@@ -174,10 +174,10 @@ namespace MideRo {
                     }
                     
                     SendOrderedBroadcast (broadCastIntent, null);
-                    h.PostDelayed(act, 250);
+                    handler.PostDelayed(act, 250);
                 };
                 progress = act;
-                h.PostDelayed(act, 250);
+                handler.PostDelayed(act, 250);
                                 
             } catch (Exception ex) {
                 Console.WriteLine ("Unable to start playback: " + ex);
@@ -200,8 +200,7 @@ namespace MideRo {
                 player.Release ();
             player = null;
             
-            var app = DorronexApplication.Current;
-            var nextSong = app.getNewSong ();
+            var nextSong = DorronexApplication.Current.getNewSong ();
             
             Play (nextSong.SourceUrl.ToString());
             

@@ -63,10 +63,9 @@ namespace MideRo
 
 		public static bool hasAdverts()
 		{
-			var manager = AppDefaultsManager.Instance;
-			var banners = manager.getBanner();
+			var banner = AppDefaultsManager.Instance.getBanner();
 
-			if (banners != null)
+			if (banner != null)
 				return true;
 
 			return false;

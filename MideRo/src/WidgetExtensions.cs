@@ -34,9 +34,9 @@ namespace MideRo
         }
         public static Uri OptimizedImageUri(this Uri url){
             string stringUrl = url.AbsoluteUri;
-            int num = stringUrl.LastIndexOf('.');
+            int dotIndex = stringUrl.LastIndexOf('.');
             // If the url has no dot, LastIndexOf returns -1 and Substring throws.
-            string oldPart = stringUrl.Substring(num);
+            string oldPart = stringUrl.Substring(dotIndex);
             string newPart = string.Format("@2x{0}", oldPart);
             // Replace changes every match of the suffix, not only the last one, so the suffix must
             // occur only at the end.
